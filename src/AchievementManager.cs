@@ -397,7 +397,7 @@ public class AchievementManager : MonoBehaviour
         }
 
     }
-    public void EarnAchievement(string title, bool show)
+    public void EarnAchievement(string title, bool show = true)
     {
         // Achievement.EarnAchievement returning false means nothing new was earned, so no pop-up
         // is shown for it.

@@ -1037,7 +1037,7 @@ public class Levels : MonoBehaviour
         }
     }
 
-    public void StartBossCR(float t, bool _isChallenge)
+    public void StartBossCR(float t, bool _isChallenge = true)
     {
         if (_isChallenge)
         {
@@ -2194,7 +2194,7 @@ public class Levels : MonoBehaviour
         }
     }
 
-    public void CheckProgressUnlocks(bool _isNewGame)
+    public void CheckProgressUnlocks(bool _isNewGame = false)
     {
         confirmResetButton.SetActive(false);
         sortGO.SetActive(false);

@@ -124,7 +124,7 @@ public class SaveLoad : MonoBehaviour
     /// Saves five of the eight keys. Codes, season and derium are left out and are written only by
     /// SaveAll, SaveCosas or their own Save methods.
     /// </summary>
-    public async void SaveSome(bool showNotif)
+    public async void SaveSome(bool showNotif = false)
     {
         // `data` points at the same entry that SaveNewData reads. Setting LAST_SAVE through it
         // before building the strings puts the fresh time in the saved text.

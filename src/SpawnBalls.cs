@@ -389,7 +389,7 @@ public class SpawnBalls : MonoBehaviour
     /// a restore from a save, which skips owned counters, collection entries and spawn effects.
     /// When auto-dismantle applies, the new pin may be destroyed before the method returns.
     /// </summary>
-    public void SpawnBall(int _ID, int _boostID, bool _isBoostConnected, bool _inForm, bool _isRandomSpawn, bool _isLoadingPin, int _fIndex, bool autoSort)
+    public void SpawnBall(int _ID, int _boostID, bool _isBoostConnected = false, bool _inForm = false, bool _isRandomSpawn = false, bool _isLoadingPin = false, int _fIndex = 0, bool autoSort = false)
     {
         GameObject Pin = Instantiate(PinPrefab, container.transform);
         PinInformation pInfo = Pin.GetComponent<PinInformation>();

@@ -1,0 +1,93 @@
+// Stand-in for the PlayFab game server: not the real thing. Keeps one player's account in a JSON file
+// (path from the environment variable PLAYFAB_STANDIN_FILE, default playfab-standin.json in the
+// working directory), read at first use and written after every change, so a save survives a
+// restart. Server time is the machine's UTC clock at start-up plus the engine's game time.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+namespace PlayFab
+{
+    public static class PlayFabStandIn
+    {
+        /// <summary>
+        /// Real-money purchases answer unpaid while this is false. Nothing in the game or the start sets
+        /// it; only a test's own call may.
+        /// </summary>
+        public static bool RealMoneyPaid = false;
+
+        /// <summary>Virtual-currency code of Derium.</summary>
+        internal const string Derium = "DE";
+
+        static string path;
+        static Account account;
+        static Dictionary<string, string> titleData;
+        static DateTime startUtc = DateTime.UtcNow;
+
+        /// <summary>
+        /// Forgets the loaded account, so the next call re-reads PLAYFAB_STANDIN_FILE and its file;
+        /// restarts the server clock and answers real-money purchases unpaid again. For tests.
+        /// </summary>
+        public static void Reset()
+        {
+            path = null;
+            account = null;
+            startUtc = DateTime.UtcNow;
+            RealMoneyPaid = false;
+        }
+
+        internal static Account Account
+        {
+            get
+            {
+                if (account == null)
+                {
+                    path = Path.GetFullPath(Environment.GetEnvironmentVariable("PLAYFAB_STANDIN_FILE") ?? "playfab-standin.json");
+                    account = File.Exists(path) ? JsonConvert.DeserializeObject<Account>(File.ReadAllText(path)) : new Account();
+                }
+                return account;
+            }
+        }
+
+        internal static void Save()
+        {
+            File.WriteAllText(path, JsonConvert.SerializeObject(account, Formatting.Indented));
+        }
+
+        internal static DateTime Now
+        {
+            get { return startUtc.AddSeconds(UnityEngine.Time.time); }
+        }
+
+        /// <summary>Title data from PlayFab/title-data.json, embedded in this assembly.</summary>
+        internal static Dictionary<string, string> TitleData
+        {
+            get
+            {
+                if (titleData == null)
+                {
+                    using (Stream s = typeof(PlayFabStandIn).Assembly.GetManifestResourceStream("PlayFab.title-data.json"))
+                    using (StreamReader r = new StreamReader(s))
+                    {
+                        titleData = JsonConvert.DeserializeObject<Dictionary<string, string>>(r.ReadToEnd());
+                    }
+                }
+                return titleData;
+            }
+        }
+    }
+
+    /// <summary>The stored account: what the server keeps for the one player.</summary>
+    internal class Account
+    {
+        public string PlayFabId;
+        public string CustomId;
+        public string DisplayName = "Player";
+        public Dictionary<string, string> UserData = new Dictionary<string, string>();
+        public Dictionary<string, string> ReadOnlyData = new Dictionary<string, string>();
+        public Dictionary<string, int> Statistics = new Dictionary<string, int>();
+        public Dictionary<string, int> VirtualCurrency = new Dictionary<string, int>() { { PlayFabStandIn.Derium, 0 } };
+        public List<string> Inventory = new List<string>();
+    }
+}

@@ -1,0 +1,42 @@
+// Stand-in for TextMeshPro (TMP_Text, TextMeshProUGUI, TMP_InputField) so the game's scripts run
+// without Unity. Not the real TextMeshPro: the components keep the text the scripts set.
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    /// <summary>The base of TextMeshPro's text components; where the scene would hold one, a
+    /// TextMeshProUGUI is added.</summary>
+    public abstract class TMP_Text : MaskableGraphic
+    {
+        public string text = "";
+        public float fontSize = 36;
+    }
+
+    public class TextMeshProUGUI : TMP_Text { }
+
+    public class TMP_InputField : Selectable
+    {
+        public class OnChangeEvent : UnityEvent<string> { }
+        public class SubmitEvent : UnityEvent<string> { }
+
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        string _text = "";
+
+        public string text
+        {
+            get => _text;
+            set
+            {
+                value ??= "";
+                if (_text == value) return;
+                _text = value;
+                onValueChanged.Invoke(value);
+            }
+        }
+
+        public bool isFocused { get; internal set; }
+    }
+}
