@@ -44,6 +44,7 @@ public static class GameHost
             EngineHost.AddComponentWithoutAwake(scripts, t);
         WireScene(scripts);
         EngineHost.RunAwake();
+        WirePrefabs(scripts);
         EngineHost.RunStart();
         return scripts;
     }
@@ -61,6 +62,23 @@ public static class GameHost
         var presets = scripts.GetComponent<FormationPresets>();
         presets.PresetInputs = new TMP_InputField[4];
         presets.loadButtons = new GameObject[4];
+    }
+
+    /// <summary>What the prefabs and scene objects hold that the scripts never add themselves
+    /// and that the stand-in's blank objects lack: the Pin prefab's components and tag, the
+    /// formation slot prefab's tag and the boosters' tag (the drop rules read the tags).</summary>
+    static void WirePrefabs(GameObject scripts)
+    {
+        var pin = (GameObject)Resources.Load("Pin");
+        pin.tag = "Bola1";
+        foreach (var t in new[] { typeof(Image), typeof(PinInformation), typeof(Draggable), typeof(BallAttack), typeof(DobleClick),
+                     typeof(Button), typeof(CircleCollider2D), typeof(Rigidbody2D), typeof(VerticalLayoutGroup) })
+            pin.AddComponent(t);
+        var slot = scripts.GetComponent<FormationsLogic>().emptyPinPrefab;
+        slot.tag = "EmptyPin";
+        slot.AddComponent<EmptyPinFormation>();
+        for (int i = 1; i <= 3; i++)
+            GameObject.Find("Tablero/BosterContainer/" + i).tag = "Boster";
     }
 
     /// <summary>Runs one command line and returns what it printed.</summary>
@@ -191,7 +209,8 @@ public static class GameHost
         var comp = scripts == null ? null : EngineHost.Components(scripts).FirstOrDefault(c => c.GetType().Name == compName);
         if (comp == null) { o.WriteLine("error: no component " + compName + " on Scripts"); return; }
         var methods = comp.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-            .Where(m => m.Name == methodName && m.GetParameters().Length == args.Length).ToList();
+            .Where(m => m.Name == methodName && m.GetParameters().Length >= args.Length &&
+                        m.GetParameters().Count(p => !p.IsOptional) <= args.Length).ToList();
         if (methods.Count == 0) { o.WriteLine("error: no public method " + compName + "." + methodName + " taking " + args.Length + " argument(s)"); return; }
         foreach (var m in methods)
         {
@@ -215,6 +234,7 @@ public static class GameHost
         for (int i = 0; i < ps.Length; i++)
         {
             Type t = ps[i].ParameterType;
+            if (i >= args.Length) { values[i] = ps[i].DefaultValue; continue; }
             try
             {
                 if (t == typeof(string)) values[i] = args[i];

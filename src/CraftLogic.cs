@@ -99,7 +99,6 @@ public class CraftLogic : MonoBehaviour
                 g.name = c.ID.ToString();
                 g.transform.Find("Nombre").GetComponent<Text>().text = c.NAME;
                 g.transform.Find("Img").GetComponent<Image>().sprite = ch.rewImages[c.IMG];
-                g.transform.Find("Mats").GetComponent<Text>().text = GetMatsText(c);
                 int id = c.ID;
                 g.transform.Find("Start").GetComponent<Button>().onClick.AddListener(() => StartCraft(id));
                 craftsGO.Add(g);
@@ -205,15 +204,15 @@ public class CraftLogic : MonoBehaviour
     {
         int[] ids = GetMatIDs(c);
         double[] ams = GetMatAms(c);
-        string s = "";
+        List<string> s = new List<string>();
         for (int i = 0; i < ids.Length; i++)
         {
             if (ids[i] > 0)
             {
-                s += sdb.MatsDataList[ids[i]].NOMBRE + " x" + bn.DoubleNoDec(ams[i]) + "\n";
+                s.Add(sdb.MatsDataList[ids[i]].NOMBRE + " x" + bn.DoubleNoDec(ams[i]));
             }
         }
-        return s;
+        return string.Join("\n", s);
     }
 
     /// <summary>
@@ -362,6 +361,8 @@ public class CraftLogic : MonoBehaviour
                 continue;
             }
 
+            // Amounts follow bonusCraftCost, which the trophies change.
+            g.transform.Find("Mats").GetComponent<Text>().text = GetMatsText(c);
             Text tiempo = g.transform.Find("Tiempo").GetComponent<Text>();
             GameObject start = g.transform.Find("Start").gameObject;
             if (cs.IS_CRAFTING)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -68,6 +69,19 @@ public class Season : MonoBehaviour
         CreateSeasonTree();
         HideDismPins();
         HideAutoDismOpt();
+        StartCoroutine(UpdateTextsCR());
+    }
+
+    // The counters rise during play with no call here, so the summary and the pools are refreshed
+    // every few seconds. The wait comes first: the achievements exist only after their Start.
+    IEnumerator UpdateTextsCR()
+    {
+        while (true)
+        {
+            yield return new WaitForSeconds(5);
+            UpdateResumenTotalSP();
+            UpdateTempValues();
+        }
     }
 
     private void Update()

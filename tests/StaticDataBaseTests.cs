@@ -1,9 +1,50 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using PlayFab;
+using UnityEngine;
 using Xunit;
 
 public class StaticDataBaseTests
 {
+    // A new game's first minute: the tutorial's Alpha comes from this content, charges the first
+    // mob in The Beginning and its kills fill the Chikara bar for a second, named pin.
+    [Fact]
+    public void ANewGameChargesTheFirstMobAndClaimsANamedPin()
+    {
+        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", Path.Combine(Path.GetTempPath(), "sdb-test-" + Guid.NewGuid() + ".json"));
+        PlayFabStandIn.Reset();
+        GameObject scripts = GameHost.Boot();
+        StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
+        Main m = scripts.GetComponent<Main>();
+        GameHost.Execute("wait 2");
+        Assert.Contains("Mutated Lamp", GameHost.Execute("show Levels/mobName"));
+
+        // Tutorial steps 1-3, then its two chests: the Alpha Pin and The Beginning.
+        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
+        GameHost.Execute("call Chests.ClaimChest");
+        GameHost.Execute("call Chests.CloseChest");
+        GameHost.Execute("call Chests.ClaimChest");
+        PinInformation alpha = GameObject.Find("Tablero/bc/bcmask/BolasContainer/Pin_1").GetComponent<PinInformation>();
+        Assert.Equal("Alpha", alpha.PIN_NAME);
+        Assert.Equal(1, alpha.PIN_LEVEL);
+        Assert.Equal(sdb.PinsList[1].PIN_VALUE, alpha.PIN_DAMAGE_BASE);
+        Assert.Equal(sdb.PinsList[1].CD, alpha.PIN_CD);
+        Assert.Equal(1, sdb.OwnedFormationsList[0].LEVEL);
+
+        GameHost.Execute("call FormationsLogic.BuildEmptyFormation 0");
+        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
+        Assert.True(alpha.IS_IN_FORMATION);
+        GameHost.Execute("wait 40");
+        Assert.True(sdb.KillsList[1].MATADOS >= 5);
+        Assert.Contains("100.0%", GameHost.Execute("show SpawnBalls/tSpawn"));
+
+        GameHost.Execute("call SpawnBalls.ClaimSpawn");
+        Assert.Equal(2, sdb.NewPins[1].AM);
+        Assert.Contains("name  text=\"Alpha\"", GameHost.Execute("show Tablero/bc/bcmask/BolasContainer/Pin_1"));
+    }
+
     // The scripts index every list by id and save the save-state lists by position next to their
     // static twins, so entry i must have ID i and twin lists must have the same length.
     [Fact]

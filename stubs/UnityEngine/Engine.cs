@@ -172,14 +172,22 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- components
 
-        internal static Type Concrete(Type type)
+        static readonly Dictionary<Type, Type> concrete = new Dictionary<Type, Type>();
+
+        // For an abstract component type, a plain concrete one from its assembly (by name:
+        // BoxCollider2D for Collider2D, TextMeshProUGUI for TMP_Text); null when there is none.
+        static Type TryConcrete(Type type)
         {
             if (!type.IsAbstract) return type;
-            var sub = type.Assembly.GetTypes()
-                .Where(t => !t.IsAbstract && type.IsAssignableFrom(t))
-                .OrderBy(t => t.Name, StringComparer.Ordinal).FirstOrDefault();
-            return sub ?? throw new ArgumentException("No concrete component for " + type.Name);
+            if (!concrete.TryGetValue(type, out var sub))
+                concrete[type] = sub = type.Assembly.GetTypes()
+                    .Where(t => !t.IsAbstract && type.IsAssignableFrom(t))
+                    .OrderBy(t => t.Name, StringComparer.Ordinal).FirstOrDefault();
+            return sub;
         }
+
+        internal static Type Concrete(Type type) =>
+            TryConcrete(type) ?? throw new ArgumentException("No concrete component for " + type.Name);
 
         internal static Component AddComponent(GameObject g, Type type, bool fill)
         {
@@ -250,11 +258,13 @@ namespace UnityEngine
         // scene-wired, so only ones with a parameterless constructor are filled.
         static bool IsFillable(Type t) =>
             t == typeof(GameObject) || t == typeof(Sprite) || t == typeof(Material) ||
-            (typeof(Component).IsAssignableFrom(t) && Concrete(t).GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null);
+            (typeof(Component).IsAssignableFrom(t) && TryConcrete(t)?.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null);
 
         /// <summary>A component's null serialized fields (not [HideInInspector]) of GameObject,
         /// Component, Sprite or Material type, and its null or empty arrays of those, get blank
-        /// objects, as the scene would have wired them.</summary>
+        /// objects, as the scene would have wired them; its other null serialized fields of
+        /// string, array, List or [Serializable] class type get empty values, as Unity's
+        /// serializer gives them.</summary>
         static void FillFields(Component c)
         {
             // A component type met again while filling its own fields is left unfilled there.
@@ -269,8 +279,16 @@ namespace UnityEngine
             {
                 foreach (var f in ty.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!IsSerialized(f) || f.IsDefined(typeof(HideInInspector), false)) continue;
+                    if (!IsSerialized(f)) continue;
                     Type ft = f.FieldType;
+                    if (!IsFillable(ft) && !(ft.IsArray && IsFillable(ft.GetElementType())))
+                    {
+                        // As Unity's serializer: a serialized string, array, list or
+                        // [Serializable] class field is never null.
+                        if (f.GetValue(c) is null && SerializedDefault(ft, 0) is object v) f.SetValue(c, v);
+                        continue;
+                    }
+                    if (f.IsDefined(typeof(HideInInspector), false)) continue;
                     if (IsFillable(ft))
                     {
                         if (f.GetValue(c) is null) f.SetValue(c, Blank(c, ft, f.Name));
@@ -290,6 +308,25 @@ namespace UnityEngine
             }
         }
 
+        static bool IsSerializableClass(Type t) =>
+            t.IsClass && !t.IsAbstract && !t.IsGenericType && !typeof(Object).IsAssignableFrom(t) &&
+            !typeof(Delegate).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly &&
+            t.IsDefined(typeof(SerializableAttribute), false);
+
+        static object SerializedDefault(Type t, int depth)
+        {
+            if (t == typeof(string)) return "";
+            if (t.IsArray && t.GetArrayRank() == 1) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            if (!IsSerializableClass(t) || depth > 6) return null;
+            object o = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null
+                ? Activator.CreateInstance(t, true)
+                : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                if (IsSerialized(f) && f.GetValue(o) is null && SerializedDefault(f.FieldType, depth + 1) is object v) f.SetValue(o, v);
+            return o;
+        }
+
         static object Blank(Component owner, Type type, string name)
         {
             if (type == typeof(Sprite)) return new Sprite { name = name };
@@ -307,6 +344,11 @@ namespace UnityEngine
                 // A prefab field gets a blank prefab, not in the scene (as Resources.Load's).
                 g = new GameObject(name, true);
                 everything.Add(g);
+            }
+            else if (owner.transform.root.go.isPrefabAsset)
+            {
+                // On a prefab, the blank object is part of the prefab, so each copy has its own.
+                g = NewChild(owner.transform, name);
             }
             else
             {

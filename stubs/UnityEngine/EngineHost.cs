@@ -20,10 +20,13 @@ namespace UnityEngine
     /// <item>a component, when created, gets its null serialized fields (public or
     /// [SerializeField], not [HideInInspector]) of GameObject, Component, Sprite or Material
     /// type filled with blank objects, its null or empty arrays of those with 300 blank
-    /// elements, and the null elements of an array the host sized. A game component the "Scripts" object holds is used as it is; other blank
+    /// elements, and the null elements of an array the host sized; as Unity's serializer does,
+    /// its null serialized strings, arrays, lists and [Serializable] class fields get empty
+    /// values. A game component the "Scripts" object holds is used as it is; other blank
     /// objects sit under a root named after the component (Main/_notifContainer); blank sprites
     /// are named after field and index (PinsImages[12]). A field whose name says "prefab" gets a
-    /// blank prefab, not in the scene.</item>
+    /// blank prefab, not in the scene; a component on a prefab gets its blank objects as
+    /// children of its own object, so each copy has its own.</item>
     /// </list>
     /// One frame is 1/30 s of game time; time moves only when the host steps frames.
     /// </summary>
@@ -206,16 +209,19 @@ namespace UnityEngine
             Step();
             if (data.pointerDrag == null) return true;
 
-            if (Collides(dragged) && Collides(target))
-            {
-                Collide(dragged, target);
-                Collide(target, dragged);
-            }
+            if (Collides(dragged) && Collides(target)) Collide(dragged, target);
             Step();
             if (data.pointerDrag == null) return true;
 
             Execute<IEndDragHandler>(dragged, h => h.OnEndDrag(data));
             return true;
+        }
+
+        /// <summary>Delivers OnCollisionEnter2D between the two objects, to each one's scripts.</summary>
+        public static void Collide(GameObject a, GameObject b)
+        {
+            SendCollision(a, b);
+            SendCollision(b, a);
         }
 
         static bool Collides(GameObject g)
@@ -224,7 +230,7 @@ namespace UnityEngine
             return colliders.Count == 0 || colliders.Any(c => c.enabled);
         }
 
-        static void Collide(GameObject g, GameObject other)
+        static void SendCollision(GameObject g, GameObject other)
         {
             if (g.destroyed || other.destroyed) return;
             foreach (var mb in g.components.OfType<MonoBehaviour>().Where(m => m.awoken && !m.destroyed).ToList())
