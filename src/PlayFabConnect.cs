@@ -5,7 +5,6 @@ using PlayFab;
 using PlayFab.ClientModels;
 using TMPro;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Connects the game to its server: signs in, loads the saved keys, saves, and makes the Derium
@@ -41,6 +40,7 @@ public class PlayFabConnect : MonoBehaviour
     private LogrosLogic logros;
     private FormationPresets pres;
     private FilterBag filt;
+    private CraftLogic craft;
 
     // Compra con dinero real en curso (PlayFabSteamIAPCurrency la pone a false al terminar)
     public static bool comprando = false;
@@ -118,6 +118,7 @@ public class PlayFabConnect : MonoBehaviour
         logros = s.GetComponent<LogrosLogic>();
         pres = s.GetComponent<FormationPresets>();
         filt = s.GetComponent<FilterBag>();
+        craft = s.GetComponent<CraftLogic>();
     }
 
     void Start()
@@ -203,6 +204,7 @@ public class PlayFabConnect : MonoBehaviour
         pres.InitPreset();
         filt.LoadFilter();
         syn.CreateMachinesInvoked();
+        craft.CreateCraftList();
 
         // Leaders, unlocks and the fight where the save left it
         l.CreateBossesList();

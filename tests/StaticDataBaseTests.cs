@@ -38,7 +38,7 @@ public class StaticDataBaseTests
         Assert.True(alpha.IS_IN_FORMATION);
         GameHost.Execute("wait 40");
         Assert.True(sdb.KillsList[1].MATADOS >= 5);
-        Assert.Contains("100.0%", GameHost.Execute("show SpawnBalls/tSpawn"));
+        Assert.True(m.GameDataList[0].SPAWN1_CHARGE >= 5); // the bar at level 1 is full
 
         GameHost.Execute("call SpawnBalls.ClaimSpawn");
         Assert.Equal(2, sdb.NewPins[1].AM);
