@@ -21,6 +21,7 @@ public class ButtonsFunctions : MonoBehaviour
     private Valentines val;
     private ChristEvent chr;
     private Utilities u;
+    private BigNumbers bn;
 
     // Main menu panels. The lock over each menu button is in Levels.CheckProgressUnlocks.
     public CanvasGroup boostCG;
@@ -65,6 +66,8 @@ public class ButtonsFunctions : MonoBehaviour
     public Image hpBarButImg;
     public Image cdButImg;
     public Image autoPickAc;
+    // The number format option shows a sample number in the chosen format.
+    public TMP_Text textFormatText;
 
     private List<GameObject> pinsSortList = new List<GameObject>();
 
@@ -82,6 +85,7 @@ public class ButtonsFunctions : MonoBehaviour
         val = scriptObject.GetComponent<Valentines>();
         chr = scriptObject.GetComponent<ChristEvent>();
         u = scriptObject.GetComponent<Utilities>();
+        bn = scriptObject.GetComponent<BigNumbers>();
     }
 
     void Start()
@@ -339,6 +343,17 @@ public class ButtonsFunctions : MonoBehaviour
     {
         main.GameDataList[0].AUTO_PICK = !main.GameDataList[0].AUTO_PICK;
         UpdateToggleImg(main.GameDataList[0].AUTO_PICK, autoPickAc);
+        sl.SaveData();
+    }
+
+    /// <summary>
+    /// Cycles the number format through BigNumbers' three suffix lists: 1 K/M/B (a new game's),
+    /// 2 a/b/c, 3 e3/e6/e9. Texts take the new format as they are next refreshed.
+    /// </summary>
+    public void ToggleTextFormat()
+    {
+        main.GameDataList[0].TEXT_FORMAT = main.GameDataList[0].TEXT_FORMAT % 3 + 1;
+        textFormatText.text = bn.FormatearTexto(1234567);
         sl.SaveData();
     }
     #endregion

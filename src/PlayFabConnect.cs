@@ -185,6 +185,8 @@ public class PlayFabConnect : MonoBehaviour
         if (data.TryGetValue("NewSeason", out rec)) sl.LoadNewSeason(rec.Value); else newSeasonLoaded = true;
         if (data.TryGetValue("NewDerium", out rec)) sl.LoadNewDerium(rec.Value); else newDeriumLoaded = true;
         if (data.TryGetValue("NewTower", out rec)) sl.LoadNewTower(rec.Value); else newTowerLoaded = true;
+        // A new game has no save for SetForm to build the selected formation's slots from
+        if (isNewGame) f.BuildEmptyFormation(m.GameDataList[0].SELECTED_FORMATION);
 
         GetUserInventory();
 

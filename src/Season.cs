@@ -22,6 +22,8 @@ public class Season : MonoBehaviour
     private SpawnBalls spawn;
     private SynthLogic syn;
     private PrestigeLogic prestige;
+    private CraftLogic craft;
+    private EventSkin skin;
 
     // Bonuses, neutral while nothing is bought. SeasonBonuses recomputes them.
     public double magnet = 1, replicate = 0, cellsEfi = 1, cellsCap = 1, offEffi = 1, greekBob = 1, towerExtraChikara = 1, nano = 1;
@@ -36,6 +38,13 @@ public class Season : MonoBehaviour
     public bool confirmDismantle, pulsadoCTRL, pulsadoSHIFT;
 
     public CanvasGroup critCG, aFuseCG, aAdv, DismPinsCG, autoDismOptCG;
+
+    // Option toggles on those panels: the image shows craft.activatedImg[1] when on and [0] when
+    // off. AUTOF and AUTO_PROG show EventSkin's autofuseActivado and autoAdvanceF/T instead.
+    public Image critImg;
+    public Image autoPartImg, autoCoreImg, autoCore10Img, autoBubImg, autoLeafImg, autoAlchImg, autoHealImg, autoWishImg, autoScrapImg, autoFullImg;
+    public Image autoAsImg, autoDesImg, autoSpawnImg;
+    public Image romperSwImg, romperBubImg, romperLeaImg, romperWishImg, romperCellImg, romperFpImg;
 
     public GameObject nodePrefab;
     public GameObject treeContainer;
@@ -61,6 +70,8 @@ public class Season : MonoBehaviour
         spawn = scripts.GetComponent<SpawnBalls>();
         syn = scripts.GetComponent<SynthLogic>();
         prestige = scripts.GetComponent<PrestigeLogic>();
+        craft = scripts.GetComponent<CraftLogic>();
+        skin = scripts.GetComponent<EventSkin>();
     }
 
     void Start()
@@ -327,6 +338,157 @@ public class Season : MonoBehaviour
         tempValuesText.text = string.Format("{0,-20}{1,-12}\n", "Souls: ", bn.DoubleNoDec(gd.TEMP_S));
         tempValuesText.text += string.Format("{0,-20}{1,-12}\n", "Cells: ", bn.DoubleNoDec(gd.TEMP_C));
         tempValuesText.text += string.Format("{0,-20}{1,-12}", "Formation Points: ", bn.DoubleNoDec(gd.TEMP_FP));
+    }
+    #endregion
+
+    #region OPTIONS
+    // The toggles on Season's panels, as ButtonsFunctions' option toggles: flip the flag, show it,
+    // save. Critical fusion and the autofuse sets are on critCG and aFuseCG, auto advance on aAdv,
+    // the auto-dismantle pins on autoDismOptCG.
+    void ShowAndSave(bool b, Image img)
+    {
+        img.sprite = b ? craft.activatedImg[1] : craft.activatedImg[0];
+        sl.SaveData();
+    }
+
+    public void ToggleAutoFuse()
+    {
+        GameDataSave gd = main.GameDataList[0];
+        gd.AUTOF = !gd.AUTOF;
+        skin.autofuseActivado.gameObject.SetActive(gd.AUTOF);
+        // Main's loop ends once AUTOF is off, so turning it on starts it again.
+        if (gd.AUTOF)
+            ;
+        sl.SaveData();
+    }
+
+    public void ToggleAutoAdvance()
+    {
+        GameDataSave gd = main.GameDataList[0];
+        gd.AUTO_PROG = !gd.AUTO_PROG;
+        skin.autoAdvanceT.gameObject.SetActive(gd.AUTO_PROG);
+        skin.autoAdvanceF.gameObject.SetActive(!gd.AUTO_PROG);
+        sl.SaveData();
+    }
+
+    public void ToggleCrit()
+    {
+        main.GameDataList[0].CRIT = !main.GameDataList[0].CRIT;
+        ShowAndSave(main.GameDataList[0].CRIT, critImg);
+    }
+
+    public void ToggleAutoPart()
+    {
+        main.GameDataList[0].AUTOPART = !main.GameDataList[0].AUTOPART;
+        ShowAndSave(main.GameDataList[0].AUTOPART, autoPartImg);
+    }
+
+    public void ToggleAutoCore()
+    {
+        main.GameDataList[0].AUTOCORE = !main.GameDataList[0].AUTOCORE;
+        ShowAndSave(main.GameDataList[0].AUTOCORE, autoCoreImg);
+    }
+
+    public void ToggleAutoCore10()
+    {
+        main.GameDataList[0].AUTOCORE10 = !main.GameDataList[0].AUTOCORE10;
+        ShowAndSave(main.GameDataList[0].AUTOCORE10, autoCore10Img);
+    }
+
+    public void ToggleAutoBub()
+    {
+        main.GameDataList[0].AUTOBUB = !main.GameDataList[0].AUTOBUB;
+        ShowAndSave(main.GameDataList[0].AUTOBUB, autoBubImg);
+    }
+
+    public void ToggleAutoLeaf()
+    {
+        main.GameDataList[0].AUTOLEAF = !main.GameDataList[0].AUTOLEAF;
+        ShowAndSave(main.GameDataList[0].AUTOLEAF, autoLeafImg);
+    }
+
+    public void ToggleAutoAlch()
+    {
+        main.GameDataList[0].AUTOALCH = !main.GameDataList[0].AUTOALCH;
+        ShowAndSave(main.GameDataList[0].AUTOALCH, autoAlchImg);
+    }
+
+    public void ToggleAutoHeal()
+    {
+        main.GameDataList[0].AUTOHEAL = !main.GameDataList[0].AUTOHEAL;
+        ShowAndSave(main.GameDataList[0].AUTOHEAL, autoHealImg);
+    }
+
+    public void ToggleAutoWish()
+    {
+        main.GameDataList[0].AUTOWISH = !main.GameDataList[0].AUTOWISH;
+        ShowAndSave(main.GameDataList[0].AUTOWISH, autoWishImg);
+    }
+
+    public void ToggleAutoScrap()
+    {
+        main.GameDataList[0].AUTOSCRAP = !main.GameDataList[0].AUTOSCRAP;
+        ShowAndSave(main.GameDataList[0].AUTOSCRAP, autoScrapImg);
+    }
+
+    public void ToggleAutoFull()
+    {
+        main.GameDataList[0].AUTOFULL = !main.GameDataList[0].AUTOFULL;
+        ShowAndSave(main.GameDataList[0].AUTOFULL, autoFullImg);
+    }
+
+    public void ToggleAutoSortAs()
+    {
+        main.GameDataList[0].AUTOAS = !main.GameDataList[0].AUTOAS;
+        ShowAndSave(main.GameDataList[0].AUTOAS, autoAsImg);
+    }
+
+    public void ToggleAutoSortDes()
+    {
+        main.GameDataList[0].AUTODES = !main.GameDataList[0].AUTODES;
+        ShowAndSave(main.GameDataList[0].AUTODES, autoDesImg);
+    }
+
+    public void ToggleAutoSpawn()
+    {
+        main.GameDataList[0].AUTO_SPAWN = !main.GameDataList[0].AUTO_SPAWN;
+        ShowAndSave(main.GameDataList[0].AUTO_SPAWN, autoSpawnImg);
+    }
+
+    public void ToggleAutoRomperSW()
+    {
+        main.GameDataList[0].AUTO_ROMPER_SW = !main.GameDataList[0].AUTO_ROMPER_SW;
+        ShowAndSave(main.GameDataList[0].AUTO_ROMPER_SW, romperSwImg);
+    }
+
+    public void ToggleAutoRomperBub()
+    {
+        main.GameDataList[0].AUTO_ROMPER_BUB = !main.GameDataList[0].AUTO_ROMPER_BUB;
+        ShowAndSave(main.GameDataList[0].AUTO_ROMPER_BUB, romperBubImg);
+    }
+
+    public void ToggleAutoRomperLea()
+    {
+        main.GameDataList[0].AUTO_ROMPER_LEA = !main.GameDataList[0].AUTO_ROMPER_LEA;
+        ShowAndSave(main.GameDataList[0].AUTO_ROMPER_LEA, romperLeaImg);
+    }
+
+    public void ToggleAutoRomperWish()
+    {
+        main.GameDataList[0].AUTO_ROMPER_WISH = !main.GameDataList[0].AUTO_ROMPER_WISH;
+        ShowAndSave(main.GameDataList[0].AUTO_ROMPER_WISH, romperWishImg);
+    }
+
+    public void ToggleAutoRomperCell()
+    {
+        main.GameDataList[0].AUTO_ROMPER_CELL = !main.GameDataList[0].AUTO_ROMPER_CELL;
+        ShowAndSave(main.GameDataList[0].AUTO_ROMPER_CELL, romperCellImg);
+    }
+
+    public void ToggleAutoRomperFP()
+    {
+        main.GameDataList[0].AUTO_ROMPER_FP = !main.GameDataList[0].AUTO_ROMPER_FP;
+        ShowAndSave(main.GameDataList[0].AUTO_ROMPER_FP, romperFpImg);
     }
     #endregion
 

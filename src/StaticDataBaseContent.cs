@@ -8,7 +8,7 @@ using UnityEngine;
 // entry i has ID i; the save lists start empty: nothing owned, nothing bought, every counter 0.
 public partial class StaticDataBase : MonoBehaviour {
 
-    // count entries, entry i made by make(i): for lists that are the same plain entry for every id.
+    // A list of count entries, entry i made by make(i): for lists that hold the same plain entry for every id.
     static List<T> Fill<T>(int count, Func<int, T> make) {
         List<T> l = new List<T>();
         for (int i = 0; i < count; i++) l.Add(make(i));
@@ -415,9 +415,9 @@ public partial class StaticDataBase : MonoBehaviour {
         new FormationsData("Formation 31", 31, "Normal", "0 0 0 0 0 0 0 0 0 0 1 3", "11 11 11 10", ""),
         new FormationsData("Formation 32", 32, "Unique", "0 0 0 0 0 0 0 0 0 0 2 6", "11 11 11 11 11 11 10 10", ""),
     };
-    // Not owned (LEVEL 0) until unlocked; PINS = the slots, LISTA one "0" (empty) per slot.
+    // Not owned (LEVEL 0) until unlocked, but for the first formation (LEVEL 1 = shown Lv.0); PINS = the slots, LISTA one "0" (empty) per slot.
     public List<FormationsOwned> OwnedFormationsList = new List<FormationsOwned>{
-        new FormationsOwned(0, 0, 4, "0 0 0 0"),
+        new FormationsOwned(0, 1, 4, "0 0 0 0"),
         new FormationsOwned(1, 0, 5, "0 0 0 0 0"),
         new FormationsOwned(2, 0, 5, "0 0 0 0 0"),
         new FormationsOwned(3, 0, 5, "0 0 0 0 0"),

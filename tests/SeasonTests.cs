@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using PlayFab;
 using UnityEngine;
 using Xunit;
@@ -90,5 +91,34 @@ public class SeasonTests
         Assert.Equal(7, sdb.TunedSaveDataList[0].DAMAGE);
         Assert.Equal(1, gd.FIGHTING_MOB_ID);
         Assert.False(levels.confirmResetButton.activeSelf);
+    }
+
+    [Fact]
+    public void AutoFuseToggleStartsTheLoopThatFusesAPairAfterAutoFtime()
+    {
+        Boot();
+        SpawnBalls spawn = scripts.GetComponent<SpawnBalls>();
+        m.GameDataList[0].TEMP_SP = 21;
+        GameHost.Execute("click Season/treeContainer/0");
+        GameHost.Execute("click Season/treeContainer/28");
+        Assert.True(season.GetSeason(28));
+        // Two Core I (109) pins, whose set's autofuse flag is on; they fuse into E2XV (110).
+        m.GameDataList[0].AUTOCORE = true;
+        spawn.SpawnBall(109, 0, false, false, false, false, 0, false);
+        spawn.SpawnBall(109, 0, false, false, false, false, 0, false);
+        Func<int, int> count = id => spawn.container.transform.Cast<Transform>().Count(t => t.GetComponent<PinInformation>().PIN_ID == id);
+
+        // A new game has AUTOF on: off, the loop stops and nothing fuses.
+        GameHost.Execute("call Season.ToggleAutoFuse");
+        Assert.False(m.GameDataList[0].AUTOF);
+        GameHost.Execute("wait " + (season.autoFtime + 1));
+        Assert.Equal(2, count(109));
+
+        // On again, the loop runs again and fuses the pair.
+        GameHost.Execute("call Season.ToggleAutoFuse");
+        Assert.True(m.GameDataList[0].AUTOF);
+        GameHost.Execute("wait " + (season.autoFtime + 1));
+        Assert.Equal(0, count(109));
+        Assert.Equal(1, count(110));
     }
 }

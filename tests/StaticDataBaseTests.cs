@@ -33,7 +33,6 @@ public class StaticDataBaseTests
         Assert.Equal(sdb.PinsList[1].CD, alpha.PIN_CD);
         Assert.Equal(1, sdb.OwnedFormationsList[0].LEVEL);
 
-        GameHost.Execute("call FormationsLogic.BuildEmptyFormation 0");
         GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
         Assert.True(alpha.IS_IN_FORMATION);
         GameHost.Execute("wait 40");
