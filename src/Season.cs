@@ -358,7 +358,7 @@ public class Season : MonoBehaviour
         skin.autofuseActivado.gameObject.SetActive(gd.AUTOF);
         // Main's loop ends once AUTOF is off, so turning it on starts it again.
         if (gd.AUTOF)
-            ;
+            main.StartAutoFuseTimer();
         sl.SaveData();
     }
 
