@@ -66,9 +66,12 @@ public static class GameHost
 
     /// <summary>What the prefabs and scene objects hold that the scripts never add themselves
     /// and that the stand-in's blank objects lack: the Pin prefab's components and tag, the
-    /// formation slot prefab's tag and the boosters' tag (the drop rules read the tags).</summary>
+    /// formation slot prefab's tag and the boosters' tag (the drop rules read the tags); the tower
+    /// floor prefab's hover that shows its info and fight button; the map panel and its zones.</summary>
     static void WirePrefabs(GameObject scripts)
     {
+        // The Christmas board tells hidden cells by the name of their sprite
+        scripts.GetComponent<Christmas20>().minisprite[0].name = "unknownMaterial";
         var pin = (GameObject)Resources.Load("Pin");
         pin.tag = "Bola1";
         foreach (var t in new[] { typeof(Image), typeof(PinInformation), typeof(Draggable), typeof(BallAttack), typeof(DobleClick),
@@ -79,6 +82,15 @@ public static class GameHost
         slot.AddComponent<EmptyPinFormation>();
         for (int i = 1; i <= 3; i++)
             GameObject.Find("Tablero/BosterContainer/" + i).tag = "Boster";
+        var piso = scripts.GetComponent<TowerLogic>().PisoPrefab;
+        var hover = piso.AddComponent<ShowHideTowerInfo>();
+        hover.infoGO = piso.transform.Find("infoPanel").gameObject;
+        hover.fightBut = piso.transform.Find("showInfo/FightButton").gameObject;
+        // The map panel that ShowMap opens (its fog is Map/MapPanel/MapImg/nieblas) and its
+        // zones "1".."12", which preview and travel on hover and click.
+        scripts.GetComponent<ButtonsFunctions>().mapGO = GameObject.Find("Map");
+        for (int i = 1; i <= 12; i++)
+            GameObject.Find("Map/MapPanel/MapImg/" + i).AddComponent<MapClick>();
     }
 
     /// <summary>Runs one command line and returns what it printed.</summary>

@@ -187,6 +187,13 @@ public class PlayFabConnect : MonoBehaviour
         if (data.TryGetValue("NewTower", out rec)) sl.LoadNewTower(rec.Value); else newTowerLoaded = true;
         // A new game has no save for SetForm to build the selected formation's slots from
         if (isNewGame) f.BuildEmptyFormation(m.GameDataList[0].SELECTED_FORMATION);
+        // Event progress (SetUserData saves it with NewData), then the event panels built from it;
+        // a player with no Christmas save starts from the event's initial state
+        if (data.TryGetValue("Halloween", out rec)) hall.SetHallSaveString(rec.Value);
+        hall.SpawnPumpkins();
+        hall.UpdateFearTank();
+        cris.SetChSaveString(data.TryGetValue("Christmas20", out rec) ? rec.Value : cris.GetChSaveString());
+        val.CheckBought();
 
         GetUserInventory();
 
@@ -294,6 +301,12 @@ public class PlayFabConnect : MonoBehaviour
     #region Save
     public void SetUserData(Dictionary<string, string> data, bool showNotif = false)
     {
+        // The Halloween and Christmas progress goes with the main progress
+        if (data.ContainsKey("NewData"))
+        {
+            data["Halloween"] = hall.GetHallSaveString();
+            data["Christmas20"] = cris.GetChSaveString();
+        }
         PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = data },
             (result) =>
             {

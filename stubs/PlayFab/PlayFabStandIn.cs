@@ -27,12 +27,14 @@ namespace PlayFab
 
         /// <summary>
         /// Forgets the loaded account, so the next call re-reads PLAYFAB_STANDIN_FILE and its file;
-        /// restarts the server clock and answers real-money purchases unpaid again. For tests.
+        /// restarts the server clock, answers real-money purchases unpaid again and drops title data
+        /// set by SetTitleData. For tests.
         /// </summary>
         public static void Reset()
         {
             path = null;
             account = null;
+            titleData = null;
             startUtc = DateTime.UtcNow;
             RealMoneyPaid = false;
         }
@@ -58,6 +60,15 @@ namespace PlayFab
         internal static DateTime Now
         {
             get { return startUtc.AddSeconds(UnityEngine.Time.time); }
+        }
+
+        /// <summary>
+        /// Sets one title-data key until the next Reset, as the title's manager would on the server
+        /// (e.g. "runningEvent" to start an event). For tests.
+        /// </summary>
+        public static void SetTitleData(string key, string value)
+        {
+            TitleData[key] = value;
         }
 
         /// <summary>Title data from PlayFab/title-data.json, embedded in this assembly.</summary>

@@ -576,7 +576,9 @@ namespace UnityEngine
                 if (co.owner.destroyed || !co.owner.go.activeInHierarchy) { co.done = true; continue; }
                 if (frameCount < co.resumeFrame) continue;
                 if (co.waitFor != null && !co.waitFor.done) continue;
-                if (co.wakeTime >= 0 && time + 1e-9 < co.wakeTime) continue;
+                // 1e-4 s (far under a frame) absorbs the float delays' rounding: 0.1f is 0.1000000015,
+                // and three frames of 1/30 s must end a WaitForSeconds(0.1f) as they do in the engine
+                if (co.wakeTime >= 0 && time + 1e-4 < co.wakeTime) continue;
                 Advance(co);
             }
             coroutines.RemoveAll(c => c.done);
@@ -608,7 +610,7 @@ namespace UnityEngine
 
         static void TickInvokes()
         {
-            var due = invokes.Where(i => i.frame < frameCount && i.due <= time + 1e-9)
+            var due = invokes.Where(i => i.frame < frameCount && i.due <= time + 1e-4)
                 .OrderBy(i => i.due).ThenBy(i => i.seq).ToList();
             if (due.Count == 0) return;
             foreach (var i in due) invokes.Remove(i);
