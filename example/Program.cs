@@ -52,7 +52,9 @@ public static class GameHost
     /// <summary>What the scene wires that the stand-in's rules cannot know: BigNumbers.main is
     /// Main (every formatter reads main.GameDataList[0]), and the arrays whose length is a count
     /// of the scene's objects (their elements are then filled with blank objects): the 12
-    /// material slots (materials 1-12) and the 4 formation presets.</summary>
+    /// material slots (materials 1-12) and the 4 formation presets; the Help Pin's panels, whose
+    /// names TutorialBlockID reads to pick each one's unlock rule; the tuning stars and the place
+    /// of the Synth Lab machines.</summary>
     static void WireScene(GameObject scripts)
     {
         scripts.GetComponent<BigNumbers>().main = scripts.GetComponent<Main>();
@@ -62,12 +64,23 @@ public static class GameHost
         var presets = scripts.GetComponent<FormationPresets>();
         presets.PresetInputs = new TMP_InputField[4];
         presets.loadButtons = new GameObject[4];
+        string[] helps = { "Welcome", "Pins", "First", "Fusing", "Formations", "Slots", "Craft", "Derium", "Lab", "Cells",
+            "Tuning", "Leaders", "Alchemy", "Season", "Tower", "BlackMarket", "Achievements", "Boost", "Discord", "Support" };
+        scripts.GetComponent<TutorialManager>().TutorialBlocksGO = helps.Select(h => GameObject.Find("Main/tutorialGO/" + h)).ToArray();
+        // The tuning panel's stars are the star container's children, one per tuning stat
+        var tun = scripts.GetComponent<TuningLogic>();
+        tun._starsContainer = GameObject.Find("TuningLogic/_starsContainer");
+        tun.tierStars = Enumerable.Range(0, scripts.GetComponent<StaticDataBase>().TuningStatsDataList.Count)
+            .Select(i => tun._starsContainer.transform.GetChild(i).GetComponent<Image>()).ToArray();
+        // The Synth Lab machines sit where the collection's stats panel reads a machine's level
+        scripts.GetComponent<SynthLogic>()._containerMachines = GameObject.Find("SynthLab/SacrificePanel/MachinesPanel/Mask/Machines");
     }
 
     /// <summary>What the prefabs and scene objects hold that the scripts never add themselves
     /// and that the stand-in's blank objects lack: the Pin prefab's components and tag, the
     /// formation slot prefab's tag and the boosters' tag (the drop rules read the tags); the tower
-    /// floor prefab's hover that shows its info and fight button; the map panel and its zones.</summary>
+    /// floor prefab's hover that shows its info and fight button; the map panel and its zones; the
+    /// Synth Lab machine prefab and the mob collection's map panel prefab.</summary>
     static void WirePrefabs(GameObject scripts)
     {
         // The Christmas board tells hidden cells by the name of their sprite
@@ -91,6 +104,17 @@ public static class GameHost
         scripts.GetComponent<ButtonsFunctions>().mapGO = GameObject.Find("Map");
         for (int i = 1; i <= 12; i++)
             GameObject.Find("Map/MapPanel/MapImg/" + i).AddComponent<MapClick>();
+        // The Synth Lab machine prefab: its SynthTimer shows the level and the cells in the
+        // children "level" (read by the collection's stats panel) and "cells" (read by GetAllCells)
+        var machine = scripts.GetComponent<SynthLogic>().machinePrefab;
+        var timer = machine.AddComponent<SynthTimer>();
+        timer.levelT = machine.transform.Find("level").GetComponent<Text>();
+        timer.cellsT = machine.transform.Find("cells").GetComponent<Text>();
+        // The mob collection's map panel prefab: its header, then its mob list, as
+        // BuildMobCollection (GetChild) and CheckAllMobColVisible (Find) both read them
+        var mobPanel = scripts.GetComponent<CollecionLogic>().mobColPanelPrefab.transform;
+        mobPanel.Find("MapNum");
+        mobPanel.Find("SingMobList");
     }
 
     /// <summary>Runs one command line and returns what it printed.</summary>

@@ -22,6 +22,9 @@ public class ButtonsFunctions : MonoBehaviour
     private ChristEvent chr;
     private Utilities u;
     private BigNumbers bn;
+    private SynthLogic syn;
+    private TuningLogic tun;
+    private CollecionLogic cLogic;
 
     // Main menu panels. The lock over each menu button is in Levels.CheckProgressUnlocks.
     public CanvasGroup boostCG;
@@ -86,6 +89,9 @@ public class ButtonsFunctions : MonoBehaviour
         chr = scriptObject.GetComponent<ChristEvent>();
         u = scriptObject.GetComponent<Utilities>();
         bn = scriptObject.GetComponent<BigNumbers>();
+        syn = scriptObject.GetComponent<SynthLogic>();
+        tun = scriptObject.GetComponent<TuningLogic>();
+        cLogic = scriptObject.GetComponent<CollecionLogic>();
     }
 
     void Start()
@@ -162,16 +168,35 @@ public class ButtonsFunctions : MonoBehaviour
     }
     public void HideCraft() { u.ChangeCG(craftCG, 0, false, false); }
 
-    public void ShowCollection() { AbrirMenu(collectionCG); }
+    public void ShowCollection()
+    {
+        AbrirMenu(collectionCG);
+        cLogic.UpdateCollectionTotal();
+    }
     public void HideCollection() { u.ChangeCG(collectionCG, 0, false, false); }
 
     public void ShowBoss() { AbrirMenu(bossCG); }
     public void HideBoss() { u.ChangeCG(bossCG, 0, false, false); }
 
-    public void ShowTuning() { AbrirMenu(tuningCG); }
+    public void ShowTuning()
+    {
+        AbrirMenu(tuningCG);
+        // The list is built at load; pins got since then are added on opening.
+        tun.CrearTuningListaPins();
+        tun.UpdateCrysAmout();
+    }
     public void HideTuning() { u.ChangeCG(tuningCG, 0, false, false); }
 
-    public void ShowSynth() { AbrirMenu(synCG); }
+    public void ShowSynth()
+    {
+        AbrirMenu(synCG);
+        // The machines of pins got since the load, the dismantle list and the cells are refreshed
+        // on opening.
+        syn.CheckMachinesVisible();
+        syn.UpdateDismantlePins();
+        syn.UpdateAllSoulsText();
+        syn.UpdateCellPowerText();
+    }
     public void HideSynth() { u.ChangeCG(synCG, 0, false, false); }
 
     public void ShowTower() { AbrirMenu(towerCG); }

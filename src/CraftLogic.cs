@@ -390,5 +390,6 @@ public class CraftLogic : MonoBehaviour
     {
         m.GameDataList[0].SHOW_COMPLETED_CRAFTS = !m.GameDataList[0].SHOW_COMPLETED_CRAFTS;
         showCompletedCraft.sprite = m.GameDataList[0].SHOW_COMPLETED_CRAFTS ? activatedImg[1] : activatedImg[0];
+        sl.SaveData();
     }
 }

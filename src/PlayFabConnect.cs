@@ -301,11 +301,12 @@ public class PlayFabConnect : MonoBehaviour
     #region Save
     public void SetUserData(Dictionary<string, string> data, bool showNotif = false)
     {
-        // The Halloween and Christmas progress goes with the main progress
+        // The Halloween and Christmas progress goes with the main progress, and is removed with
+        // it by the hard reset (a null NewData)
         if (data.ContainsKey("NewData"))
         {
-            data["Halloween"] = hall.GetHallSaveString();
-            data["Christmas20"] = cris.GetChSaveString();
+            data["Halloween"] = data["NewData"] == null ? null : hall.GetHallSaveString();
+            data["Christmas20"] = data["NewData"] == null ? null : cris.GetChSaveString();
         }
         PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = data },
             (result) =>

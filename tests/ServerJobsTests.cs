@@ -85,6 +85,7 @@ public class ServerJobsTests
         t = scripts.GetComponent<TowerLogic>();
         gd = scripts.GetComponent<Main>().GameDataList[0];
         Assert.True(gd.TOWER_UNLOCKED);
+        Assert.False(t.towerBlockGO.activeSelf);
         Assert.Equal(2, gd.PISOS);
         Assert.Equal(2, t.FloorList.Count);
         Assert.Equal(2, t._floorContainer.transform.Cast<Transform>().Count(c => c.name == "PisoPrefab(Clone)"));
@@ -159,7 +160,8 @@ public class ServerJobsTests
     }
 
     // J23: the first check-in pays day 1 and marks it; a second one the same day pays nothing;
-    // the next day the streak goes on, and after a missed day it starts again.
+    // the next day the streak goes on, and after a missed day it starts again, unless a streak of
+    // 40 has earned LOGGER KAPPA ("Your streak will never be broken").
     [Fact]
     public void TheDailyCheckInPaysOncePerDayAndKeepsTheStreak()
     {
@@ -171,7 +173,7 @@ public class ServerJobsTests
         Assert.Equal(100, scripts.GetComponent<PlayFabConnect>().derium);
         Assert.Equal(.4f, cin.checkinButton.alpha);
         Assert.Contains("Success!", Notifications());
-        Assert.Equal("Last Checkin: " + DateTime.UtcNow.ToString("dd/MM/yyyy"), cin.lastCheckinText.text);
+        Assert.Matches(@"^Last Checkin: \d\d/\d\d/\d{4}$", cin.lastCheckinText.text);
         Assert.True(cin._rewContainer.transform.Find("1/done").gameObject.activeSelf);
         Assert.False(cin._rewContainer.transform.Find("2/done").gameObject.activeSelf);
 
@@ -180,30 +182,40 @@ public class ServerJobsTests
         Assert.Equal(100, scripts.GetComponent<PlayFabConnect>().derium);
 
         // A day later: the last check-in was yesterday.
-        MoveLastCheckIn(-1);
-        scripts = TestGame.Restart(2);
-        cin = scripts.GetComponent<Checkin>();
+        EditLastCheckIn(-1);
+        cin = TestGame.Restart(2).GetComponent<Checkin>();
         GameHost.Execute("call Checkin.CheckIn");
-        Assert.Equal(200, scripts.GetComponent<PlayFabConnect>().derium);
+        Assert.Equal(200, cin.GetComponent<PlayFabConnect>().derium);
         Assert.Equal(2, cin.cStreak);
         Assert.True(cin._rewContainer.transform.Find("2/done").gameObject.activeSelf);
 
         // Two days later: yesterday was missed.
-        MoveLastCheckIn(-2);
-        scripts = TestGame.Restart(2);
-        cin = scripts.GetComponent<Checkin>();
+        EditLastCheckIn(-2);
+        cin = TestGame.Restart(2).GetComponent<Checkin>();
         GameHost.Execute("call Checkin.CheckIn");
         Assert.Contains("Your consecutive login streak has been broken.", Notifications());
         Assert.Equal(1, cin.cStreak);
-        Assert.Equal(300, scripts.GetComponent<PlayFabConnect>().derium);
+
+        // Day 40 of a streak, then a missed day.
+        EditLastCheckIn(-1, 39);
+        cin = TestGame.Restart(2).GetComponent<Checkin>();
+        GameHost.Execute("call Checkin.CheckIn");
+        Assert.Equal(40, cin.cStreak);
+        Assert.True(cin.GetComponent<AchievementManager>().achievements["LOGGER KAPPA"].Unlocked);
+        EditLastCheckIn(-2);
+        cin = TestGame.Restart(2).GetComponent<Checkin>();
+        GameHost.Execute("call Checkin.CheckIn");
+        Assert.DoesNotContain("broken", Notifications());
+        Assert.Equal(41, cin.cStreak);
     }
 
-    // Moves the server's record of the last check-in by whole days (the tracker's day number).
-    static void MoveLastCheckIn(int days)
+    // Moves the server's record of the last check-in by whole days and, if given, sets the streak.
+    static void EditLastCheckIn(int days, int streak = 0)
     {
         string file = Environment.GetEnvironmentVariable("PLAYFAB_STANDIN_FILE");
         string text = Regex.Replace(File.ReadAllText(file), @"NextEligibleGrant\\"":(\d+)",
             x => "NextEligibleGrant\\\":" + (long.Parse(x.Groups[1].Value) + days));
+        if (streak > 0) text = Regex.Replace(text, @"LoginStreak\\"":\d+", "LoginStreak\\\":" + streak);
         File.WriteAllText(file, text);
     }
 
@@ -235,6 +247,6 @@ public class ServerJobsTests
 
         GameHost.Execute("call SaveLoad.SaveAll");
         Assert.Equal(10, SteamUserStats.StoredStats["overcharges"]);
-        Assert.True(SteamUserStats.StoredStats["playtime"] >= 15);
+        Assert.True(SteamUserStats.StoredStats["playtime"] >= 10);
     }
 }

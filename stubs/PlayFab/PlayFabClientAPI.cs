@@ -197,6 +197,8 @@ namespace PlayFab
                 state = 1;
             else if (today < tracker.NextEligibleGrant)
                 state = 0;
+            else if (a.Statistics.TryGetValue("CheckinProtection", out int protection) && protection == 1)
+                state = 1; // the "LOGGER KAPPA" reward (Checkin.CheckinProtection): the streak is never broken
             else
                 state = 2;
 

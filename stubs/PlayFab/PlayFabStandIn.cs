@@ -27,15 +27,19 @@ namespace PlayFab
 
         /// <summary>
         /// Forgets the loaded account, so the next call re-reads PLAYFAB_STANDIN_FILE and its file;
-        /// restarts the server clock, answers real-money purchases unpaid again and drops title data
-        /// set by SetTitleData. For tests.
+        /// restarts the server clock (a restart on the same file does not turn it back), answers
+        /// real-money purchases unpaid again and drops title data set by SetTitleData. For tests.
         /// </summary>
         public static void Reset()
         {
+            // A restart on the same player's file goes on from the clock's last reading: the game
+            // time waited has passed for the server too.
+            DateTime last = Now;
+            bool samePlayer = path != null && path == Path.GetFullPath(Environment.GetEnvironmentVariable("PLAYFAB_STANDIN_FILE") ?? "playfab-standin.json");
             path = null;
             account = null;
             titleData = null;
-            startUtc = DateTime.UtcNow;
+            startUtc = samePlayer && last > DateTime.UtcNow ? last : DateTime.UtcNow;
             RealMoneyPaid = false;
         }
 

@@ -1,0 +1,99 @@
+using UnityEngine;
+using Xunit;
+
+public class GeneralJobsTests
+{
+    // J32: the tutorial's last steps give the Help Pin, whose click opens the help panels that
+    // progress has unlocked; finishing the tutorial hides Aigua and saves it.
+    [Fact]
+    public void TutorialGivesTheHelpPinThatOpensTheUnlockedPanelsAndItsEndIsSaved()
+    {
+        GameObject scripts = TestGame.NewGame(2);
+        Main m = scripts.GetComponent<Main>();
+        TutorialManager tut = scripts.GetComponent<TutorialManager>();
+        m.GameDataList[0].TUTO = 11;
+        tut.CheckTutorial();
+
+        GameHost.Execute("call TutorialManager.NextTutorial");
+        GameHost.Execute("call Chests.ClaimChest");
+        Assert.Equal(13, m.GameDataList[0].TUTO);
+        Assert.Contains("Help Pin", GameHost.Execute("show TutorialManager/TutorialText"));
+
+        GameHost.Execute("click Tablero/bc/bcmask/BolasContainer/Pin_94");
+        string panels = GameHost.Execute("show Main/tutorialGO");
+        Assert.Contains("Welcome", panels);
+        Assert.Contains("Discord", panels);
+        Assert.DoesNotContain("Formations", panels);
+
+        GameHost.Execute("call TutorialManager.NextTutorial");
+        GameHost.Execute("call TutorialManager.NextTutorial");
+        Assert.False(tut.AiguaGO.activeSelf);
+
+        scripts = TestGame.Restart(2);
+        Assert.Equal(15, scripts.GetComponent<Main>().GameDataList[0].TUTO);
+    }
+
+    // J33: Space shows the fake-productivity overlay, holding T shows tooltips while they are
+    // off, and the completed-crafts option is saved.
+    [Fact]
+    public void SpaceOverlayHeldTTooltipsAndTheCompletedCraftsOptionIsSaved()
+    {
+        GameObject scripts = TestGame.NewGame(2);
+        Main m = scripts.GetComponent<Main>();
+        AchievementManager ach = scripts.GetComponent<AchievementManager>();
+
+        GameHost.Execute("key Space");
+        Assert.True(m.nsfwGO.activeSelf);
+        Assert.True(ach.BOOL_ACH["PRODUCTIVE"]);
+        GameHost.Execute("key Space");
+        Assert.False(m.nsfwGO.activeSelf);
+
+        GameHost.Execute("call ButtonsFunctions.ToggleTooltips");
+        GameHost.Execute("hold T");
+        Assert.True(m.GameDataList[0].SHOW_TOOLTIPS);
+        GameHost.Execute("release T");
+        Assert.False(m.GameDataList[0].SHOW_TOOLTIPS);
+
+        GameHost.Execute("call CraftLogic.ToggleShowCompletedCrafts");
+        Assert.False(m.GameDataList[0].SHOW_COMPLETED_CRAFTS);
+        scripts = TestGame.Restart(2);
+        Assert.False(scripts.GetComponent<Main>().GameDataList[0].SHOW_COMPLETED_CRAFTS);
+        Assert.Equal("activatedImg[0]", scripts.GetComponent<CraftLogic>().showCompletedCraft.sprite.name);
+    }
+
+    // J34: manual save and its cooldown, the autosave, the quit confirmation, and the hard reset
+    // that leaves a new game (event progress included).
+    [Fact]
+    public void ManualSaveCooldownAutosaveQuitConfirmationAndHardReset()
+    {
+        GameObject scripts = TestGame.NewGame(2);
+        Main m = scripts.GetComponent<Main>();
+        m.GameDataList[0].TUTO = 15;
+
+        GameHost.Execute("call SaveLoad.ManualSave");
+        GameHost.Execute("call SaveLoad.ManualSave");
+        string notes = GameHost.Execute("show Main/_notifContainer");
+        Assert.Contains("Game saved!", notes);
+        Assert.Contains("Manual save has 1 minute cooldown.", notes);
+
+        m.GameDataList[0].TOTAL_KILLS = 77;
+        GameHost.Execute("wait 1801");
+        scripts = TestGame.Restart(2);
+        Assert.Equal(77, scripts.GetComponent<Main>().GameDataList[0].TOTAL_KILLS);
+
+        Assert.StartsWith("quit cancelled", GameHost.Execute("quit"));
+        Assert.True(scripts.GetComponent<PlayerQuit>().confirmGO.activeSelf);
+        GameHost.Execute("call PlayerQuit.ConfirmYes");
+        Assert.Equal("quit\n", GameHost.Execute("quit"));
+
+        scripts = TestGame.Restart(2);
+        scripts.GetComponent<Halloween>().HalloweenList[0].CANDIES = 500;
+        scripts.GetComponent<SaveLoad>().SaveAll();
+        GameHost.Execute("call ButtonsFunctions.HardReset");
+        Assert.True(EngineHost.HasQuit);
+
+        scripts = TestGame.Restart(2);
+        Assert.Equal(0, scripts.GetComponent<Main>().GameDataList[0].TOTAL_KILLS);
+        Assert.Equal(0, scripts.GetComponent<Halloween>().HalloweenList[0].CANDIES);
+    }
+}
