@@ -247,6 +247,8 @@ public class ButtonsFunctions : MonoBehaviour
         mapGO.SetActive(true);
         // The fog is only lifted while the map is open.
         mLogic.Enable_Map_Zones();
+        // Opening the map clears the "new map" badge a miniboss kill puts on its button.
+        mLogic.HideNewMap();
     }
     public void HideMap() { mapGO.SetActive(false); }
     #endregion

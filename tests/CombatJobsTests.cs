@@ -3,321 +3,270 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
+// The player's fight jobs: the formation fights the enemy, moving between enemies, the map, the
+// drop tooltip, the Leaders, resting and the replicator.
 public class CombatJobsTests
 {
-    readonly ITestOutputHelper o;
-    public CombatJobsTests(ITestOutputHelper o) { this.o = o; }
-
-    [Fact]
-    public void Scratch8()
+    // A new game past the tutorial's two chests (the Alpha Pin and The Beginning formation), with
+    // the scripts' exceptions caught.
+    static GameObject NewGame(StringWriter errors)
     {
-        var err = new StringWriter();
-        Console.SetError(err);
+        Console.SetError(errors);
         GameObject scripts = TestGame.NewGame(2);
-        StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
-        Levels l = scripts.GetComponent<Levels>();
-        Main m = scripts.GetComponent<Main>();
         for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
-        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_10 FormationsLogic/pinsFormationContainer/Slot_0");
-        o.WriteLine("craftButton " + l.craftButton.activeInHierarchy + " tut " + m.GameDataList[0].TUTO);
-        for (int k = 0; k < 30 && !l.nextB.activeSelf; k++) GameHost.Execute("wait 2");
-        o.WriteLine(GameHost.Execute("show Levels/enemyKillsTxt") + GameHost.Execute("show Levels/nextB"));
-        GameHost.Execute("call Levels.NextLevel");
-        for (int k = 0; k < 30 && !l.nextB.activeSelf; k++) GameHost.Execute("wait 2");
-        o.WriteLine(GameHost.Execute("show Levels/enemyKillsTxt") + GameHost.Execute("show Levels/nextB") + GameHost.Execute("show ChestPanel"));
-        o.WriteLine(GameHost.Execute("show Chests"));
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        o.WriteLine("craftButton " + l.craftButton.activeInHierarchy + " tut " + m.GameDataList[0].TUTO);
-        m.GameDataList[0].REPLICATIONS = 3;
-        GameHost.Execute("call Levels.ToggleReplication");
-        double mats = sdb.MaterialsList.Sum(x => x.CANTIDAD);
-        double k0 = sdb.KillsList[2].MATADOS;
-        GameHost.Execute("wait 10");
-        o.WriteLine("repl " + m.GameDataList[0].REPLICATIONS + " on " + m.GameDataList[0].IS_REPLICATING + " kills " + (sdb.KillsList[2].MATADOS - k0) + " mats " + (sdb.MaterialsList.Sum(x => x.CANTIDAD) - mats) + GameHost.Execute("show Levels/replicationsText") + GameHost.Execute("show Levels/replicationgOn"));
-        o.WriteLine("ERR: " + err);
-    }
-
-    [Fact]
-    public void Scratch7()
-    {
-        var err = new StringWriter();
-        Console.SetError(err);
-        GameObject scripts = TestGame.NewGame(2);
-        StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
-        Levels l = scripts.GetComponent<Levels>();
-        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        for (int b = 1; b <= 6; b++) scripts.GetComponent<SpawnBalls>().SpawnBall(78 + b, 0);
-        l.CheckActiveBosses();
-        scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
-        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
-        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_10 FormationsLogic/pinsFormationContainer/Slot_1");
-        for (int b = 1; b <= 6; b++)
+        for (int i = 0; i < 2; i++)
         {
-            o.WriteLine(GameHost.Execute("click Levels/_bossContainer/" + b + "/InfoButton"));
-            o.WriteLine(GameHost.Execute("click Levels/_bossContainer/" + b + "/Fight"));
-            for (int k = 0; k < 7; k++)
-            {
-                GameHost.Execute("wait 10");
-                o.WriteLine(b + " " + GameHost.Execute("show Levels/mobName").Trim() + " " + GameHost.Execute("show Levels/vidaText").Trim() + " " + GameHost.Execute("show Levels/bossTimeTxt").Trim() + " act=" + scripts.GetComponent<SpawnBalls>().activeBolasContainer.transform.childCount+ " dead=" + scripts.GetComponent<SpawnBalls>().deadBolasContainer.transform.childCount);
-                foreach (Transform tr in scripts.GetComponent<SpawnBalls>().deadBolasContainer.transform) { var pi = tr.GetComponent<PinInformation>(); var ba = pi.GetComponent<BallAttack>(); o.WriteLine("   " + pi.PIN_NAME + " heal=" + pi.IS_HEALING + " hpT=" + ba.hpTemp + " max=" + pi.PIN_HP_MAX + " rec=" + pi.PIN_RECOVERY_AMOUNT + " recpc=" + pi.PIN_RECOVERY + " t=" + ba.totalTime + "/" + ba.duration + " cr=" + (ba.attCR != null) + " inF=" + pi.IS_IN_FORMATION + " sup=" + pi.IS_SUP + " act=" + pi.gameObject.activeInHierarchy); }
-            }
-            o.WriteLine("KILLS " + sdb.BossSaveList[b].KILLS + " chest " + l.bossChestPanelGO.alpha + " " + GameHost.Execute("show Levels/_bossRewardsContainer"));
-            GameHost.Execute("call Levels.ShowRewards");
-            GameHost.Execute("call Levels.CloseBossRW");
+            GameHost.Execute("call Chests.ClaimChest");
+            GameHost.Execute("call Chests.CloseChest");
         }
-        o.WriteLine(GameHost.Execute("show Main/_notifContainer"));
-        o.WriteLine(GameHost.Execute("show ObjectPoolMain"));
-        o.WriteLine("ERR: " + err);
+        return scripts;
     }
 
-    [Fact]
-    public void Scratch6()
+    static void ToFormation(int pinId, int slot)
     {
-        var err = new StringWriter();
-        Console.SetError(err);
-        GameObject scripts = TestGame.NewGame(2);
-        TowerLogic t = scripts.GetComponent<TowerLogic>();
-        scripts.GetComponent<SpawnBalls>().SpawnBall(144, 0);
-        GameHost.Execute("hold C");
-        GameHost.Execute("call TowerLogic.UnlockTower");
-        GameHost.Execute("release C");
-        o.WriteLine(GameHost.Execute("show TowerLogic/_floorContainer"));
-        GameHost.Execute("enter TowerLogic/_floorContainer/PisoPrefab(Clone)[0]");
-        o.WriteLine(GameHost.Execute("click TowerLogic/_floorContainer/PisoPrefab(Clone)[0]/showInfo/FightButton"));
-        o.WriteLine("floor " + t.fightingFloor);
-        GameHost.Execute("wait 2");
-        o.WriteLine(GameHost.Execute("call Levels.ShowDropTooltip"));
-        foreach (var n in new[]{"dropTTCG", "dropTTname","dM1n","dM1c","dm1prob","dM2n","dM2c","dm2prob","dM3n","dM3c","dm3prob","dM4n","dM4c","dm4prob","d1i","d2i","d3i","d4i","drop3TTGO","drop4TTGO"})
-            o.WriteLine(GameHost.Execute("show Levels/" + n).TrimEnd());
-        o.WriteLine("ERR: " + err);
+        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_" + pinId + " FormationsLogic/pinsFormationContainer/Slot_" + slot);
     }
 
-    [Fact]
-    public void Scratch5()
+    static string Show(string path)
     {
-        var err = new StringWriter();
-        Console.SetError(err);
-        GameObject scripts = TestGame.NewGame(2);
+        return GameHost.Execute("show " + path);
+    }
+
+    // J1: Alpha charges Mutated Lamp to kills; each kill rolls its drops, and the materials land
+    // in their slots.
+    [Fact]
+    public void TheFormationKillsTheMobAndItsDropsReachTheMaterialSlots()
+    {
+        var errors = new StringWriter();
+        GameObject scripts = NewGame(errors);
         StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
-        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
+        GameDataSave gd = scripts.GetComponent<Main>().GameDataList[0];
+        ToFormation(1, 0);
+        GameHost.Execute("wait 3.1");
+        Assert.Contains("bulletPrefab(Clone)  text=\"1\"", Show("ObjectPoolMain/_dmgContainer"));
+
+        GameHost.Execute("wait 180");
+        double kills = sdb.KillsList[1].MATADOS;
+        Assert.True(kills >= 20);
+        Assert.Contains("text=\"" + kills + " / 10\"", Show("Levels/enemyKillsTxt"));
+        Assert.Equal(kills, gd.REAL_KILLS);
+        double mats = sdb.MaterialsList.Sum(x => x.CANTIDAD);
+        Assert.True(mats > 0);
+        Assert.Equal(mats, gd.PRES_MATS);
+        Assert.Contains("text=\"" + sdb.MaterialsList[1].CANTIDAD + "\"", Show("Levels/mats[0]"));
+        Assert.Equal("", errors.ToString());
+    }
+
+    // J2: Next shows once 10 kills are made; Prev goes back; 10 kills on the second mob give the
+    // craft chest; the miniboss's 15 s timer runs out and sends the player back; with auto
+    // advance on, Kappa goes on by itself and beats the miniboss in time.
+    [Fact]
+    public void NextAndPrevMoveBetweenMobsAndTheMinibossTimerSendsBack()
+    {
+        var errors = new StringWriter();
+        GameObject scripts = NewGame(errors);
+        Levels l = scripts.GetComponent<Levels>();
+        GameDataSave gd = scripts.GetComponent<Main>().GameDataList[0];
+        ToFormation(1, 0);
+        Assert.False(l.nextB.activeSelf);
+        for (int i = 0; i < 60 && !l.nextB.activeSelf; i++) GameHost.Execute("wait 5");
+        Assert.True(scripts.GetComponent<StaticDataBase>().KillsList[1].MATADOS >= 10);
+
+        GameHost.Execute("call Levels.NextLevel");
+        Assert.Contains("Enemy 1-2", Show("Levels/mobName"));
+        Assert.True(l.prevB.activeSelf);
+        Assert.False(l.nextB.activeSelf);
+        GameHost.Execute("call Levels.PrevLevel");
+        Assert.Contains("Mutated Lamp", Show("Levels/mobName"));
+        GameHost.Execute("call Levels.NextLevel");
+        for (int i = 0; i < 100 && !l.nextB.activeSelf; i++) GameHost.Execute("wait 5");
+        Assert.Contains("Woooooohuuuuu!11!!", Show("Chests/encontradoText"));
         GameHost.Execute("call Chests.ClaimChest");
         GameHost.Execute("call Chests.CloseChest");
+
+        GameHost.Execute("call Levels.NextLevel");
+        GameHost.Execute("wait 3");
+        Assert.Contains("Enemy 1-3", Show("Levels/mobName"));
+        Assert.Matches("bossTimeTxt  text=\"1[12]\\.\\d\\ds\"", Show("Levels/bossTimeTxt"));
+        GameHost.Execute("wait 12.5");
+        Assert.Equal(2, gd.FIGHTING_MOB_ID);
+        Assert.Contains("Enemy 1-2", Show("Levels/mobName"));
+
+        scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
+        ToFormation(10, 1);
+        GameHost.Execute("call Season.ToggleAutoAdvance");
+        Assert.True(gd.AUTO_PROG);
+        GameHost.Execute("wait 10");
+        Assert.Equal(3, gd.FIGHTING_MOB_ID);
+        Assert.False(l._isFightingMiniboss);
+        Assert.True(scripts.GetComponent<StaticDataBase>().KillsList[3].MATADOS > 0);
+        Assert.Equal("", errors.ToString());
+    }
+
+    // J3: once the miniboss of Map 1 falls, the map lifts Map 2's fog; hovering a zone previews
+    // it (an unreached one shows nothing new) and clicking it travels there and closes the map.
+    [Fact]
+    public void TheMapPreviewsAReachedZoneAndTravelsThere()
+    {
+        var errors = new StringWriter();
+        GameObject scripts = NewGame(errors);
+        GameDataSave gd = scripts.GetComponent<Main>().GameDataList[0];
+        MapLogic ml = scripts.GetComponent<MapLogic>();
+        scripts.GetComponent<StaticDataBase>().CraftsDataSaveList[2].TIMES_COMPLETED_TOTAL = 1;
+        scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
+        ToFormation(10, 0);
+        gd.AUTO_PROG = true;
+        GameHost.Execute("wait 90");
+        Assert.Equal(3, gd.MAX_MOB);
+        Assert.Equal(1f, ml.newMapCG.alpha);
+
+        GameHost.Execute("click ButtonsFunctions/mapBut");
+        Assert.Equal(0f, ml.newMapCG.alpha);
+        Assert.Contains("alpha=0", Show("Map/MapPanel/MapImg/nieblas").Split('\n')[2]);
+        GameHost.Execute("enter Map/MapPanel/MapImg/3");
+        Assert.Contains("Map 1", Show("MapLogic/fondoTitle"));
+        GameHost.Execute("enter Map/MapPanel/MapImg/2");
+        Assert.Contains("Map 2", Show("MapLogic/fondoTitle"));
+        Assert.True(ml.uncMats[2].activeSelf);
+        GameHost.Execute("click Map/MapPanel/MapImg/3");
+        Assert.Equal(3, gd.FIGHTING_MOB_ID);
+
+        GameHost.Execute("click Map/MapPanel/MapImg/2");
+        Assert.Equal(4, gd.FIGHTING_MOB_ID);
+        Assert.Equal(2, gd.H_MAP);
+        Assert.False(scripts.GetComponent<ButtonsFunctions>().mapGO.activeSelf);
+        Assert.True(ml.Locations[2].activeSelf && !ml.Locations[1].activeSelf);
+        GameHost.Execute("wait 3");
+        Assert.Contains("Enemy 2-1", Show("Levels/mobName"));
+        Assert.Contains("Map 2", Show("Levels/mapText"));
+        Assert.Equal("", errors.ToString());
+    }
+
+    // J4: the tooltip lists the fought mob's drops with amount, chance and icon.
+    [Fact]
+    public void TheDropTooltipListsTheMobsDrops()
+    {
+        var errors = new StringWriter();
+        GameObject scripts = NewGame(errors);
+        Levels l = scripts.GetComponent<Levels>();
+        GameHost.Execute("call Levels.ShowDropTooltip");
+        Assert.Equal(1f, l.dropTTCG.alpha);
+        Assert.Contains("Mutated Lamp", Show("Levels/dropTTname"));
+        Assert.Contains("Grass", Show("Levels/dM1n"));
+        Assert.Contains("\"3\"", Show("Levels/dM1c"));
+        Assert.Contains("25%", Show("Levels/dm1prob"));
+        Assert.Contains("bossRewardImg[1]", Show("Levels/d1i"));
+        Assert.Contains("Wood", Show("Levels/dM2n"));
+        Assert.Contains("1.5%", Show("Levels/dm3prob"));
+        GameHost.Execute("call Levels.HideDropTooltip");
+        Assert.Equal(0f, l.dropTTCG.alpha);
+        Assert.Equal("", errors.ToString());
+    }
+
+    // J18: the Leader 1 craft lists Leader 1; Kappa beats it inside its time; the kill pays
+    // Crysblood and XP and starts the hour's cooldown, which goes on across a restart and ends
+    // with the Leader ready again.
+    [Fact]
+    public void ALeaderIsFoughtRewardedAndComesBackAfterItsCooldown()
+    {
+        var errors = new StringWriter();
+        GameObject scripts = NewGame(errors);
+        StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
+        Levels l = scripts.GetComponent<Levels>();
+        sdb.CraftsDataSaveList[10].TIMES_COMPLETED_TOTAL = 1;
+        scripts.GetComponent<Chests>().SpawnChest(310, 0, 10, "Craft completed!", "");
         GameHost.Execute("call Chests.ClaimChest");
         GameHost.Execute("call Chests.CloseChest");
+        scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
+        ToFormation(10, 0);
+
+        GameHost.Execute("click ButtonsFunctions/bossBut");
+        Assert.Contains("Leader 1 Lv.1 (0.00%)", Show("Levels/_bossContainer/1/Nombre"));
+        Assert.Contains("READY", Show("Levels/_bossContainer/1/Time"));
+        Assert.False(l._bossContainer.transform.Find("2").gameObject.activeSelf);
+        GameHost.Execute("click Levels/_bossContainer/1/InfoButton");
+        Assert.Contains("RESISTANCES | <color=red>50% </color>", Show("Levels/bossInfoTxt2"));
+        GameHost.Execute("click Levels/_bossContainer/1/Fight");
+        Assert.Contains("Challenge #1", Show("Levels/mapText"));
+        GameHost.Execute("click Levels/_bossContainer/1/Fight");
+        Assert.Contains("You are already fighting a Leader.", Show("Main/_notifContainer"));
+
+        GameHost.Execute("wait 8");
+        Assert.Equal(1, sdb.BossSaveList[1].KILLS);
+        Assert.Equal(10, sdb.BossSaveList[1].EXP);
+        Assert.Equal(25, sdb.MaterialsList[12].CANTIDAD);
+        Assert.Contains("Leader 1 Lv.1 (50.00%)", Show("Levels/_bossContainer/1/Nombre"));
+        Assert.Contains("00:59:", Show("Levels/_bossContainer/1/Time"));
+        Assert.False(l._bossContainer.transform.Find("1/Fight").gameObject.activeSelf);
+        Assert.Equal(1f, l.bossChestPanelGO.alpha);
+        GameHost.Execute("call Levels.ShowRewards");
+        Assert.Contains("x25", Show("Levels/_bossRewardsContainer"));
+        GameHost.Execute("call Levels.CloseBossRW");
+        Assert.False(l.cycleLeader);
+
+        GameHost.Execute("wait 600");
+        GameHost.Execute("call SaveLoad.SaveAll");
+        GameHost.Execute("wait 100");
+        scripts = TestGame.Restart(2);
+        l = scripts.GetComponent<Levels>();
+        Assert.Contains("00:48:", Show("Levels/_bossContainer/1/Time"));
+        GameHost.Execute("wait 2900");
+        Assert.Contains("READY!", Show("Levels/_bossContainer/1/Time"));
+        Assert.True(l._bossContainer.transform.Find("1/Fight").gameObject.activeSelf);
+        Assert.False(scripts.GetComponent<StaticDataBase>().BossSaveList[1].IS_ON_CD);
+        Assert.Equal("", errors.ToString());
+    }
+
+    // J19: with the season's rest options, resting starts when the last pin falls and ends when
+    // the pins are healed; the enemy waits meanwhile. The replicator needs RCap and spends one a
+    // kill for a second loot roll.
+    [Fact]
+    public void RestHealsThePinsAndTheReplicatorSpendsRCapPerKill()
+    {
+        var errors = new StringWriter();
+        GameObject scripts = NewGame(errors);
+        StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
         sdb.PrestigeSaveList[3].COMPRADO = 1;
         sdb.PrestigeSaveList[4].COMPRADO = 1;
-        scripts.GetComponent<SaveLoad>().SaveAll();
-        scripts = TestGame.Restart(3);
-        Levels l = scripts.GetComponent<Levels>();
-        Main m = scripts.GetComponent<Main>();
+        GameHost.Execute("call SaveLoad.SaveAll");
+        scripts = TestGame.Restart(2);
         sdb = scripts.GetComponent<StaticDataBase>();
-        o.WriteLine(GameHost.Execute("show Levels/restoOptionsButton") + GameHost.Execute("show Levels/aorUnlock")+ GameHost.Execute("show Levels/aofUnlock"));
-        o.WriteLine(GameHost.Execute("call Levels.OpenRestOptions"));
-        o.WriteLine(GameHost.Execute("call Levels.ToggleAOR"));
-        o.WriteLine(GameHost.Execute("call Levels.ToggleAOF"));
-        o.WriteLine(GameHost.Execute("show Levels/autoR") + GameHost.Execute("show Levels/autoF")+ GameHost.Execute("show Levels/restOptionsCG"));
-        o.WriteLine(GameHost.Execute("call Levels.CloseRestOptions"));
-        o.WriteLine(GameHost.Execute("show FormationsLogic/pinsFormationContainer"));
-        o.WriteLine(GameHost.Execute("show Tablero"));
-        o.WriteLine(GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0"));
-        for (int k = 0; k < 40; k++)
-        {
-            GameHost.Execute("wait 2");
-            var pin = scripts.GetComponent<SpawnBalls>().activeBolasContainer.transform.childCount > 0 ? scripts.GetComponent<SpawnBalls>().activeBolasContainer.GetComponentInChildren<PinInformation>() : scripts.GetComponent<SpawnBalls>().deadBolasContainer.GetComponentInChildren<PinInformation>();
-            o.WriteLine(k*2 + " rest=" + l.resting + " flame=" + l.restFlame.activeSelf + " hp=" + (pin == null ? "-" : pin.PIN_HP + " " + pin.IS_HEALING + " " + pin.transform.parent.name) + " mobhp=" + l.MONSTER_HP + " kills=" + sdb.KillsList[1].MATADOS);
-        }
-        o.WriteLine("ERR: " + err);
-    }
-
-    [Fact]
-    public void Scratch4()
-    {
-        var err = new StringWriter();
-        Console.SetError(err);
-        GameObject scripts = TestGame.NewGame(2);
-        StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
         Levels l = scripts.GetComponent<Levels>();
-        Main m = scripts.GetComponent<Main>();
-        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        scripts.GetComponent<SpawnBalls>().SpawnBall(79, 0);
-        l.CheckActiveBosses();
-        o.WriteLine(GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0"));
-        o.WriteLine(GameHost.Execute("click Levels/_bossContainer/1/Fight"));
-        o.WriteLine(GameHost.Execute("wait 3"));
-        o.WriteLine(GameHost.Execute("show Levels/bossTimeTxt") + GameHost.Execute("show Levels/vidaText"));
-        o.WriteLine(GameHost.Execute("call Levels.ToggleRest"));
-        o.WriteLine(GameHost.Execute("click Levels/_bossContainer/1/Fight"));
-        o.WriteLine(GameHost.Execute("show Main/_notifContainer"));
-        o.WriteLine(GameHost.Execute("wait 60"));
-        o.WriteLine(GameHost.Execute("show Levels/bossTimeTxt") + GameHost.Execute("show Levels/mobName")+ GameHost.Execute("show Levels/leaveBossButton"));
-        o.WriteLine("fb " + l.fightingBoss + " " + l.cycleLeader + " " + l.fightingBossID);
-        o.WriteLine(GameHost.Execute("wait 2"));
-        o.WriteLine(GameHost.Execute("show Levels/bossTimeTxt") + GameHost.Execute("show Levels/mobName") + GameHost.Execute("show Levels/vidaText"));
-        // second try, leave
-        o.WriteLine(GameHost.Execute("click Levels/_bossContainer/1/Fight"));
-        o.WriteLine(GameHost.Execute("wait 3"));
-        o.WriteLine(GameHost.Execute("show Levels/bossTimeTxt") + GameHost.Execute("show Levels/leaveBossButton"));
-        o.WriteLine(GameHost.Execute("call Levels.LeaveBoss"));
-        o.WriteLine(GameHost.Execute("wait 2"));
-        o.WriteLine(GameHost.Execute("show Levels/bossTimeTxt") + GameHost.Execute("show Levels/mobName") + GameHost.Execute("show Levels/vidaText"));
-        o.WriteLine("fb " + l.fightingBoss + " " + l.cycleLeader + " " + l.fightingBossID);
-        // kill, save, restart mid-cooldown
-        scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
-        o.WriteLine(GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_10 FormationsLogic/pinsFormationContainer/Slot_1"));
-        o.WriteLine(GameHost.Execute("show FormationsLogic/pinsFormationContainer"));
-        o.WriteLine(GameHost.Execute("click Levels/_bossContainer/1/Fight"));
-        o.WriteLine(GameHost.Execute("wait 8"));
-        o.WriteLine(GameHost.Execute("show Levels/_bossContainer") + GameHost.Execute("show Levels/_bossRewardsContainer"));
-        o.WriteLine("KILLS " + sdb.BossSaveList[1].KILLS + " CD " + sdb.BossSaveList[1].IS_ON_CD + " " + sdb.BossSaveList[1].RELOAD_TIME);
-        o.WriteLine(GameHost.Execute("click Levels/_bossContainer/1/Fight"));
-        o.WriteLine(GameHost.Execute("wait 600"));
-        scripts.GetComponent<SaveLoad>().SaveAll();
-        o.WriteLine(GameHost.Execute("wait 100"));
-        scripts = TestGame.Restart(3);
-        sdb = scripts.GetComponent<StaticDataBase>();
-        o.WriteLine(GameHost.Execute("show Levels/_bossContainer"));
-        o.WriteLine("KILLS " + sdb.BossSaveList[1].KILLS + " CD " + sdb.BossSaveList[1].IS_ON_CD + " " + sdb.BossSaveList[1].RELOAD_TIME);
-        o.WriteLine("ERR: " + err);
-    }
+        GameDataSave gd = scripts.GetComponent<Main>().GameDataList[0];
+        SpawnBalls spawn = scripts.GetComponent<SpawnBalls>();
 
-    [Fact]
-    public void Scratch3()
-    {
-        var err = new StringWriter();
-        Console.SetError(err);
-        GameObject scripts = TestGame.NewGame(2);
-        StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
-        Levels l = scripts.GetComponent<Levels>();
-        Main m = scripts.GetComponent<Main>();
-        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        scripts.GetComponent<SpawnBalls>().SpawnBall(24, 0);
-        o.WriteLine(GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_24 FormationsLogic/pinsFormationContainer/Slot_0"));
-        m.GameDataList[0].AUTO_PROG = true;
-        for (int map = 1; map <= 12; map++)
-        {
-            o.WriteLine(GameHost.Execute("call ButtonsFunctions.ShowMap"));
-            o.WriteLine(GameHost.Execute("call MapLogic.Change_Map " + map));
-            for (int k = 0; k < 12; k++)
-            {
-                GameHost.Execute("wait 10");
-                o.WriteLine(map + " " + GameHost.Execute("show Levels/mobName").Trim() + " " + GameHost.Execute("show Levels/enemyKillsTxt").Trim()+ " " + GameHost.Execute("show Levels/bossTimeTxt").Trim());
-                if (ChestOpen()) { o.WriteLine(GameHost.Execute("show ChestPanel")); GameHost.Execute("call Chests.ClaimChest"); GameHost.Execute("call Chests.CloseChest"); }
-            }
-        }
-        o.WriteLine("mats " + string.Join(",", sdb.MaterialsList.Select(x => x.CANTIDAD)));
-        o.WriteLine("pins " + scripts.GetComponent<SpawnBalls>().container.transform.childCount);
-        o.WriteLine(GameHost.Execute("show Tablero/bc/bcmask/BolasContainer"));
-        o.WriteLine("ERR: " + err);
-    }
-    static bool ChestOpen() => GameObject.Find("ChestPanel").activeSelf && GameObject.Find("ChestPanel/Chest").activeSelf;
+        Assert.Equal(1f, l.restoOptionsButton.alpha);
+        GameHost.Execute("call Levels.OpenRestOptions");
+        GameHost.Execute("call Levels.ToggleAOR");
+        GameHost.Execute("call Levels.ToggleAOF");
+        Assert.True(gd.AOR_ON && gd.AOF_ON && l.autoR.activeSelf && l.autoF.activeSelf);
+        GameHost.Execute("call Levels.CloseRestOptions");
+        GameHost.Execute("call Levels.ToggleRest");
+        Assert.True(l.resting && l.restFlame.activeSelf);
+        GameHost.Execute("call Levels.ToggleRest");
+        Assert.False(l.resting || l.restFlame.activeSelf);
 
-    [Fact]
-    public void Scratch2()
-    {
-        var err = new StringWriter();
-        Console.SetError(err);
-        GameObject scripts = TestGame.NewGame(2);
-        StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
-        Levels l = scripts.GetComponent<Levels>();
-        Main m = scripts.GetComponent<Main>();
-        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
-        o.WriteLine(GameHost.Execute("call Levels.ShowDropTooltip"));
-        o.WriteLine(GameHost.Execute("show Levels/dropTTCG"));
-        foreach (var n in new[]{"dropTTname","dM1n","dM1c","dm1prob","dM2n","dM2c","dm2prob","dM3n","dM3c","dm3prob","dM4n","dM4c","dm4prob","d1i","d2i","d3i","d4i","drop3TTGO","drop4TTGO"})
-            o.WriteLine(GameHost.Execute("show Levels/" + n).TrimEnd());
-        o.WriteLine(GameHost.Execute("call Levels.HideDropTooltip"));
-        o.WriteLine(GameHost.Execute("show Levels/dropTTCG"));
-        // map
-        o.WriteLine(GameHost.Execute("call ButtonsFunctions.ShowMap"));
-        o.WriteLine(GameHost.Execute("show ButtonsFunctions/mapGO"));
-        o.WriteLine(GameHost.Execute("show Map"));
-        o.WriteLine(GameHost.Execute("call MapLogic.ShowFondo 1"));
-        o.WriteLine(GameHost.Execute("show MapLogic"));
-        o.WriteLine(GameHost.Execute("call MapLogic.Change_Map 2"));
-        m.GameDataList[0].MAX_MOB = 4;
-        o.WriteLine(GameHost.Execute("call MapLogic.ShowFondo 2"));
-        o.WriteLine(GameHost.Execute("call MapLogic.Change_Map 2"));
-        o.WriteLine(GameHost.Execute("wait 2"));
-        o.WriteLine(GameHost.Execute("show Levels/mobName") + GameHost.Execute("show Levels/mapText")+ GameHost.Execute("show MapLogic"));
-        o.WriteLine("HMAP " + m.GameDataList[0].H_MAP + " min " + scripts.GetComponent<MapLogic>().MAP_MIN_ID);
-        // rest
-        o.WriteLine(GameHost.Execute("call Levels.ToggleRest"));
-        o.WriteLine(GameHost.Execute("show Levels/restFlame"));
-        o.WriteLine(GameHost.Execute("call Levels.ToggleReplication"));
-        o.WriteLine(GameHost.Execute("show Main/_notifContainer"));
-        m.GameDataList[0].REPLICATIONS = 5;
-        o.WriteLine(GameHost.Execute("call Levels.ToggleReplication"));
-        o.WriteLine(GameHost.Execute("show Levels/replicationgOn"));
-        o.WriteLine(GameHost.Execute("wait 30"));
-        o.WriteLine(GameHost.Execute("show Levels/enemyKillsTxt"));
-        o.WriteLine(GameHost.Execute("call Levels.ToggleRest"));
-        o.WriteLine(GameHost.Execute("wait 60"));
-        o.WriteLine(GameHost.Execute("show Levels/enemyKillsTxt") + GameHost.Execute("show Levels/replicationsText"));
-        o.WriteLine("REPL " + m.GameDataList[0].REPLICATIONS);
-        o.WriteLine("ERR: " + err);
-    }
+        ToFormation(1, 0);
+        for (int i = 0; i < 100 && !l.resting; i++) GameHost.Execute("wait 1");
+        Assert.True(l.resting);
+        Assert.Equal(1, spawn.deadBolasContainer.transform.childCount);
+        float bar = l.mobAttackBar.fillAmount;
+        GameHost.Execute("wait 5");
+        Assert.Equal(bar, l.mobAttackBar.fillAmount);
+        for (int i = 0; i < 30 && l.resting; i++) GameHost.Execute("wait 1");
+        Assert.False(l.resting);
+        Assert.Equal(1, spawn.activeBolasContainer.transform.childCount);
 
-    [Fact]
-    public void Scratch()
-    {
-        var err = new StringWriter();
-        Console.SetError(err);
-        GameObject scripts = TestGame.NewGame(2);
-        StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
-        Levels l = scripts.GetComponent<Levels>();
-        Main m = scripts.GetComponent<Main>();
-        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
-        scripts.GetComponent<SpawnBalls>().SpawnBall(79, 0);
-        sdb.CraftsDataSaveList[10].TIMES_COMPLETED_TOTAL = 1;
-        l.CheckActiveBosses();
-        o.WriteLine(GameHost.Execute("show Tablero/bc/bcmask/BolasContainer"));
-        o.WriteLine(GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_10 FormationsLogic/pinsFormationContainer/Slot_1"));
-        o.WriteLine(GameHost.Execute("call ButtonsFunctions.ShowBoss"));
-        o.WriteLine(GameHost.Execute("show Levels/_bossContainer"));
-        o.WriteLine(GameHost.Execute("click Levels/_bossContainer/1/InfoButton"));
-        o.WriteLine(GameHost.Execute("click Levels/_bossContainer/1/Fight"));
-        o.WriteLine(GameHost.Execute("wait 1"));
-        o.WriteLine(GameHost.Execute("show Levels"));
-        o.WriteLine(GameHost.Execute("wait 5"));
-        o.WriteLine(GameHost.Execute("show Levels"));
-        o.WriteLine(GameHost.Execute("show Levels/_bossContainer"));
-        o.WriteLine("KILLS " + sdb.BossSaveList[1].KILLS + " EXP " + sdb.BossSaveList[1].EXP + " CD " + sdb.BossSaveList[1].IS_ON_CD + " " + sdb.BossSaveList[1].RELOAD_TIME + " crys " + sdb.MaterialsList[12].CANTIDAD);
-        o.WriteLine(GameHost.Execute("call Levels.ShowRewards"));
-        o.WriteLine(GameHost.Execute("show Levels/_bossRewardsContainer"));
-        o.WriteLine(GameHost.Execute("call Levels.CloseBossRW"));
-        o.WriteLine(GameHost.Execute("wait 3700"));
-        o.WriteLine(GameHost.Execute("show Levels/_bossContainer"));
-        o.WriteLine("KILLS " + sdb.BossSaveList[1].KILLS + " EXP " + sdb.BossSaveList[1].EXP + " CD " + sdb.BossSaveList[1].IS_ON_CD + " " + sdb.BossSaveList[1].RELOAD_TIME);
-        o.WriteLine("ERR: " + err);
+        GameHost.Execute("call Levels.ToggleReplication");
+        Assert.Contains("You have no RCap.", Show("Main/_notifContainer"));
+        gd.REPLICATIONS = 2;
+        GameHost.Execute("call Levels.ToggleReplication");
+        Assert.True(gd.IS_REPLICATING && l.replicationgOn.activeSelf);
+        double kills = sdb.KillsList[1].MATADOS;
+        for (int i = 0; i < 60 && sdb.KillsList[1].MATADOS < kills + 3; i++) GameHost.Execute("wait 1");
+        Assert.Equal(0, gd.REPLICATIONS);
+        Assert.Contains("text=\"0\"", Show("Levels/replicationsText"));
+        Assert.Equal("", errors.ToString());
     }
 }

@@ -4,15 +4,12 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using Xunit.Abstractions;
 
 // J13 reward chests, J14 Synth Lab, J15 tuning, J25 trophies, J26 collection, each played from a
-// new game through the start.
+// new game through the start. (J16 recycle has no test: nothing fills Main.OwnedPinsList, which its
+// list is built from.)
 public class LabJobsTests
 {
-    readonly ITestOutputHelper o;
-    public LabJobsTests(ITestOutputHelper o) { this.o = o; }
-
     GameObject scripts;
     StaticDataBase sdb;
     Main m;
@@ -196,22 +193,88 @@ public class LabJobsTests
     }
 
     [Fact]
-    public void ScratchKills()
+    public void TrophyTileShowsItsBoostAndAnUnlockedTrophyGivesItsBonusAndIsSaved()
     {
         NewGame();
-        scripts.GetComponent<PlayFabConnect>().isTest = true;
-        sdb.CraftsDataSaveList[58].TIMES_COMPLETED_TOTAL = 1;
-        o.WriteLine(GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0"));
-        for (int k = 0; k < 100 && !m.GameDataList[0].BOOL_BOOSTS.Contains("1"); k++)
-        {
-            GameHost.Execute("wait 10");
-            o.WriteLine(k * 10 + " kills=" + sdb.KillsList[1].MATADOS + " boosts=" + m.GameDataList[0].BOOL_BOOSTS);
-        }
-        o.WriteLine(Show("Main/_notifContainer"));
-        o.WriteLine(Show("CollecionLogic/_mobCollContainer/1"));
+        Trophies trop = scripts.GetComponent<Trophies>();
+        GameHost.Execute("click ButtonsFunctions/boostBut");
+        Assert.Contains("0/63 | 0% | 0p", Show("Trophies/progressInfo"));
+
+        // A tile click only tells the boost (it toggles it in the test build alone).
+        GameHost.Execute("click \"Trophies/mythicalContainer/Multi Cable\"");
+        Assert.Contains("[ Multi Cable ] Doubles base maximum cells cap", Show("Trophies/bonusInfo"));
+        Assert.False(trop.trophyList[29].UNLOCKED);
+
+        // What a lucky roll on a tower kill does.
+        trop.UpdateUnlocked(30);
+        Assert.Contains("1/63 | 1.58% | 6p", Show("Trophies/progressInfo"));
+        Assert.Contains("(1p) 1 : 247,500", Show("Trophies/rareT"));
+        Assert.Equal(2, trop.bonusCellsCap);
+        GameHost.Execute("call Trophies.ShowSummary");
+        Assert.Contains("<color=#7EFF7E>Doubles base maximum cells cap</color>\\n\\n\\n\\n<color=#FF7E7E>[ INACTIVE BOOSTS ]", Show("Trophies/trophiesSummaryText"));
+        GameHost.Execute("call Trophies.HideSummary");
+        Assert.Contains("(inactive)", Show("Trophies/summaryGO"));
+        GameHost.Execute("click ButtonsFunctions/synBut");
+        Assert.Contains("text=\"20,000\"", Show("SynthLogic/capTxt"));
+
+        Restart();
+        trop = scripts.GetComponent<Trophies>();
+        Assert.True(trop.trophyList[29].UNLOCKED);
+        Assert.Equal(2, trop.bonusCellsCap);
+        Assert.Equal(new string('0', 29) + "1" + new string('0', 33), m.GameDataList[0].BOOL_BOOSTS);
+        Assert.Contains("1/63 | 1.58% | 6p", Show("Trophies/progressInfo"));
+        Assert.Equal("", err.ToString());
+    }
+
+    [Fact]
+    public void CollectionShowsOwnedPinsTheirStatsKilledMobsAndKeepsTheFusableToggle()
+    {
+        NewGame();
+        // The autofuse season node shows the fusable toggles.
+        sdb.PrestigeSaveList[28].COMPRADO = 1;
+        scripts.GetComponent<SaveLoad>().SaveAll();
+        Restart();
+
+        GameHost.Execute("click ButtonsFunctions/collectionBut");
+        Assert.Contains("2 / 257 (+0.5% all Pins charge)", Show("CollecionLogic/totalCollectionText"));
+        Assert.Contains("Name  text=\"Alpha\"", Show("CollecionLogic/collectionContainer/1"));
+        Assert.Contains("PinImg  image=PinsImages[0]", Show("CollecionLogic/collectionContainer/2"));
+        scripts.GetComponent<SpawnBalls>().SpawnBall(2, 0);
+        Assert.Contains("Name  text=\"Beta\"", Show("CollecionLogic/collectionContainer/2"));
+        GameHost.Execute("click ButtonsFunctions/collectionBut");
+        Assert.Contains("3 / 257", Show("CollecionLogic/totalCollectionText"));
+
+        GameHost.Execute("call CollecionLogic.UpdateStats 1");
+        Assert.Contains("Alpha\\nLv.1", Show("CollecionLogic/nameTT"));
+        Assert.Contains("Stats at L 1", Show("CollecionLogic/currStatsTT"));
+
+        // Beta's toggle off keeps it from autofuse, across a restart.
+        Transform beta = GameObject.Find("CollecionLogic/collectionContainer/2").transform;
+        Assert.Contains("Toggle  alpha=1", Show("CollecionLogic/collectionContainer/2"));
+        Toggle toggle = beta.GetComponentInChildren<Toggle>();
+        toggle.isOn = false;
+        beta.Find("Toggle").GetComponent<ToggleScript>().CheckPinFusable(toggle);
+        Assert.False(sdb.NewPins[2].FUSABLE);
+        scripts.GetComponent<SaveLoad>().SaveSome();
+        Restart();
+        Assert.False(sdb.NewPins[2].FUSABLE);
+        Assert.False(GameObject.Find("CollecionLogic/collectionContainer/2").transform.GetComponentInChildren<Toggle>().isOn);
+        Assert.True(GameObject.Find("CollecionLogic/collectionContainer/1").transform.GetComponentInChildren<Toggle>().isOn);
+
+        // A killed mob is lit in the mob collection and tells its stats; an unkilled one stays dark.
+        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
+        GameHost.Execute("wait 12");
+        Assert.True(sdb.KillsList[1].MATADOS_TOTAL > 0);
+        GameHost.Execute("call CollecionLogic.ShowMobsCol");
         GameHost.Execute("call CollecionLogic.CheckAllMobColVisible");
-        o.WriteLine(Show("CollecionLogic/_mobCollContainer/1"));
-        o.WriteLine("colors " + GameObject.Find("CollecionLogic/_mobCollContainer/1/SingMobList").transform.GetChild(0).GetComponent<Image>().color + " " + GameObject.Find("CollecionLogic/_mobCollContainer/1/SingMobList").transform.GetChild(1).GetComponent<Image>().color);
-        o.WriteLine("ERR: " + err);
+        Transform mobs = GameObject.Find("CollecionLogic/_mobCollContainer/1/SingMobList").transform;
+        Assert.Equal(Color.white, mobs.GetChild(0).GetComponent<Image>().color);
+        Assert.Equal(Color.black, mobs.GetChild(1).GetComponent<Image>().color);
+        GameHost.Execute("click CollecionLogic/_mobCollContainer/1/SingMobList/1");
+        Assert.Contains("Mutated Lamp", Show("CollecionLogic/mobNameTextCol"));
+        Assert.Contains("Map 1 - 1", Show("CollecionLogic/mobMapTextCol"));
+        GameHost.Execute("click CollecionLogic/_mobCollContainer/1/SingMobList/2");
+        Assert.Contains("Mutated Lamp", Show("CollecionLogic/mobNameTextCol"));
+        Assert.Equal("", err.ToString());
     }
 }
