@@ -15,13 +15,10 @@ public class ButtonsFunctionsTests
     // A fresh game on its own server file.
     void Boot()
     {
-        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", Path.Combine(Path.GetTempPath(), "buttons-test-" + Guid.NewGuid() + ".json"));
-        PlayFabStandIn.Reset();
-        scripts = GameHost.Boot();
+        scripts = TestGame.NewGame();
         but = scripts.GetComponent<ButtonsFunctions>();
         spawn = scripts.GetComponent<SpawnBalls>();
         m = scripts.GetComponent<Main>();
-        GameHost.Execute("wait 1");
     }
 
     int[] BagSortIds()
@@ -64,8 +61,7 @@ public class ButtonsFunctionsTests
         Assert.False(name.activeSelf);
 
         // Saved: a new start on the same server file loads the flag off.
-        scripts = GameHost.Boot();
-        GameHost.Execute("wait 1");
+        scripts = TestGame.Restart();
         Assert.False(scripts.GetComponent<Main>().GameDataList[0].SHOW_NAME);
 
         GameHost.Execute("call ButtonsFunctions.ToggleNames");

@@ -15,15 +15,11 @@ public class CraftLogicTests
     // ("Chiiro") needs 5 Grass (material 1), takes 30 s and gives chest 301 (pin 1).
     void Boot()
     {
-        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", Path.Combine(Path.GetTempPath(), "craft-test-" + Guid.NewGuid() + ".json"));
-        PlayFabStandIn.Reset();
-        scripts = GameHost.Boot();
+        scripts = TestGame.NewGame();
         craft = scripts.GetComponent<CraftLogic>();
         sdb = scripts.GetComponent<StaticDataBase>();
         m = scripts.GetComponent<Main>();
         craft.critChance = 0f;
-        craft.CreateCraftList();
-        GameHost.Execute("wait 1");
     }
 
     [Fact]

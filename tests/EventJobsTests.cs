@@ -11,10 +11,7 @@ public class EventJobsTests
     // server would have it before the game signs in.
     static GameObject NewGameWithDerium(int derium, string runningEvent = "normal")
     {
-        string file = Path.Combine(Path.GetTempPath(), "events-test-" + Guid.NewGuid() + ".json");
-        File.WriteAllText(file, "{\"VirtualCurrency\":{\"DE\":" + derium + "}}");
-        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", file);
-        GameObject scripts = TestGame.Restart(0);
+        GameObject scripts = TestGame.NewGameWithDerium(derium, 0);
         PlayFabStandIn.SetTitleData("runningEvent", runningEvent);
         GameHost.Execute("wait 2");
         return scripts;

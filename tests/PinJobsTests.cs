@@ -110,10 +110,7 @@ public class PinJobsTests
     public void DoubleClickFusesOnceBoughtAndPullsOutOfTheFormation()
     {
         // Derium for the two shop items (300 each), as check-ins over some days would give.
-        string file = Path.Combine(Path.GetTempPath(), "pins-test-" + Guid.NewGuid() + ".json");
-        File.WriteAllText(file, "{\"VirtualCurrency\":{\"DE\":600}}");
-        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", file);
-        Refs(TestGame.Restart(2));
+        Refs(TestGame.NewGameWithDerium(600));
         spawn.SpawnBall(1, 0);
         spawn.SpawnBall(1, 0);
 

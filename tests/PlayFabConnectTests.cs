@@ -1,31 +1,12 @@
-using System;
-using System.IO;
-using PlayFab;
 using UnityEngine;
 using Xunit;
 
 public class PlayFabConnectTests
 {
-    // Starts the game on the given server file and lets the load finish.
-    GameObject Boot(string file)
-    {
-        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", file);
-        PlayFabStandIn.Reset();
-        GameObject scripts = GameHost.Boot();
-        GameHost.Execute("wait 2");
-        return scripts;
-    }
-
-    string NewFile()
-    {
-        return Path.Combine(Path.GetTempPath(), "pfconnect-test-" + Guid.NewGuid() + ".json");
-    }
-
     [Fact]
     public void SavedGameLoadsTheSameProgress()
     {
-        string file = NewFile();
-        GameObject scripts = Boot(file);
+        GameObject scripts = TestGame.NewGame(2);
         Assert.Equal(0f, scripts.GetComponent<PlayFabConnect>().loadingCG.alpha);
 
         Main m = scripts.GetComponent<Main>();
@@ -38,7 +19,7 @@ public class PlayFabConnectTests
         int pins = sdb.NewPins[1].AM;
         Assert.True(pins > 0);
 
-        scripts = Boot(file);
+        scripts = TestGame.Restart(2);
         m = scripts.GetComponent<Main>();
         sdb = scripts.GetComponent<StaticDataBase>();
         PlayFabConnect p = scripts.GetComponent<PlayFabConnect>();
@@ -54,7 +35,7 @@ public class PlayFabConnectTests
     [Fact]
     public void DeriumSpendWithTooSmallBalanceIsRefusedAndClearsTheBusyFlag()
     {
-        GameObject scripts = Boot(NewFile());
+        GameObject scripts = TestGame.NewGame(2);
         PlayFabConnect p = scripts.GetComponent<PlayFabConnect>();
         Halloween hall = scripts.GetComponent<Halloween>();
 

@@ -15,13 +15,10 @@ public class SeasonTests
     // A fresh game on its own server file.
     void Boot()
     {
-        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", Path.Combine(Path.GetTempPath(), "season-test-" + Guid.NewGuid() + ".json"));
-        PlayFabStandIn.Reset();
-        scripts = GameHost.Boot();
+        scripts = TestGame.NewGame();
         season = scripts.GetComponent<Season>();
         sdb = scripts.GetComponent<StaticDataBase>();
         m = scripts.GetComponent<Main>();
-        GameHost.Execute("wait 1");
     }
 
     [Fact]

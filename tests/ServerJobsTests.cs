@@ -12,15 +12,6 @@ using Xunit;
 // check-in and achievements with their leaderboard and Steam stats.
 public class ServerJobsTests
 {
-    // A new player whose server account already holds this much Derium (earned by check-ins).
-    static GameObject NewGameWithDerium(int derium)
-    {
-        string file = Path.Combine(Path.GetTempPath(), "server-test-" + Guid.NewGuid() + ".json");
-        File.WriteAllText(file, "{\"VirtualCurrency\":{\"DE\":" + derium + "}}");
-        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", file);
-        return TestGame.Restart(2);
-    }
-
     static string Notifications()
     {
         return GameHost.Execute("show Main/_notifContainer");
@@ -33,7 +24,7 @@ public class ServerJobsTests
     {
         SteamUserStats.Reset();
         Stopwatch started = Stopwatch.StartNew();
-        GameObject scripts = NewGameWithDerium(5000);
+        GameObject scripts = TestGame.NewGameWithDerium(5000);
         TowerLogic t = scripts.GetComponent<TowerLogic>();
         GameDataSave gd = scripts.GetComponent<Main>().GameDataList[0];
         PlayFabConnect p = scripts.GetComponent<PlayFabConnect>();
@@ -96,7 +87,7 @@ public class ServerJobsTests
     [Fact]
     public void TheDeriumShopSellsAnUpgradeAndARepeatablePack()
     {
-        GameObject scripts = NewGameWithDerium(1000);
+        GameObject scripts = TestGame.NewGameWithDerium(1000);
         DeriumShop der = scripts.GetComponent<DeriumShop>();
         StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
         PlayFabConnect p = scripts.GetComponent<PlayFabConnect>();

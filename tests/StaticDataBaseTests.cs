@@ -13,12 +13,9 @@ public class StaticDataBaseTests
     [Fact]
     public void ANewGameChargesTheFirstMobAndClaimsANamedPin()
     {
-        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", Path.Combine(Path.GetTempPath(), "sdb-test-" + Guid.NewGuid() + ".json"));
-        PlayFabStandIn.Reset();
-        GameObject scripts = GameHost.Boot();
+        GameObject scripts = TestGame.NewGame(2);
         StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
         Main m = scripts.GetComponent<Main>();
-        GameHost.Execute("wait 2");
         Assert.Contains("Mutated Lamp", GameHost.Execute("show Levels/mobName"));
 
         // Tutorial steps 1-3, then its two chests: the Alpha Pin and The Beginning.

@@ -8,7 +8,15 @@ public static class TestGame
 {
     public static GameObject NewGame(double waitSeconds = 1)
     {
-        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".json"));
+        return NewGameWithDerium(0, waitSeconds);
+    }
+
+    // A new player whose server account already holds this much Derium (as check-ins give).
+    public static GameObject NewGameWithDerium(int derium, double waitSeconds = 2)
+    {
+        string file = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid() + ".json");
+        if (derium > 0) File.WriteAllText(file, "{\"VirtualCurrency\":{\"DE\":" + derium + "}}");
+        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", file);
         return Restart(waitSeconds);
     }
 

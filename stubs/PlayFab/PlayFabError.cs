@@ -8,10 +8,5 @@ namespace PlayFab
     {
         public string ErrorMessage;
         public Dictionary<string, List<string>> ErrorDetails;
-
-        public string GenerateErrorReport()
-        {
-            return ErrorMessage;
-        }
     }
 }
