@@ -80,7 +80,7 @@ public static class GameHost
     /// and that the stand-in's blank objects lack: the Pin prefab's components and tag, the
     /// formation slot prefab's tag and the boosters' tag (the drop rules read the tags); the tower
     /// floor prefab's hover that shows its info and fight button; the map panel and its zones; the
-    /// Synth Lab machine prefab and the mob collection's map panel prefab.</summary>
+    /// Synth Lab machine prefab and the mob collection's map panel prefab; the promo code field.</summary>
     static void WirePrefabs(GameObject scripts)
     {
         // The Christmas board tells hidden cells by the name of their sprite
@@ -115,6 +115,9 @@ public static class GameHost
         var mobPanel = scripts.GetComponent<CollecionLogic>().mobColPanelPrefab.transform;
         mobPanel.Find("MapNum");
         mobPanel.Find("SingMobList");
+        // The promo code field shows the redeem button as it changes, as the scene binds it
+        var codes = scripts.GetComponent<Codes>();
+        codes.iFieldCode.onValueChanged.AddListener(text => codes.CheckCodePositive());
     }
 
     /// <summary>Runs one command line and returns what it printed.</summary>
