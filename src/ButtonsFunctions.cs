@@ -437,6 +437,8 @@ public class ButtonsFunctions : MonoBehaviour
         keys.Add("NewSeason", null);
         keys.Add("NewDerium", null);
         keys.Add("NewTower", null);
+        keys.Add("Halloween", null);
+        keys.Add("Christmas20", null);
         p.SetUserData(keys);
 
         hardreseted = true;

@@ -332,10 +332,8 @@ public class CraftLogic : MonoBehaviour
         }
         else
         {
-            ch.autochestID = 300 + id;
-            hideRewardGO = true;
-            ch.ClaimChest();
-            if (critical)
+            // A critical craft is claimed twice
+            for (int n = critical ? 2 : 1; n > 0; n--)
             {
                 ch.autochestID = 300 + id;
                 hideRewardGO = true;

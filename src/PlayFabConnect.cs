@@ -63,7 +63,7 @@ public class PlayFabConnect : MonoBehaviour
     public bool newDeriumLoaded = false;
     public bool newTowerLoaded = false;
 
-    //Server buffs (title data "ServerBuffs")
+    //Server buffs
     public bool eventDrop = false;
     public bool eventCharge = false;
     public bool eventHp = false;
@@ -171,7 +171,6 @@ public class PlayFabConnect : MonoBehaviour
         string valor;
         if (titleData.TryGetValue("Codes", out valor) && valor != "") cod.GetCodes(valor);
         if (titleData.TryGetValue("runningEvent", out valor)) runningEvent = valor;
-        if (titleData.TryGetValue("ServerBuffs", out valor)) SetServerBuffs(valor);
 
         // NewData has to go first: SetData restores SELECTED_FORMATION and LAST_SAVE that the
         // rest reads. A missing key means there is nothing to load, so its flag is set here.
@@ -276,37 +275,17 @@ public class PlayFabConnect : MonoBehaviour
         if (isNewGame)
             sl.SaveAll();
     }
-
-    void SetServerBuffs(string s)
-    {
-        foreach (string buff in s.Split(','))
-        {
-            switch (buff.Trim())
-            {
-                case "eventDrop": eventDrop = true; break;
-                case "eventCharge": eventCharge = true; break;
-                case "eventHp": eventHp = true; break;
-                case "eventRed": eventRed = true; break;
-                case "eventBlue": eventBlue = true; break;
-                case "eventGreen": eventGreen = true; break;
-                case "eventPurple": eventPurple = true; break;
-                case "eventYellow": eventYellow = true; break;
-                case "eventCritChan": eventCritChan = true; break;
-                case "eventCritDmg": eventCritDmg = true; break;
-            }
-        }
-    }
     #endregion
 
     #region Save
     public void SetUserData(Dictionary<string, string> data, bool showNotif = false)
     {
-        // The Halloween and Christmas progress goes with the main progress, and is removed with
-        // it by the hard reset (a null NewData)
-        if (data.ContainsKey("NewData"))
+        // The Halloween and Christmas progress goes with the main progress
+        string newData;
+        if (data.TryGetValue("NewData", out newData) && newData != null)
         {
-            data["Halloween"] = data["NewData"] == null ? null : hall.GetHallSaveString();
-            data["Christmas20"] = data["NewData"] == null ? null : cris.GetChSaveString();
+            data["Halloween"] = hall.GetHallSaveString();
+            data["Christmas20"] = cris.GetChSaveString();
         }
         PlayFabClientAPI.UpdateUserData(new UpdateUserDataRequest { Data = data },
             (result) =>

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -522,12 +523,7 @@ public class Season : MonoBehaviour
 
     public double GetSeasonPoints()
     {
-        double total = 0;
-        foreach (double d in GetSeasonPointsParts())
-        {
-            total += d;
-        }
-        return total;
+        return GetSeasonPointsParts().Sum();
     }
 
     public void UpdateResumenTotalSP()

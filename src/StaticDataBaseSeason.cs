@@ -10,17 +10,7 @@ using UnityEngine;
 public partial class StaticDataBase : MonoBehaviour
 {
     public List<PrestigeData> PrestigeDataList = NewPrestigeDataList();
-    public List<PrestigeSaveData> PrestigeSaveList = NewPrestigeSaveList();
-
-    static List<PrestigeSaveData> NewPrestigeSaveList()
-    {
-        List<PrestigeSaveData> l = new List<PrestigeSaveData>();
-        for (int i = 0; i < 224; i++)
-        {
-            l.Add(new PrestigeSaveData(0));
-        }
-        return l;
-    }
+    public List<PrestigeSaveData> PrestigeSaveList = Fill(224, i => new PrestigeSaveData(0));
 
     // One node, ID = its position. It sits one step right of its first prerequisite, on its row.
     static void PrestigeNode(List<PrestigeData> l, bool special, string name, string desc, int img, int cost, int req1, int req2, int row)

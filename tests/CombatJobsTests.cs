@@ -13,14 +13,7 @@ public class CombatJobsTests
     static GameObject NewGame(StringWriter errors)
     {
         Console.SetError(errors);
-        GameObject scripts = TestGame.NewGame(2);
-        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
-        for (int i = 0; i < 2; i++)
-        {
-            GameHost.Execute("call Chests.ClaimChest");
-            GameHost.Execute("call Chests.CloseChest");
-        }
-        return scripts;
+        return TestGame.NewGamePastTutorial();
     }
 
     static void ToFormation(int pinId, int slot)

@@ -20,13 +20,8 @@ public class LabJobsTests
     {
         err = new StringWriter();
         Console.SetError(err);
-        scripts = TestGame.NewGame(2);
+        scripts = TestGame.NewGamePastTutorial();
         Refs();
-        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
     }
 
     void Restart()

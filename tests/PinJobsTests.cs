@@ -27,12 +27,7 @@ public class PinJobsTests
     // A new game through the tutorial's first chests: the Alpha Pin and The Beginning formation.
     void NewGameWithAlpha()
     {
-        Refs(TestGame.NewGame(2));
-        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
-        GameHost.Execute("call Chests.ClaimChest");
-        GameHost.Execute("call Chests.CloseChest");
+        Refs(TestGame.NewGamePastTutorial());
     }
 
     // The chest a kill on mob 20 gives: The Charfire formation (3).

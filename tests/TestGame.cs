@@ -20,6 +20,20 @@ public static class TestGame
         return Restart(waitSeconds);
     }
 
+    // A new game past the tutorial's two chests: the Alpha Pin (1) and The Beginning (61, its
+    // formation) in the bag.
+    public static GameObject NewGamePastTutorial()
+    {
+        GameObject scripts = NewGame(2);
+        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
+        for (int i = 0; i < 2; i++)
+        {
+            GameHost.Execute("call Chests.ClaimChest");
+            GameHost.Execute("call Chests.CloseChest");
+        }
+        return scripts;
+    }
+
     // Starts the game again on the same server file, as a player reopening it.
     public static GameObject Restart(double waitSeconds = 1)
     {

@@ -232,53 +232,20 @@ namespace PlayFab
             resultCallback?.Invoke(result);
         }
 
-        // Real-money purchases (Steam through PlayFab): unpaid unless a test set PlayFabStandIn.RealMoneyPaid.
-        static int nextOrder = 1;
-        static readonly Dictionary<string, List<ItemPurchaseRequest>> orders = new Dictionary<string, List<ItemPurchaseRequest>>();
-        static readonly HashSet<string> paidOrders = new HashSet<string>();
-
+        // Real-money purchases (Steam through PlayFab): a billing stand-in, always unpaid.
         public static void StartPurchase(StartPurchaseRequest request, Action<StartPurchaseResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            if (!PlayFabStandIn.RealMoneyPaid)
-            {
-                Fail(errorCallback, "Purchase unavailable: this server takes no real money.");
-                return;
-            }
-            string orderId = (nextOrder++).ToString();
-            orders[orderId] = request.Items;
-            resultCallback?.Invoke(new StartPurchaseResult { OrderId = orderId });
+            Fail(errorCallback, "Purchase unavailable: this server takes no real money.");
         }
 
         public static void PayForPurchase(PayForPurchaseRequest request, Action<PayForPurchaseResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            if (!PlayFabStandIn.RealMoneyPaid || request.OrderId == null || !orders.ContainsKey(request.OrderId))
-            {
-                Fail(errorCallback, "Payment refused: the order is not paid.");
-                return;
-            }
-            paidOrders.Add(request.OrderId);
-            resultCallback?.Invoke(new PayForPurchaseResult { OrderId = request.OrderId });
+            Fail(errorCallback, "Payment refused: the order is not paid.");
         }
 
         public static void ConfirmPurchase(ConfirmPurchaseRequest request, Action<ConfirmPurchaseResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
-            if (!PlayFabStandIn.RealMoneyPaid || request.OrderId == null || !paidOrders.Contains(request.OrderId))
-            {
-                Fail(errorCallback, "No paid order to confirm.");
-                return;
-            }
-            Account a = PlayFabStandIn.Account;
-            List<ItemInstance> items = new List<ItemInstance>();
-            foreach (ItemPurchaseRequest i in orders[request.OrderId])
-            {
-                if (!a.Inventory.Contains(i.ItemId))
-                    a.Inventory.Add(i.ItemId);
-                items.Add(new ItemInstance { ItemId = i.ItemId });
-            }
-            orders.Remove(request.OrderId);
-            paidOrders.Remove(request.OrderId);
-            PlayFabStandIn.Save();
-            resultCallback?.Invoke(new ConfirmPurchaseResult { OrderId = request.OrderId, Items = items });
+            Fail(errorCallback, "No paid order to confirm.");
         }
     }
 }

@@ -11,12 +11,6 @@ namespace PlayFab
 {
     public static class PlayFabStandIn
     {
-        /// <summary>
-        /// Real-money purchases answer unpaid while this is false. Nothing in the game or the start sets
-        /// it; only a test's own call may.
-        /// </summary>
-        public static bool RealMoneyPaid = false;
-
         /// <summary>Virtual-currency code of Derium.</summary>
         internal const string Derium = "DE";
 
@@ -27,8 +21,8 @@ namespace PlayFab
 
         /// <summary>
         /// Forgets the loaded account, so the next call re-reads PLAYFAB_STANDIN_FILE and its file;
-        /// restarts the server clock (a restart on the same file does not turn it back), answers
-        /// real-money purchases unpaid again and drops title data set by SetTitleData. For tests.
+        /// restarts the server clock (a restart on the same file does not turn it back) and drops
+        /// title data set by SetTitleData. For tests.
         /// </summary>
         public static void Reset()
         {
@@ -40,7 +34,6 @@ namespace PlayFab
             account = null;
             titleData = null;
             startUtc = samePlayer && last > DateTime.UtcNow ? last : DateTime.UtcNow;
-            RealMoneyPaid = false;
         }
 
         internal static Account Account

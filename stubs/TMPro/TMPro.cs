@@ -11,7 +11,6 @@ namespace TMPro
     public abstract class TMP_Text : MaskableGraphic
     {
         public string text = "";
-        public float fontSize = 36;
     }
 
     public class TextMeshProUGUI : TMP_Text { }
@@ -19,10 +18,8 @@ namespace TMPro
     public class TMP_InputField : Selectable
     {
         public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
 
         public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public SubmitEvent onEndEdit = new SubmitEvent();
         string _text = "";
 
         public string text
@@ -36,7 +33,5 @@ namespace TMPro
                 onValueChanged.Invoke(value);
             }
         }
-
-        public bool isFocused { get; internal set; }
     }
 }

@@ -18,7 +18,6 @@ namespace UnityEngine
         public static float time => (float)Engine.time;
         public static float deltaTime => (float)Engine.FrameTime;
         public static float fixedTime => (float)Engine.time;
-        public static int frameCount => Engine.frameCount;
     }
 
     public static class Application
@@ -137,7 +136,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
-        public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
         public static void LogException(Exception e) => Engine.LogException(e);
     }

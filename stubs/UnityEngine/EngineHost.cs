@@ -44,7 +44,6 @@ namespace UnityEngine
             return go.AddComponent(type);
         }
 
-        public static T AddComponentWithoutAwake<T>(GameObject go) where T : Component => (T)AddComponentWithoutAwake(go, typeof(T));
 
         /// <summary>Runs the held Awake and OnEnable calls, in the order the components were added.</summary>
         public static void RunAwake() => Engine.RunHeldAwake();
@@ -66,18 +65,10 @@ namespace UnityEngine
         /// <summary>Runs that many seconds of game time, frame by frame.</summary>
         public static void Wait(double seconds) => Step((int)Math.Round(seconds / Engine.FrameTime));
 
-        public static double FrameSeconds => Engine.FrameTime;
-
         /// <summary>The key goes down now and comes up after the next frame.</summary>
         public static void PressKey(KeyCode key) => Input.Press(key, true);
         public static void HoldKey(KeyCode key) => Input.Press(key, false);
         public static void ReleaseKey(KeyCode key) => Input.Release(key);
-
-        public static Vector3 MousePosition
-        {
-            get => Input.mousePosition;
-            set => Input.mousePosition = value;
-        }
 
         /// <summary>True once a quit went through (Application.Quit or Quit below).</summary>
         public static bool HasQuit => Engine.quitting;
@@ -88,8 +79,6 @@ namespace UnityEngine
 
         /// <summary>Prints an exception as the engine's console does (standard error).</summary>
         public static void LogException(Exception e) => Engine.LogException(e);
-
-        public static IReadOnlyList<GameObject> Roots => Engine.roots.ToList();
 
         public static IReadOnlyList<GameObject> Children(GameObject go) =>
             go.transform.children.Select(t => t.gameObject).ToList();
@@ -238,15 +227,15 @@ namespace UnityEngine
         }
 
         /// <summary>Sets an input field's text (InputField or TMP_InputField on the object) as
-        /// the player typing it and leaving the field; false when there is none.</summary>
+        /// the player typing it; false when there is none.</summary>
         public static bool Type(GameObject go, string text)
         {
             foreach (var c in go.components.Where(c => !c.destroyed))
             {
                 try
                 {
-                    if (c is UI.InputField f) { f.text = text; f.onEndEdit.Invoke(text); return true; }
-                    if (c is TMPro.TMP_InputField tf) { tf.text = text; tf.onEndEdit.Invoke(text); return true; }
+                    if (c is UI.InputField f) { f.text = text; return true; }
+                    if (c is TMPro.TMP_InputField tf) { tf.text = text; return true; }
                 }
                 catch (Exception e) { Engine.LogException(e); return true; }
             }

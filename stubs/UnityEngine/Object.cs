@@ -230,16 +230,7 @@ namespace UnityEngine
 
         public void SetSiblingIndex(int index) => Engine.SetSiblingIndex(this, index);
         public void SetAsLastSibling() => Engine.SetSiblingIndex(this, int.MaxValue);
-        public void SetAsFirstSibling() => Engine.SetSiblingIndex(this, 0);
-
         public void Rotate(Vector3 euler) => eulerAngles = eulerAngles + euler;
-
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.parentT)
-                if (t == p) return true;
-            return false;
-        }
 
         // Like Unity's, the enumerator walks the live child list by index.
         public IEnumerator GetEnumerator()
@@ -253,11 +244,6 @@ namespace UnityEngine
     {
         public Vector2 sizeDelta = new Vector2(100, 100);
         public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 anchoredPosition
-        {
-            get => localPosition;
-            set => localPosition = new Vector3(value.x, value.y, localPosition.z);
-        }
     }
 
     public class YieldInstruction { }
