@@ -44,13 +44,6 @@ public class ButtonsFunctions : MonoBehaviour
     public CanvasGroup christmasCG;
     public GameObject mapGO;
 
-    // Main menu buttons, one per panel.
-    public Button boostBut, formationsBut, craftBut, collectionBut, bossBut, tuningBut, synBut, towerBut,
-        recycleBut, shopBut, deriumBut, layoutsBut, trackerBut, optionsBut, christmasBut, valentinesBut, mapBut;
-
-    // Sort buttons beside the bag (shown once craft 13 is done).
-    public Button sortAsBut, sortDesBut;
-
     public CanvasGroup bossRdyCG;
     public CanvasGroup hardResetCG;
 
@@ -59,7 +52,7 @@ public class ButtonsFunctions : MonoBehaviour
     public bool hardreseted;
     public bool ordenActivo;
 
-    // Option toggles: the image shows craft.activatedImg[1] when on and [0] when off.
+    // Option toggles: the image shows whether each is on (CraftLogic.ShowToggle).
     public Image namesButImg;
     public Image effectsButImg;
     public Image ttButtImg;
@@ -96,26 +89,6 @@ public class ButtonsFunctions : MonoBehaviour
 
     void Start()
     {
-        boostBut.onClick.AddListener(ShowBoost);
-        formationsBut.onClick.AddListener(ShowFormations);
-        craftBut.onClick.AddListener(ShowCraft);
-        collectionBut.onClick.AddListener(ShowCollection);
-        bossBut.onClick.AddListener(ShowBoss);
-        tuningBut.onClick.AddListener(ShowTuning);
-        synBut.onClick.AddListener(ShowSynth);
-        towerBut.onClick.AddListener(ShowTower);
-        recycleBut.onClick.AddListener(ShowRecycle);
-        shopBut.onClick.AddListener(ShowShop);
-        deriumBut.onClick.AddListener(ShowDerium);
-        layoutsBut.onClick.AddListener(ShowLayouts);
-        trackerBut.onClick.AddListener(ShowTracker);
-        optionsBut.onClick.AddListener(ShowOptions);
-        christmasBut.onClick.AddListener(ShowChristmas);
-        valentinesBut.onClick.AddListener(ShowValentines);
-        mapBut.onClick.AddListener(ShowMap);
-        sortAsBut.onClick.AddListener(OrdenarPinsAs);
-        sortDesBut.onClick.AddListener(OrdenarPinsDes);
-
         // The game starts with every menu closed.
         CerrarMenus();
         HideHardReset();
@@ -292,15 +265,10 @@ public class ButtonsFunctions : MonoBehaviour
     #endregion
 
     #region Options
-    private void UpdateToggleImg(bool b, Image img)
-    {
-        img.sprite = b ? craft.activatedImg[1] : craft.activatedImg[0];
-    }
-
     public void ToggleNames()
     {
         main.GameDataList[0].SHOW_NAME = !main.GameDataList[0].SHOW_NAME;
-        UpdateToggleImg(main.GameDataList[0].SHOW_NAME, namesButImg);
+        craft.ShowToggle(main.GameDataList[0].SHOW_NAME, namesButImg);
         // SpawnBall reads the flag only for new pins, so the pins already out are updated here.
         foreach (GameObject container in new GameObject[] { spawn.container, spawn.activeBolasContainer, spawn.deadBolasContainer, spawn.supBolasContainer })
         {
@@ -315,42 +283,42 @@ public class ButtonsFunctions : MonoBehaviour
     public void ToggleEffects()
     {
         main.GameDataList[0].SHOW_FX = !main.GameDataList[0].SHOW_FX;
-        UpdateToggleImg(main.GameDataList[0].SHOW_FX, effectsButImg);
+        craft.ShowToggle(main.GameDataList[0].SHOW_FX, effectsButImg);
         sl.SaveData();
     }
 
     public void ToggleTooltips()
     {
         main.GameDataList[0].SHOW_TOOLTIPS = !main.GameDataList[0].SHOW_TOOLTIPS;
-        UpdateToggleImg(main.GameDataList[0].SHOW_TOOLTIPS, ttButtImg);
+        craft.ShowToggle(main.GameDataList[0].SHOW_TOOLTIPS, ttButtImg);
         sl.SaveData();
     }
 
     public void ToggleHits()
     {
         main.GameDataList[0].SHOW_HITS = !main.GameDataList[0].SHOW_HITS;
-        UpdateToggleImg(main.GameDataList[0].SHOW_HITS, hitButtImg);
+        craft.ShowToggle(main.GameDataList[0].SHOW_HITS, hitButtImg);
         sl.SaveData();
     }
 
     public void ToggleHighscores()
     {
         main.GameDataList[0].SEND_HIGHSCORES = !main.GameDataList[0].SEND_HIGHSCORES;
-        UpdateToggleImg(main.GameDataList[0].SEND_HIGHSCORES, hsButtImg);
+        craft.ShowToggle(main.GameDataList[0].SEND_HIGHSCORES, hsButtImg);
         sl.SaveData();
     }
 
     public void ToggleSlimeSound()
     {
         main.GameDataList[0].SS = !main.GameDataList[0].SS;
-        UpdateToggleImg(main.GameDataList[0].SS, slimeButtImg);
+        craft.ShowToggle(main.GameDataList[0].SS, slimeButtImg);
         sl.SaveData();
     }
 
     public void ToggleHPBars()
     {
         main.GameDataList[0].SHOW_HP = !main.GameDataList[0].SHOW_HP;
-        UpdateToggleImg(main.GameDataList[0].SHOW_HP, hpBarButImg);
+        craft.ShowToggle(main.GameDataList[0].SHOW_HP, hpBarButImg);
         // The HP bars are otherwise redrawn only when HP changes.
         foreach (Transform pin in spawn.activeBolasContainer.transform)
         {
@@ -362,14 +330,14 @@ public class ButtonsFunctions : MonoBehaviour
     public void ToggleCDBars()
     {
         main.GameDataList[0].SHOW_BARS = !main.GameDataList[0].SHOW_BARS;
-        UpdateToggleImg(main.GameDataList[0].SHOW_BARS, cdButImg);
+        craft.ShowToggle(main.GameDataList[0].SHOW_BARS, cdButImg);
         sl.SaveData();
     }
 
     public void ToggleAutoPick()
     {
         main.GameDataList[0].AUTO_PICK = !main.GameDataList[0].AUTO_PICK;
-        UpdateToggleImg(main.GameDataList[0].AUTO_PICK, autoPickAc);
+        craft.ShowToggle(main.GameDataList[0].AUTO_PICK, autoPickAc);
         sl.SaveData();
     }
 

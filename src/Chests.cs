@@ -710,6 +710,7 @@ chestCG = GameObject.Find("ChestPanel").GetComponent<CanvasGroup>();
                  break;
              case 1007:
                  m.GameDataList[0].REPLICATIONS += 100;
+                 l.UpdateReplicationText();
                  sl.SaveCodes();
                  sl.SaveSome();
                  b.CerrarMenus();

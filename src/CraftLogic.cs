@@ -117,7 +117,7 @@ public class CraftLogic : MonoBehaviour
         checkCready = true;
         UpdateCraftsUnlocked();
         UpdateCraftingSlotsLeftText();
-        showCompletedCraft.sprite = m.GameDataList[0].SHOW_COMPLETED_CRAFTS ? activatedImg[1] : activatedImg[0];
+        ShowToggle(m.GameDataList[0].SHOW_COMPLETED_CRAFTS, showCompletedCraft);
     }
 
     async System.Threading.Tasks.Task SyncServerTime()
@@ -387,7 +387,16 @@ public class CraftLogic : MonoBehaviour
     public void ToggleShowCompletedCrafts()
     {
         m.GameDataList[0].SHOW_COMPLETED_CRAFTS = !m.GameDataList[0].SHOW_COMPLETED_CRAFTS;
-        showCompletedCraft.sprite = m.GameDataList[0].SHOW_COMPLETED_CRAFTS ? activatedImg[1] : activatedImg[0];
+        ShowToggle(m.GameDataList[0].SHOW_COMPLETED_CRAFTS, showCompletedCraft);
         sl.SaveData();
+    }
+
+    /// <summary>
+    /// An option toggle's image: activatedImg[1] when on and [0] when off (EventSkin sets both
+    /// for the theme).
+    /// </summary>
+    public void ShowToggle(bool b, Image img)
+    {
+        img.sprite = b ? activatedImg[1] : activatedImg[0];
     }
 }

@@ -41,6 +41,7 @@ public class PlayFabConnect : MonoBehaviour
     private FormationPresets pres;
     private FilterBag filt;
     private CraftLogic craft;
+    private ButtonsFunctions but;
 
     // Compra con dinero real en curso (PlayFabSteamIAPCurrency la pone a false al terminar)
     public static bool comprando = false;
@@ -106,6 +107,7 @@ public class PlayFabConnect : MonoBehaviour
         sdb = s.GetComponent<StaticDataBase>();
         cod = s.GetComponent<Codes>();
         skin = s.GetComponent<EventSkin>();
+        but = s.GetComponent<ButtonsFunctions>();
         ach = s.GetComponent<AchievementManager>();
         trop = s.GetComponent<Trophies>();
         tut = s.GetComponent<TutorialManager>();
@@ -228,7 +230,11 @@ public class PlayFabConnect : MonoBehaviour
         t.CheckinTowerUnlocked();
         t.UpdateKFtext();
 
+        // LoadTheme skips the theme already shown; at load it runs in full, so its re-skin of the
+        // option toggles shows the saved settings. The number format option shows the saved format.
+        skin.currentTheme = "";
         skin.LoadTheme(runningEvent);
+        but.textFormatText.text = b.FormatearTexto(1234567);
 
         // Seeds: the alchemy seed goes last so RandomContinuous is left on it
         t.GenerateFloorSeed();

@@ -40,8 +40,8 @@ public class Season : MonoBehaviour
 
     public CanvasGroup critCG, aFuseCG, aAdv, DismPinsCG, autoDismOptCG;
 
-    // Option toggles on those panels: the image shows craft.activatedImg[1] when on and [0] when
-    // off. AUTOF and AUTO_PROG show EventSkin's autofuseActivado and autoAdvanceF/T instead.
+    // Option toggles on those panels: the image shows whether each is on (CraftLogic.ShowToggle).
+    // AUTOF and AUTO_PROG show EventSkin's autofuseActivado and autoAdvanceF/T instead.
     public Image critImg;
     public Image autoPartImg, autoCoreImg, autoCore10Img, autoBubImg, autoLeafImg, autoAlchImg, autoHealImg, autoWishImg, autoScrapImg, autoFullImg;
     public Image autoAsImg, autoDesImg, autoSpawnImg;
@@ -77,7 +77,6 @@ public class Season : MonoBehaviour
 
     void Start()
     {
-        levels.confirmResetButton.GetComponent<Button>().onClick.AddListener(NewSeason);
         CreateSeasonTree();
         HideDismPins();
         HideAutoDismOpt();
@@ -348,7 +347,7 @@ public class Season : MonoBehaviour
     // the auto-dismantle pins on autoDismOptCG.
     void ShowAndSave(bool b, Image img)
     {
-        img.sprite = b ? craft.activatedImg[1] : craft.activatedImg[0];
+        craft.ShowToggle(b, img);
         sl.SaveData();
     }
 

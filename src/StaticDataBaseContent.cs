@@ -833,7 +833,20 @@ public partial class StaticDataBase : MonoBehaviour {
 
     // The Christmas event's progress (only element 0 is used).
     public List<ChristData> ChristSaveList = new List<ChristData>{ new ChristData(0, 0, 0, 0, 0, 0, 0, 0, 0, 0, 0) };
-    public List<LogrosData> LogrosDataList = new List<LogrosData>{};
+    // Kill milestones (index 0 unused): TOTAL_KILLS against VALUE, two for each difficulty E-EX.
+    public List<LogrosData> LogrosDataList = new List<LogrosData>{
+        new LogrosData(0, 0, 0, "", "", 0, 0, 0),
+        new LogrosData(1, 1, 1, "Slayer I", "Kill 100 enemies", 100, 0, 0),
+        new LogrosData(2, 2, 1, "Slayer II", "Kill 1,000 enemies", 1000, 0, 0),
+        new LogrosData(3, 3, 2, "Slayer III", "Kill 10,000 enemies", 10000, 0, 0),
+        new LogrosData(4, 4, 2, "Slayer IV", "Kill 50,000 enemies", 50000, 0, 0),
+        new LogrosData(5, 5, 3, "Slayer V", "Kill 100,000 enemies", 100000, 0, 0),
+        new LogrosData(6, 6, 3, "Slayer VI", "Kill 500,000 enemies", 500000, 0, 0),
+        new LogrosData(7, 7, 4, "Slayer VII", "Kill 1,000,000 enemies", 1000000, 0, 0),
+        new LogrosData(8, 8, 4, "Slayer VIII", "Kill 5,000,000 enemies", 5000000, 0, 0),
+        new LogrosData(9, 9, 5, "Slayer IX", "Kill 10,000,000 enemies", 10000000, 0, 0),
+        new LogrosData(10, 10, 5, "Slayer X", "Kill 100,000,000 enemies", 100000000, 0, 0),
+    };
     // MAX_PINS: the bag's base size.
     public List<GameDataStatic> GameDataStaticList = new List<GameDataStatic>{ new GameDataStatic(0, 0, 20, 0, 0, 0, 0f) };
 }

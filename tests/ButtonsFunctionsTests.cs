@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using PlayFab;
 using UnityEngine;
 using Xunit;
 
@@ -42,30 +39,29 @@ public class ButtonsFunctionsTests
         GameHost.Execute("call ButtonsFunctions.OrdenarPinsAs");
         Assert.Equal(ids.OrderBy(x => x).ToArray(), BagSortIds());
 
-        GameHost.Execute("click ButtonsFunctions/sortDesBut");
+        GameHost.Execute("call ButtonsFunctions.OrdenarPinsDes");
         Assert.Equal(ids.OrderByDescending(x => x).ToArray(), BagSortIds());
     }
 
+    // The option toggles flip their flag and image; after a restart the images (the theme's on
+    // and off sprites, normalSprites[3] and [2]) and the number format show the saved settings.
     [Fact]
-    public void NamesToggleFlipsTheFlagShowsItsSpriteHidesNamesAndIsSaved()
+    public void OptionTogglesAreSavedAndShownAfterARestart()
     {
         Boot();
         spawn.SpawnBall(1, 0, false, false, false, false, 0, false);
         GameObject name = spawn.container.transform.GetChild(0).Find("name").gameObject;
-        Assert.True(m.GameDataList[0].SHOW_NAME);
         Assert.True(name.activeSelf);
 
         GameHost.Execute("call ButtonsFunctions.ToggleNames");
+        GameHost.Execute("call ButtonsFunctions.ToggleTextFormat");
         Assert.False(m.GameDataList[0].SHOW_NAME);
-        Assert.Equal("activatedImg[0]", but.namesButImg.sprite.name);
+        Assert.Equal("normalSprites[2]", but.namesButImg.sprite.name);
         Assert.False(name.activeSelf);
 
-        // Saved: a new start on the same server file loads the flag off.
-        scripts = TestGame.Restart();
-        Assert.False(scripts.GetComponent<Main>().GameDataList[0].SHOW_NAME);
-
-        GameHost.Execute("call ButtonsFunctions.ToggleNames");
-        Assert.True(scripts.GetComponent<Main>().GameDataList[0].SHOW_NAME);
-        Assert.Equal("activatedImg[1]", scripts.GetComponent<ButtonsFunctions>().namesButImg.sprite.name);
+        but = TestGame.Restart().GetComponent<ButtonsFunctions>();
+        Assert.Equal("normalSprites[2]", but.namesButImg.sprite.name);
+        Assert.Equal("normalSprites[3]", but.ttButtImg.sprite.name);
+        Assert.Equal("1.23b", but.textFormatText.text);
     }
 }

@@ -26,7 +26,7 @@ public class CombatJobsTests
         return GameHost.Execute("show " + path);
     }
 
-    // J1: Alpha charges Mutated Lamp to kills; each kill rolls its drops, and the materials land
+    // Alpha charges Mutated Lamp to kills; each kill rolls its drops, and the materials land
     // in their slots.
     [Fact]
     public void TheFormationKillsTheMobAndItsDropsReachTheMaterialSlots()
@@ -49,9 +49,17 @@ public class CombatJobsTests
         Assert.Equal(mats, gd.PRES_MATS);
         Assert.Contains("text=\"" + sdb.MaterialsList[1].CANTIDAD + "\"", Show("Levels/mats[0]"));
         Assert.Equal("", errors.ToString());
+
+        // The kill milestones, built at load, show the kills made
+        GameHost.Execute("call PlayerQuit.ConfirmYes");
+        TestGame.Restart();
+        string first = Show("LogrosLogic/_achContainer/achPrefab(Clone)[0]");
+        Assert.Contains("desc  text=\"Kill 100 enemies\"", first);
+        Assert.Contains("progress  text=\"" + gd.TOTAL_KILLS + " (" + gd.TOTAL_KILLS + "%)\"", first);
+        Assert.Contains("dif  text=\"E\"", first);
     }
 
-    // J2: Next shows once 10 kills are made; Prev goes back; 10 kills on the second mob give the
+    // Next shows once 10 kills are made; Prev goes back; 10 kills on the second mob give the
     // craft chest; the miniboss's 15 s timer runs out and sends the player back; with auto
     // advance on, Kappa goes on by itself and beats the miniboss in time.
     [Fact]
@@ -97,7 +105,7 @@ public class CombatJobsTests
         Assert.Equal("", errors.ToString());
     }
 
-    // J3: once the miniboss of Map 1 falls, the map lifts Map 2's fog; hovering a zone previews
+    // once the miniboss of Map 1 falls, the map lifts Map 2's fog; hovering a zone previews
     // it (an unreached one shows nothing new) and clicking it travels there and closes the map.
     [Fact]
     public void TheMapPreviewsAReachedZoneAndTravelsThere()
@@ -114,7 +122,7 @@ public class CombatJobsTests
         Assert.Equal(3, gd.MAX_MOB);
         Assert.Equal(1f, ml.newMapCG.alpha);
 
-        GameHost.Execute("click ButtonsFunctions/mapBut");
+        GameHost.Execute("call ButtonsFunctions.ShowMap");
         Assert.Equal(0f, ml.newMapCG.alpha);
         Assert.Contains("alpha=0", Show("Map/MapPanel/MapImg/nieblas").Split('\n')[2]);
         GameHost.Execute("enter Map/MapPanel/MapImg/3");
@@ -136,7 +144,7 @@ public class CombatJobsTests
         Assert.Equal("", errors.ToString());
     }
 
-    // J4: the tooltip lists the fought mob's drops with amount, chance and icon.
+    // the tooltip lists the fought mob's drops with amount, chance and icon.
     [Fact]
     public void TheDropTooltipListsTheMobsDrops()
     {
@@ -157,7 +165,7 @@ public class CombatJobsTests
         Assert.Equal("", errors.ToString());
     }
 
-    // J18: the Leader 1 craft lists Leader 1; Kappa beats it inside its time; the kill pays
+    // the Leader 1 craft lists Leader 1; Kappa beats it inside its time; the kill pays
     // Crysblood and XP and starts the hour's cooldown, which goes on across a restart and ends
     // with the Leader ready again.
     [Fact]
@@ -174,7 +182,7 @@ public class CombatJobsTests
         scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
         ToFormation(10, 0);
 
-        GameHost.Execute("click ButtonsFunctions/bossBut");
+        GameHost.Execute("call ButtonsFunctions.ShowBoss");
         Assert.Contains("Leader 1 Lv.1 (0.00%)", Show("Levels/_bossContainer/1/Nombre"));
         Assert.Contains("READY", Show("Levels/_bossContainer/1/Time"));
         Assert.False(l._bossContainer.transform.Find("2").gameObject.activeSelf);
@@ -211,7 +219,7 @@ public class CombatJobsTests
         Assert.Equal("", errors.ToString());
     }
 
-    // J19: with the season's rest options, resting starts when the last pin falls and ends when
+    // with the season's rest options, resting starts when the last pin falls and ends when
     // the pins are healed; the enemy waits meanwhile. The replicator needs RCap and spends one a
     // kill for a second loot roll.
     [Fact]

@@ -49,6 +49,25 @@ public class CraftLogicTests
         Assert.Equal(1, m.GameDataList[0].PRES_CRAFT);
     }
 
+    // The server's clock goes on from its file when the game is reopened in a new process (a copy
+    // of the file, so nothing of this process's clock is kept): the craft has no more time left.
+    [Fact]
+    public void AfterAReopenACraftHasNoMoreTimeLeft()
+    {
+        Boot();
+        scripts.GetComponent<SpawnBalls>().SpawnBall(71, 0);
+        sdb.MaterialsList[1].CANTIDAD = 5;
+        GameHost.Execute("click CraftLogic/_craftContainer/1/Start");
+        GameHost.Execute("wait 25");
+        GameHost.Execute("call PlayerQuit.ConfirmYes");
+
+        string copy = Path.GetTempFileName();
+        File.Copy(Environment.GetEnvironmentVariable("PLAYFAB_STANDIN_FILE"), copy, true);
+        Environment.SetEnvironmentVariable("PLAYFAB_STANDIN_FILE", copy);
+        TestGame.Restart();
+        Assert.Contains("Tiempo  text=\"00:00:0", GameHost.Execute("show CraftLogic/_craftContainer/1"));
+    }
+
     [Fact]
     public void WithoutMaterialsOrFreeSlotTheCraftIsRefused()
     {

@@ -18,7 +18,7 @@ public class EventJobsTests
     }
 
     [Fact]
-    public void J28_SlimeBubbleComesWithinItsTimeAndClickingItGivesTheSmallPotionPin()
+    public void SlimeBubbleComesWithinItsTimeAndClickingItGivesTheSmallPotionPin()
     {
         GameObject scripts = TestGame.NewGame();
         Main m = scripts.GetComponent<Main>();
@@ -39,7 +39,7 @@ public class EventJobsTests
     }
 
     [Fact]
-    public void J29_ValentinesShopSellsForChocolateAndDeriumUnderItsTheme()
+    public void ValentinesShopSellsForChocolateAndDeriumUnderItsTheme()
     {
         GameObject scripts = NewGameWithDerium(5000, "valentines");
         Valentines val = scripts.GetComponent<Valentines>();
@@ -69,7 +69,7 @@ public class EventJobsTests
     }
 
     [Fact]
-    public void J30_HalloweenPumpkinsGrowFromTheSlotMachineAndTheGardenIsSaved()
+    public void HalloweenPumpkinsGrowFromTheSlotMachineAndTheGardenIsSaved()
     {
         GameObject scripts = NewGameWithDerium(1000);
         Halloween hall = scripts.GetComponent<Halloween>();
@@ -115,7 +115,7 @@ public class EventJobsTests
     }
 
     [Fact]
-    public void J31a_ChristmasSlotGivesPresentsAndAClaimedPresentGoalAddsAWorkingElf()
+    public void ChristmasSlotGivesPresentsAndAClaimedPresentGoalAddsAWorkingElf()
     {
         GameObject scripts = NewGameWithDerium(50);
         ChristEvent chr = scripts.GetComponent<ChristEvent>();
@@ -137,7 +137,7 @@ public class EventJobsTests
     }
 
     [Fact]
-    public void J31b_Christmas20HittersEarnPoopsTheBoardRevealsAPrizeAndProgressIsSaved()
+    public void Christmas20HittersEarnPoopsTheBoardRevealsAPrizeAndProgressIsSaved()
     {
         GameObject scripts = NewGameWithDerium(125);
         Christmas20 cris = scripts.GetComponent<Christmas20>();

@@ -3,7 +3,7 @@ using Xunit;
 
 public class GeneralJobsTests
 {
-    // J32: the tutorial's last steps give the Help Pin, whose click opens the help panels that
+    // the tutorial's last steps give the Help Pin, whose click opens the help panels that
     // progress has unlocked; finishing the tutorial hides Aigua and saves it.
     [Fact]
     public void TutorialGivesTheHelpPinThatOpensTheUnlockedPanelsAndItsEndIsSaved()
@@ -33,10 +33,9 @@ public class GeneralJobsTests
         Assert.Equal(15, scripts.GetComponent<Main>().GameDataList[0].TUTO);
     }
 
-    // J33: Space shows the fake-productivity overlay, holding T shows tooltips while they are
-    // off, and the completed-crafts option is saved.
+    // Space shows the fake-productivity overlay, and holding T shows tooltips while they are off.
     [Fact]
-    public void SpaceOverlayHeldTTooltipsAndTheCompletedCraftsOptionIsSaved()
+    public void SpaceOverlayAndHeldTTooltips()
     {
         GameObject scripts = TestGame.NewGame(2);
         Main m = scripts.GetComponent<Main>();
@@ -53,15 +52,9 @@ public class GeneralJobsTests
         Assert.True(m.GameDataList[0].SHOW_TOOLTIPS);
         GameHost.Execute("release T");
         Assert.False(m.GameDataList[0].SHOW_TOOLTIPS);
-
-        GameHost.Execute("call CraftLogic.ToggleShowCompletedCrafts");
-        Assert.False(m.GameDataList[0].SHOW_COMPLETED_CRAFTS);
-        scripts = TestGame.Restart(2);
-        Assert.False(scripts.GetComponent<Main>().GameDataList[0].SHOW_COMPLETED_CRAFTS);
-        Assert.Equal("activatedImg[0]", scripts.GetComponent<CraftLogic>().showCompletedCraft.sprite.name);
     }
 
-    // J34: manual save and its cooldown, the autosave, the quit confirmation, and the hard reset
+    // manual save and its cooldown, the autosave, the quit confirmation, and the hard reset
     // that leaves a new game (event progress included).
     [Fact]
     public void ManualSaveCooldownAutosaveQuitConfirmationAndHardReset()

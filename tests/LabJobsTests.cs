@@ -5,9 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J13 reward chests, J14 Synth Lab, J15 tuning, J25 trophies, J26 collection, each played from a
-// new game through the start. (J16 recycle has no test: nothing fills Main.OwnedPinsList, which its
-// list is built from.)
+// Reward chests, the Synth Lab, tuning, trophies and the collection, each played from a new game
+// through the start.
 public class LabJobsTests
 {
     GameObject scripts;
@@ -84,7 +83,7 @@ public class LabJobsTests
         spawn.SpawnBall(3, 0);
 
         // Opening the lab shows the machines of the pins got since the load and lists them to dismantle.
-        GameHost.Execute("click ButtonsFunctions/synBut");
+        GameHost.Execute("call ButtonsFunctions.ShowSynth");
         string lab = Show("SynthLogic/_containerDismantle");
         Assert.Contains("Beta\\nDismantle for 10 Cells", lab);
         Assert.Contains("Gamma\\nDismantle for 15 Cells", lab);
@@ -126,7 +125,7 @@ public class LabJobsTests
         NewGame();
         scripts.GetComponent<SpawnBalls>().SpawnBall(2, 0);
         m.GameDataList[0].TOTAL_CELLS = 9995;
-        GameHost.Execute("click ButtonsFunctions/synBut");
+        GameHost.Execute("call ButtonsFunctions.ShowSynth");
 
         GameHost.Execute("click SynthLogic/_containerDismantle/2");
         Assert.Equal(9995, m.GameDataList[0].TOTAL_CELLS);
@@ -150,7 +149,7 @@ public class LabJobsTests
         GameHost.Execute("call Chests.CloseChest");
         Assert.Equal(1000, sdb.MaterialsList[12].CANTIDAD);
 
-        GameHost.Execute("click ButtonsFunctions/tuningBut");
+        GameHost.Execute("call ButtonsFunctions.ShowTuning");
         Assert.Contains("text=\"1K\"", Show("TuningLogic/crysAmText"));
         GameHost.Execute("click TuningLogic/_pinsTuningContainer/1");
         Assert.Contains("Lv.1 Alpha", Show("TuningLogic/nombreText"));
@@ -179,7 +178,7 @@ public class LabJobsTests
         Assert.Equal(900, sdb.MaterialsList[12].CANTIDAD);
 
         sdb.MaterialsList[12].CANTIDAD = 50;
-        GameHost.Execute("click ButtonsFunctions/tuningBut");
+        GameHost.Execute("call ButtonsFunctions.ShowTuning");
         GameHost.Execute("click TuningLogic/_pinsTuningContainer/1");
         GameHost.Execute("call TuningLogic.TryRoll");
         Assert.Contains("Not enough Crysblood.", Show("Main/_notifContainer"));
@@ -192,7 +191,7 @@ public class LabJobsTests
     {
         NewGame();
         Trophies trop = scripts.GetComponent<Trophies>();
-        GameHost.Execute("click ButtonsFunctions/boostBut");
+        GameHost.Execute("call ButtonsFunctions.ShowBoost");
         Assert.Contains("0/63 | 0% | 0p", Show("Trophies/progressInfo"));
 
         // A tile click only tells the boost (it toggles it in the test build alone).
@@ -209,7 +208,7 @@ public class LabJobsTests
         Assert.Contains("<color=#7EFF7E>Doubles base maximum cells cap</color>\\n\\n\\n\\n<color=#FF7E7E>[ INACTIVE BOOSTS ]", Show("Trophies/trophiesSummaryText"));
         GameHost.Execute("call Trophies.HideSummary");
         Assert.Contains("(inactive)", Show("Trophies/summaryGO"));
-        GameHost.Execute("click ButtonsFunctions/synBut");
+        GameHost.Execute("call ButtonsFunctions.ShowSynth");
         Assert.Contains("text=\"20,000\"", Show("SynthLogic/capTxt"));
 
         Restart();
@@ -230,13 +229,13 @@ public class LabJobsTests
         scripts.GetComponent<SaveLoad>().SaveAll();
         Restart();
 
-        GameHost.Execute("click ButtonsFunctions/collectionBut");
+        GameHost.Execute("call ButtonsFunctions.ShowCollection");
         Assert.Contains("2 / 257 (+0.5% all Pins charge)", Show("CollecionLogic/totalCollectionText"));
         Assert.Contains("Name  text=\"Alpha\"", Show("CollecionLogic/collectionContainer/1"));
         Assert.Contains("PinImg  image=PinsImages[0]", Show("CollecionLogic/collectionContainer/2"));
         scripts.GetComponent<SpawnBalls>().SpawnBall(2, 0);
         Assert.Contains("Name  text=\"Beta\"", Show("CollecionLogic/collectionContainer/2"));
-        GameHost.Execute("click ButtonsFunctions/collectionBut");
+        GameHost.Execute("call ButtonsFunctions.ShowCollection");
         Assert.Contains("3 / 257", Show("CollecionLogic/totalCollectionText"));
 
         GameHost.Execute("call CollecionLogic.UpdateStats 1");

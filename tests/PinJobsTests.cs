@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The player's pin jobs: fusing by drag (J6) and double-click (J7), choosing and levelling
-// formations (J9), formation layouts (J10), gravity and filter bags (J11).
+// The player's pin jobs: fusing by drag and double-click, choosing and levelling
+// formations, formation layouts, gravity and filter bags.
 public class PinJobsTests
 {
     const string Bag = "Tablero/bc/bcmask/BolasContainer/";

@@ -74,7 +74,7 @@ public class SeasonTests
         GameHost.Execute("call Season.UpdateResumenTotalSP");
         Assert.Contains("30 Season Points", season.resumenSPText.text);
 
-        GameHost.Execute("click Levels/confirmResetButton");
+        GameHost.Execute("call Season.NewSeason");
         Assert.Equal(30, gd.TEMP_SP);
         Assert.Equal(30, gd.TOTAL_SP);
         Assert.Equal(30, gd.LAST_SEASON_POINTS);

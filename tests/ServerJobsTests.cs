@@ -17,7 +17,7 @@ public class ServerJobsTests
         return GameHost.Execute("show Main/_notifContainer");
     }
 
-    // J20: the key opens the tower, dismantled pins buy a second slot, an expedition rolls a floor
+    // the key opens the tower, dismantled pins buy a second slot, an expedition rolls a floor
     // into it and the floor is fought; all of it is there again after a restart.
     [Fact]
     public void TheTowerOpensRollsAFloorIntoABoughtSlotAndFightsIt()
@@ -82,7 +82,7 @@ public class ServerJobsTests
         Assert.Equal(2, t._floorContainer.transform.Cast<Transform>().Count(c => c.name == "PisoPrefab(Clone)"));
     }
 
-    // J21: a chained upgrade is charged, gives its bonus and shows the next tier; the 5 s buy
+    // a chained upgrade is charged, gives its bonus and shows the next tier; the 5 s buy
     // cooldown refuses a second buy; a repeatable pack can be bought after it; all kept on restart.
     [Fact]
     public void TheDeriumShopSellsAnUpgradeAndARepeatablePack()
@@ -118,7 +118,7 @@ public class ServerJobsTests
         Assert.Equal(900, scripts.GetComponent<PlayFabConnect>().derium);
     }
 
-    // J22: an unknown code is refused, a listed one gives its chest and the achievement once; the
+    // an unknown code is refused, a listed one gives its chest and the achievement once; the
     // used code is refused again, also after a restart.
     [Fact]
     public void APromoCodeGivesItsRewardOnce()
@@ -139,6 +139,7 @@ public class ServerJobsTests
         Assert.Contains("You got 100 RCap!!!", GameHost.Execute("show Chests/rewardText"));
         GameHost.Execute("call Chests.ClaimChest");
         Assert.Equal(100, scripts.GetComponent<Main>().GameDataList[0].REPLICATIONS);
+        Assert.Contains("text=\"100\"", GameHost.Execute("show Levels/replicationsText"));
         Assert.True(scripts.GetComponent<AchievementManager>().achievements["COUPONER"].Unlocked);
         Assert.Contains("coupon", SteamUserStats.Achievements);
 
@@ -150,7 +151,7 @@ public class ServerJobsTests
         Assert.Equal(100, scripts.GetComponent<Main>().GameDataList[0].REPLICATIONS);
     }
 
-    // J23: the first check-in pays day 1 and marks it; a second one the same day pays nothing;
+    // the first check-in pays day 1 and marks it; a second one the same day pays nothing;
     // the next day the streak goes on, and after a missed day it starts again, unless a streak of
     // 40 has earned LOGGER KAPPA ("Your streak will never be broken").
     [Fact]
@@ -210,7 +211,7 @@ public class ServerJobsTests
         File.WriteAllText(file, text);
     }
 
-    // J24: kills earn an achievement on the 5 s check with its pop-up, which a click hides; its
+    // kills earn an achievement on the 5 s check with its pop-up, which a click hides; its
     // tile shows its progress; the leaderboard lists the points; a save sends the Steam stats.
     [Fact]
     public void KillsEarnAnAchievementThatReachesTheLeaderboardAndSteam()

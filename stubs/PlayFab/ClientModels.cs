@@ -14,8 +14,6 @@ namespace PlayFab.ClientModels
 
     public class LoginResult
     {
-        public string PlayFabId;
-        public bool NewlyCreated;
     }
 
     // Player data, read-only data, title data
@@ -90,7 +88,6 @@ namespace PlayFab.ClientModels
 
     public class PurchaseItemResult
     {
-        public List<ItemInstance> Items;
     }
 
     public class RedeemCouponRequest
@@ -100,7 +97,6 @@ namespace PlayFab.ClientModels
 
     public class RedeemCouponResult
     {
-        public List<ItemInstance> GrantedItems;
     }
 
     // Cloud script
@@ -112,19 +108,14 @@ namespace PlayFab.ClientModels
 
     public class LogStatement
     {
-        public string Level;
-        public string Message;
     }
 
     public class ScriptExecutionError
     {
-        public string Error;
-        public string Message;
     }
 
     public class ExecuteCloudScriptResult
     {
-        public string FunctionName;
         public object FunctionResult;
         public List<LogStatement> Logs;
         public ScriptExecutionError Error;
@@ -155,7 +146,6 @@ namespace PlayFab.ClientModels
 
     public class PlayerLeaderboardEntry
     {
-        public string PlayFabId;
         public string DisplayName;
         public int Position;
         public int StatValue;
@@ -204,7 +194,6 @@ namespace PlayFab.ClientModels
 
     public class ConfirmPurchaseResult
     {
-        public string OrderId;
         public List<ItemInstance> Items;
     }
 }

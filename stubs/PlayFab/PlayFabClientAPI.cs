@@ -19,14 +19,9 @@ namespace PlayFab
         public static void LoginWithCustomID(LoginWithCustomIDRequest request, Action<LoginResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
             Account a = PlayFabStandIn.Account;
-            bool nuevo = a.PlayFabId == null;
-            if (nuevo)
-            {
-                a.PlayFabId = Guid.NewGuid().ToString("N").Substring(0, 16).ToUpperInvariant();
-            }
             a.CustomId = request.CustomId;
             PlayFabStandIn.Save();
-            resultCallback?.Invoke(new LoginResult { PlayFabId = a.PlayFabId, NewlyCreated = nuevo });
+            resultCallback?.Invoke(new LoginResult());
         }
 
         // Player data (Keys null = every key)
@@ -128,7 +123,7 @@ namespace PlayFab
                 a.Inventory.Add(request.ItemId);
             }
             PlayFabStandIn.Save();
-            resultCallback?.Invoke(new PurchaseItemResult { Items = new List<ItemInstance> { new ItemInstance { ItemId = request.ItemId } } });
+            resultCallback?.Invoke(new PurchaseItemResult());
         }
 
         /// <summary>No coupon catalogue here: every coupon is unknown.</summary>
@@ -157,7 +152,7 @@ namespace PlayFab
             int value;
             if (a.Statistics.TryGetValue(request.StatisticName, out value) && request.StartPosition == 0 && request.MaxResultsCount != 0)
             {
-                lb.Add(new PlayerLeaderboardEntry { PlayFabId = a.PlayFabId, DisplayName = a.DisplayName, Position = 0, StatValue = value });
+                lb.Add(new PlayerLeaderboardEntry { DisplayName = a.DisplayName, Position = 0, StatValue = value });
             }
             resultCallback?.Invoke(new GetLeaderboardResult { Leaderboard = lb });
         }
@@ -182,7 +177,7 @@ namespace PlayFab
         public static void ExecuteCloudScript(ExecuteCloudScriptRequest request, Action<ExecuteCloudScriptResult> resultCallback, Action<PlayFabError> errorCallback, object customData = null, Dictionary<string, string> extraHeaders = null)
         {
             Account a = PlayFabStandIn.Account;
-            ExecuteCloudScriptResult result = new ExecuteCloudScriptResult { FunctionName = request.FunctionName, Logs = new List<LogStatement>() };
+            ExecuteCloudScriptResult result = new ExecuteCloudScriptResult { Logs = new List<LogStatement>() };
 
             long today = (long)Math.Floor((PlayFabStandIn.Now - DateTime.UnixEpoch).TotalSeconds / 86400d);
             string trackerText;
@@ -222,11 +217,12 @@ namespace PlayFab
                     int amount = checkinDerium[Math.Min(streak, checkinDerium.Length) - 1];
                     a.VirtualCurrency[PlayFabStandIn.Derium] = a.VirtualCurrency[PlayFabStandIn.Derium] + amount;
                     PlayFabStandIn.Save();
-                    result.Logs.Add(new LogStatement { Level = "Info", Message = "Granted " + amount + " " + PlayFabStandIn.Derium + " for day " + streak + "." });
+                    // The grant is logged
+                    result.Logs.Add(new LogStatement());
                     result.FunctionResult = "[]";
                     break;
                 default:
-                    result.Error = new ScriptExecutionError { Error = "CloudScriptNotFound", Message = "No function named " + request.FunctionName + " was found." };
+                    result.Error = new ScriptExecutionError();
                     break;
             }
             resultCallback?.Invoke(result);

@@ -1,7 +1,8 @@
 // Stand-in for the PlayFab game server: not the real thing. Keeps one player's account in a JSON file
 // (path from the environment variable PLAYFAB_STANDIN_FILE, default playfab-standin.json in the
 // working directory), read at first use and written after every change, so a save survives a
-// restart. Server time is the machine's UTC clock at start-up plus the engine's game time.
+// restart. Server time is the machine's UTC clock at start-up plus the engine's game time; it
+// goes on from the file's last write when that is later, so it never goes back.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,6 +45,8 @@ namespace PlayFab
                 {
                     path = Path.GetFullPath(Environment.GetEnvironmentVariable("PLAYFAB_STANDIN_FILE") ?? "playfab-standin.json");
                     account = File.Exists(path) ? JsonConvert.DeserializeObject<Account>(File.ReadAllText(path)) : new Account();
+                    // The clock never goes back: it goes on from the file's last write
+                    if (account.LastTime > Now) startUtc = account.LastTime.AddSeconds(-UnityEngine.Time.time);
                 }
                 return account;
             }
@@ -51,6 +54,7 @@ namespace PlayFab
 
         internal static void Save()
         {
+            account.LastTime = Now;
             File.WriteAllText(path, JsonConvert.SerializeObject(account, Formatting.Indented));
         }
 
@@ -89,7 +93,6 @@ namespace PlayFab
     /// <summary>The stored account: what the server keeps for the one player.</summary>
     internal class Account
     {
-        public string PlayFabId;
         public string CustomId;
         public string DisplayName = "Player";
         public Dictionary<string, string> UserData = new Dictionary<string, string>();
@@ -97,5 +100,7 @@ namespace PlayFab
         public Dictionary<string, int> Statistics = new Dictionary<string, int>();
         public Dictionary<string, int> VirtualCurrency = new Dictionary<string, int>() { { PlayFabStandIn.Derium, 0 } };
         public List<string> Inventory = new List<string>();
+        /// <summary>The server time of the last write.</summary>
+        public DateTime LastTime;
     }
 }

@@ -7,11 +7,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class UnityException : Exception
-    {
-        public UnityException(string message) : base(message) { }
-    }
-
     /// <summary>The game clock: advanced only by the host, 1/30 s per frame.</summary>
     public static class Time
     {
@@ -58,8 +53,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width { get; private set; } = 1920;
-        public static int height { get; private set; } = 1200;
-        public static bool fullScreen { get; set; }
 
         /// <summary>The modes a 1920x1200 display reports.</summary>
         public static Resolution[] resolutions => new[]
@@ -73,8 +66,6 @@ namespace UnityEngine
         public static void SetResolution(int w, int h, bool full)
         {
             width = w;
-            height = h;
-            fullScreen = full;
         }
 
         internal static void Reset() => SetResolution(1920, 1200, false);
@@ -102,7 +93,6 @@ namespace UnityEngine
 
         public static Vector3 mousePosition { get; internal set; }
 
-        public static bool GetKey(KeyCode k) => held.Contains(k);
         public static bool GetKeyDown(KeyCode k) => down.Contains(k);
         public static bool GetKeyUp(KeyCode k) => up.Contains(k);
 
@@ -137,7 +127,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.Error.WriteLine(message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void LogException(Exception e) => Engine.LogException(e);
     }
 
     /// <summary>Forwards to Newtonsoft.Json over public fields.</summary>
@@ -169,23 +158,13 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class HeaderAttribute : Attribute
     {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
+        public HeaderAttribute(string header) { }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public class SpaceAttribute : Attribute
     {
-        public readonly float height;
-        public SpaceAttribute() { height = 8; }
-        public SpaceAttribute(float height) { this.height = height; }
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class TextAreaAttribute : Attribute
-    {
-        public TextAreaAttribute() { }
-        public TextAreaAttribute(int minLines, int maxLines) { }
+        public SpaceAttribute(float height) { }
     }
 
     /// <summary>An image asset; a blank one is named after the field (and index) it fills.</summary>
@@ -219,9 +198,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
     }
 
     public class CanvasGroup : Behaviour

@@ -165,7 +165,7 @@ namespace UnityEngine
 
         internal static Transform GetOrCreateChild(Transform t, int index)
         {
-            if (index < 0) throw new UnityException("Transform child out of bounds");
+            if (index < 0) throw new ArgumentOutOfRangeException(nameof(index), "Transform child out of bounds");
             while (t.children.Count <= index) NewChild(t, "child" + t.children.Count);
             return t.children[index];
         }
@@ -714,7 +714,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(src.name, true) { tag = src.tag, layer = src.layer };
+            var g = new GameObject(src.name, true) { tag = src.tag };
             g.activeSelfValue = src.activeSelfValue;
             everything.Add(g);
             map[src] = g;

@@ -139,14 +139,13 @@ namespace UnityEngine
             return null;
         }
 
-        /// <summary>A click: pointer down, up and click, each to the nearest handler from the
+        /// <summary>A click: pointer down and click, each to the nearest handler from the
         /// object upwards (Button.onClick, IPointerClickHandler, EventTrigger entries, ...).</summary>
         public static void Click(GameObject go)
         {
             Input.mousePosition = go.transform.position;
-            var data = new PointerEventData { position = go.transform.position, pointerPress = go, pointerEnter = go };
+            var data = new PointerEventData { position = go.transform.position };
             Execute<IPointerDownHandler>(go, h => h.OnPointerDown(data));
-            Execute<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             Execute<IPointerClickHandler>(go, h => h.OnPointerClick(data));
         }
 
@@ -154,7 +153,7 @@ namespace UnityEngine
         public static void PointerEnter(GameObject go)
         {
             Input.mousePosition = go.transform.position;
-            var data = new PointerEventData { position = go.transform.position, pointerEnter = go };
+            var data = new PointerEventData { position = go.transform.position };
             for (Transform t = go.transform; t != null; t = t.parent)
                 foreach (var h in t.gameObject.components.Where(c => c is IPointerEnterHandler && Live(c)).Cast<IPointerEnterHandler>().ToList())
                 {
@@ -166,7 +165,7 @@ namespace UnityEngine
         /// <summary>The pointer leaves the object: every exit handler on it and its parents.</summary>
         public static void PointerExit(GameObject go)
         {
-            var data = new PointerEventData { position = Input.mousePosition, pointerEnter = go };
+            var data = new PointerEventData { position = Input.mousePosition };
             for (Transform t = go.transform; t != null; t = t.parent)
                 foreach (var h in t.gameObject.components.Where(c => c is IPointerExitHandler && Live(c)).Cast<IPointerExitHandler>().ToList())
                 {
@@ -187,7 +186,7 @@ namespace UnityEngine
             if (dragged == null) return false;
 
             Input.mousePosition = dragged.transform.position;
-            var data = new PointerEventData { position = dragged.transform.position, pointerDrag = dragged, pointerPress = dragged };
+            var data = new PointerEventData { position = dragged.transform.position, pointerDrag = dragged };
             Execute<IBeginDragHandler>(dragged, h => h.OnBeginDrag(data));
             Step();
             if (data.pointerDrag == null) return true;

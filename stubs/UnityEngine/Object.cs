@@ -60,7 +60,6 @@ namespace UnityEngine
         readonly Transform _transform;
 
         public string tag = "Untagged";
-        public int layer;
 
         public GameObject() : this("New Game Object") { }
 
@@ -110,8 +109,6 @@ namespace UnityEngine
             Engine.HierarchyActiveChanged(this, before);
         }
 
-        public bool CompareTag(string t) => tag == t;
-
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
         public Component AddComponent(Type type) => Engine.AddComponent(this, type, true);
@@ -149,7 +146,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => go.GetComponent<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public bool CompareTag(string t) => go.tag == t;
     }
 
     public class Behaviour : Component
@@ -185,8 +181,6 @@ namespace UnityEngine
 
         /// <summary>Calls the named method (any visibility) after that many seconds of game time.</summary>
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
-
-        public static void print(object message) => Debug.Log(message);
     }
 
     public class Transform : Component, IEnumerable

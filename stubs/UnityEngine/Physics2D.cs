@@ -40,7 +40,6 @@ namespace UnityEngine
 
         /// <summary>The other object of the contact.</summary>
         public GameObject gameObject { get; }
-        public Collider2D collider => gameObject.GetComponent<Collider2D>();
         public Transform transform => gameObject.transform;
     }
 
