@@ -202,7 +202,14 @@ public class ButtonsFunctions : MonoBehaviour
     public void ShowTower() { AbrirMenu(towerCG); }
     public void HideTower() { u.ChangeCG(towerCG, 0, false, false); }
 
-    public void ShowRecycle() { AbrirMenu(recycleCG); }
+    public void ShowRecycle()
+    {
+        AbrirMenu(recycleCG);
+        // The recyclable pins and the stored amount are refreshed on opening.
+        SacrificeLogic sac = GetComponent<SacrificeLogic>();
+        sac.BuildSacrificeList();
+        sac.UpdateSacrificeText();
+    }
     public void HideRecycle() { u.ChangeCG(recycleCG, 0, false, false); }
 
     public void ShowShop() { AbrirMenu(shopCG); }

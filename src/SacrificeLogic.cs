@@ -67,6 +67,14 @@ public class SacrificeLogic : MonoBehaviour
         foreach (Transform child in _sacrificeContainer.transform)
             Destroy(child.gameObject); //borrar lista antes de refrescar            
   
+        // The owned list is taken from the pins the player has now, so pins fused or removed
+        // since are not offered, and pins in the formation are marked.
+        m.OwnedPinsList.Clear();
+        foreach (GameObject p in m.OwnedList)
+        {
+            PinInformation info = p.GetComponent<PinInformation>();
+            m.OwnedPinsList.Add(new SavedPinsData(info.PIN_ID, info.BOOST_ID, p.GetComponent<Draggable>().conectado, info.IS_IN_FORMATION, info.MIX_POS));
+        }
         int ownedCount = m.OwnedPinsList.Count;
         for (int i = 0; i < ownedCount; i++)
         {
@@ -123,10 +131,11 @@ public class SacrificeLogic : MonoBehaviour
                 // 250.
                 m.GameDataList[0].TEMP_SP += sdb.PinsList[id].PIN_VALUE;
                     sdb.OwnedPinsStatsList[id].RECYCLED++;
+                    sdb.NewPins[id].AM--;
 
                     foreach (GameObject p in m.OwnedList)
                     {
-                        if (p.GetComponent<PinInformation>().PIN_ID == id)
+                        if (p.GetComponent<PinInformation>().PIN_ID == id && !p.GetComponent<PinInformation>().IS_IN_FORMATION)
                         {
                             // Changing the collection inside foreach is allowed here only because
                             // break ends the loop at once.

@@ -5,9 +5,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// J13 reward chests, J14 Synth Lab, J15 tuning, J25 trophies, J26 collection, each played from a
-// new game through the start. (J16 recycle has no test: nothing fills Main.OwnedPinsList, which its
-// list is built from.)
+// J13 reward chests, J14 Synth Lab, J15 tuning, recycling, J25 trophies, J26 collection, each
+// played from a new game through the start.
 public class LabJobsTests
 {
     GameObject scripts;
@@ -271,5 +270,38 @@ public class LabJobsTests
         GameHost.Execute("click CollecionLogic/_mobCollContainer/1/SingMobList/2");
         Assert.Contains("Mutated Lamp", Show("CollecionLogic/mobNameTextCol"));
         Assert.Equal("", err.ToString());
+    }
+
+    // Recycle lists the bag's recyclable pins, not the formation's; a confirmed recycle takes the
+    // pin from the bag and the save and stores its value; a pin fused away is not offered again.
+    [Fact]
+    public void RecycleListsTheBagsPinsAndRecyclesOneForItsValue()
+    {
+        const string list = "Recycle/SacrificePanel/MaskPanel/SacrificeList";
+        NewGame();
+        scripts.GetComponent<SpawnBalls>().SpawnBall(112, 0);
+        scripts.GetComponent<SpawnBalls>().SpawnBall(114, 0);
+        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
+        GameHost.Execute("call ButtonsFunctions.ShowRecycle");
+        Assert.Contains("\"ECL\"", Show(list));
+        Assert.DoesNotContain("\"Alpha\"", Show(list));
+
+        GameHost.Execute("call SacrificeLogic.SwitchSacrificeConfirmation");
+        GameHost.Execute("click " + list + "/SacrificePrefab(Clone)[1]");
+        Assert.Contains("The EM Pin will be recycled for 6", Show("SacrificeLogic/confirmationTxt"));
+        GameHost.Execute("click SacrificeLogic/siButton");
+        Assert.DoesNotContain("\"EM\"", Show(list));
+        Assert.Contains("6 stored", Show("SacrificeLogic/sacrificeTxt"));
+        Assert.Equal(1, sdb.OwnedPinsStatsList[114].RECYCLED);
+        GameHost.Execute("call PlayerQuit.ConfirmYes");
+        Restart();
+        Assert.Equal(0, sdb.NewPins[114].AM);
+        Assert.Equal(6, m.GameDataList[0].TEMP_SP);
+
+        scripts.GetComponent<SpawnBalls>().SpawnBall(112, 0);
+        GameHost.Execute("call ButtonsFunctions.ShowRecycle");
+        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_112[0] Tablero/bc/bcmask/BolasContainer/Pin_112[1]");
+        GameHost.Execute("call ButtonsFunctions.ShowRecycle");
+        Assert.DoesNotContain("\"ECL\"", Show(list));
     }
 }
