@@ -25,6 +25,7 @@ public class ButtonsFunctions : MonoBehaviour
     private SynthLogic syn;
     private TuningLogic tun;
     private CollecionLogic cLogic;
+    private SacrificeLogic sac;
 
     // Main menu panels. The lock over each menu button is in Levels.CheckProgressUnlocks.
     public CanvasGroup boostCG;
@@ -85,6 +86,7 @@ public class ButtonsFunctions : MonoBehaviour
         syn = scriptObject.GetComponent<SynthLogic>();
         tun = scriptObject.GetComponent<TuningLogic>();
         cLogic = scriptObject.GetComponent<CollecionLogic>();
+        sac = scriptObject.GetComponent<SacrificeLogic>();
     }
 
     void Start()
@@ -175,7 +177,20 @@ public class ButtonsFunctions : MonoBehaviour
     public void ShowTower() { AbrirMenu(towerCG); }
     public void HideTower() { u.ChangeCG(towerCG, 0, false, false); }
 
-    public void ShowRecycle() { AbrirMenu(recycleCG); }
+    public void ShowRecycle()
+    {
+        AbrirMenu(recycleCG);
+        // The list is built from the pins the player has now, so pins fused or removed since are
+        // not offered, and the formation's are marked; ExecuteSacrifice keeps it after a recycle.
+        main.OwnedPinsList.Clear();
+        foreach (GameObject pin in main.OwnedList)
+        {
+            PinInformation info = pin.GetComponent<PinInformation>();
+            main.OwnedPinsList.Add(new SavedPinsData(info.PIN_ID, info.BOOST_ID, pin.GetComponent<Draggable>().conectado, info.IS_IN_FORMATION, info.MIX_POS));
+        }
+        sac.BuildSacrificeList();
+        sac.UpdateSacrificeText();
+    }
     public void HideRecycle() { u.ChangeCG(recycleCG, 0, false, false); }
 
     public void ShowShop() { AbrirMenu(shopCG); }

@@ -123,10 +123,11 @@ public class SacrificeLogic : MonoBehaviour
                 // 250.
                 m.GameDataList[0].TEMP_SP += sdb.PinsList[id].PIN_VALUE;
                     sdb.OwnedPinsStatsList[id].RECYCLED++;
+                    sdb.NewPins[id].AM--;
 
                     foreach (GameObject p in m.OwnedList)
                     {
-                        if (p.GetComponent<PinInformation>().PIN_ID == id)
+                        if (p.GetComponent<PinInformation>().PIN_ID == id && !p.GetComponent<PinInformation>().IS_IN_FORMATION)
                         {
                             // Changing the collection inside foreach is allowed here only because
                             // break ends the loop at once.
