@@ -34,6 +34,7 @@ public class BallAttack : MonoBehaviour
     private Christmas20 cris;
     private Trophies trop;
     private ObjectPoolMain pool;
+    private Valentines val;
 
     //barras
     public Image barCD;
@@ -81,6 +82,7 @@ public class BallAttack : MonoBehaviour
         cris = Scripts.GetComponent<Christmas20>();
         trop = Scripts.GetComponent<Trophies>();
         pool = Scripts.GetComponent<ObjectPoolMain>();
+        val = Scripts.GetComponent<Valentines>();
 
         info = gameObject.GetComponent<PinInformation>();
 
@@ -605,6 +607,8 @@ public class BallAttack : MonoBehaviour
 
             //se hace daño
             levels.MONSTER_HP += calcDmg;
+            // A kill, or a hit on the Candy House, which never dies, may drop an event chocolate.
+            if (play.runningEvent == "valentines" && (levels.MONSTER_HP >= levels.MONSTER_HP_MAX || val.fightingEventMob)) val.DropChocolate();
 
             //stats de carga
             sdb.OwnedPinsStatsList[info.PIN_ID].TOTAL_CHARGE += calcDmg;

@@ -1599,6 +1599,25 @@ public class Valentines : MonoBehaviour {
     }
 
 
+    /// <summary>
+    /// dropChance % give a chocolate, doubleHitchance % of them two. The tier is drawn at the
+    /// inverse of the readout's weights: 60, 30, 8, 1.9 and 0.1 %. Each adds 22 stored.
+    /// </summary>
+    public void DropChocolate() {
+        UpdateBoBMinCharge();
+        if (!Utilities.RandomFloat(dropChance)) return;
+        int n = Utilities.RandomFloat((float)doubleHitchance) ? 2 : 1;
+        float r = UnityEngine.Random.Range(0f, 100f);
+        int tier = r < 60 ? 0 : r < 90 ? 1 : r < 98 ? 2 : r < 99.9f ? 3 : 4;
+        if (tier == 0) { ValentinesList[0].CHOCO_AM1 += 22 * n; choc1temp += n; }
+        else if (tier == 1) { ValentinesList[0].CHOCO_AM2 += 22 * n; choc2temp += n; }
+        else if (tier == 2) { ValentinesList[0].CHOCO_AM3 += 22 * n; choc3temp += n; }
+        else if (tier == 3) { ValentinesList[0].CHOCO_AM4 += 22 * n; choc4temp += n; }
+        else { ValentinesList[0].CHOCO_AM5 += 22 * n; choc5temp += n; }
+        totalChoc += n;
+        levels.ShowEventDrop(tier, new Text[] { ch1, ch2, ch3, ch4, ch5 }[tier].transform);
+    }
+
     // To get all chocolates
     public void CheatChocolates() {
         // Adds 2,200,000 stored (100,000 displayed) of every tier.

@@ -68,6 +68,25 @@ public class EventJobsTests
         Assert.Contains("3.33%", GameHost.Execute("show Valentines/eventPCtext"));
     }
 
+    // While the event runs, hits on the Candy House (it never dies) drop chocolates of the five
+    // tiers, 22 stored each, counted for the readout.
+    [Fact]
+    public void ValentinesChocolatesDropWhileFightingTheCandyHouse()
+    {
+        Valentines val = NewGameWithDerium(0, "valentines").GetComponent<Valentines>();
+        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
+        foreach (string c in new[] { "call Chests.ClaimChest", "call Chests.CloseChest", "call Chests.ClaimChest", "call Chests.CloseChest",
+            "drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0",
+            "call Valentines.SummonHouse", "call ButtonsFunctions.ShowValentines", "wait 120" })
+            GameHost.Execute(c);
+
+        Assert.True(val.totalChoc > 0);
+        Assert.Equal(val.totalChoc, val.choc1temp + val.choc2temp + val.choc3temp + val.choc4temp + val.choc5temp);
+        Assert.Equal(220.86 + 22 * val.choc1temp, val.ValentinesList[0].CHOCO_AM1, 6);
+        Assert.Contains("x" + (10 + val.choc1temp), GameHost.Execute("show Valentines/ch1"));
+        Assert.DoesNotContain("): 0\n", GameHost.Execute("show Valentines/ChocPStext"));
+    }
+
     [Fact]
     public void J30_HalloweenPumpkinsGrowFromTheSlotMachineAndTheGardenIsSaved()
     {
