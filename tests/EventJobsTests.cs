@@ -85,6 +85,12 @@ public class EventJobsTests
         Assert.Equal(220.86 + 22 * val.choc1temp, val.ValentinesList[0].CHOCO_AM1, 6);
         Assert.Contains("x" + (10 + val.choc1temp), GameHost.Execute("show Valentines/ch1"));
         Assert.DoesNotContain("): 0\n", GameHost.Execute("show Valentines/ChocPStext"));
+
+        // Once the event is over, nothing drops
+        double total = val.totalChoc;
+        val.GetComponent<PlayFabConnect>().runningEvent = "normal";
+        GameHost.Execute("wait 60");
+        Assert.Equal(total, val.totalChoc);
     }
 
     [Fact]
