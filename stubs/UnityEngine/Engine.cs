@@ -754,6 +754,9 @@ namespace UnityEngine
                 bool standIn = ty.Assembly == StandIn;
                 foreach (var f in ty.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
+                    if (f.GetValue(from) is Events.UnityEventBase ev)
+                        foreach (var (target, method, args) in ev.persistentCalls)
+                            ((Events.UnityEventBase)f.GetValue(to)).persistentCalls.Add(((Object)Remap(target, map), method, (object[])Remap(args, map)));
                     if (f.IsInitOnly || typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
                     if (!standIn && !IsSerialized(f)) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));

@@ -77,6 +77,12 @@ namespace UnityEngine
         /// OnApplicationQuit and returns true.</summary>
         public static bool Quit() => Engine.quitting || Engine.RequestQuit();
 
+        /// <summary>Binds an event to a public method of an object with fixed arguments, as the
+        /// Inspector binds a scene's or prefab's button; Instantiate binds the copy to the copied
+        /// objects.</summary>
+        public static void Bind(Events.UnityEventBase ev, Object target, string method, params object[] args) =>
+            ev.persistentCalls.Add((target, method, args));
+
         /// <summary>Prints an exception as the engine's console does (standard error).</summary>
         public static void LogException(Exception e) => Engine.LogException(e);
 

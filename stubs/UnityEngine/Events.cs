@@ -1,13 +1,26 @@
 // Stand-in for UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T>) so the game's scripts
-// run without Unity. Not the real UnityEngine: only runtime listeners, as the scripts add them.
+// run without Unity. Not the real UnityEngine: runtime listeners, as the scripts add them, and the
+// calls a scene or prefab binds (EngineHost.Bind).
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase { }
+    public abstract class UnityEventBase
+    {
+        // The Inspector's calls: a public method of an object with fixed arguments; they run
+        // before the runtime listeners, and a copy made by Instantiate calls the copied objects.
+        internal readonly List<(Object target, string method, object[] args)> persistentCalls = new List<(Object, string, object[])>();
+
+        protected void InvokePersistent()
+        {
+            foreach (var (target, method, args) in persistentCalls.ToArray())
+                target.GetType().GetMethod(method).Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+        }
+    }
 
     public class UnityEvent : UnityEventBase
     {
@@ -19,6 +32,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             foreach (var l in listeners.ToArray()) l();
         }
     }
@@ -33,6 +47,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent();
             foreach (var l in listeners.ToArray()) l(arg0);
         }
     }
