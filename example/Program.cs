@@ -53,8 +53,8 @@ public static class GameHost
     /// Main (every formatter reads main.GameDataList[0]), and the arrays whose length is a count
     /// of the scene's objects (their elements are then filled with blank objects): the 12
     /// material slots (materials 1-12) and the 4 formation presets; the Help Pin's panels, whose
-    /// names TutorialBlockID reads to pick each one's unlock rule; the tuning stars and the place
-    /// of the Synth Lab machines.</summary>
+    /// names TutorialBlockID reads to pick each one's unlock rule, in Main's one tutorialGO; the
+    /// tuning stars and the place of the Synth Lab machines.</summary>
     static void WireScene(GameObject scripts)
     {
         scripts.GetComponent<BigNumbers>().main = scripts.GetComponent<Main>();
@@ -66,6 +66,7 @@ public static class GameHost
         presets.loadButtons = new GameObject[4];
         string[] helps = { "Welcome", "Pins", "First", "Fusing", "Formations", "Slots", "Craft", "Derium", "Lab", "Cells",
             "Tuning", "Leaders", "Alchemy", "Season", "Tower", "BlackMarket", "Achievements", "Boost", "Discord", "Support" };
+        scripts.GetComponent<Main>().tutorialGO = GameObject.Find("Main/tutorialGO");
         scripts.GetComponent<TutorialManager>().TutorialBlocksGO = helps.Select(h => GameObject.Find("Main/tutorialGO/" + h)).ToArray();
         // The tuning panel's stars are the star container's children, one per tuning stat
         var tun = scripts.GetComponent<TuningLogic>();
@@ -80,7 +81,8 @@ public static class GameHost
     /// and that the stand-in's blank objects lack: the Pin prefab's components and tag, the
     /// formation slot prefab's tag and the boosters' tag (the drop rules read the tags); the tower
     /// floor prefab's hover that shows its info and fight button; the map panel and its zones; the
-    /// Synth Lab machine prefab and the mob collection's map panel prefab; the promo code field.</summary>
+    /// Synth Lab machine prefab and its buttons, the collection tile's fusable toggle and the mob
+    /// collection's map panel prefab; the promo code field; the achievement category buttons.</summary>
     static void WirePrefabs(GameObject scripts)
     {
         // The Christmas board tells hidden cells by the name of their sprite
@@ -110,6 +112,12 @@ public static class GameHost
         var timer = machine.AddComponent<SynthTimer>();
         timer.levelT = machine.transform.Find("level").GetComponent<Text>();
         timer.cellsT = machine.transform.Find("cells").GetComponent<Text>();
+        // and its buttons "add" and "remove", bound to its own SynthTimer (each copy to its own)
+        EngineHost.Bind(machine.transform.Find("add").GetComponent<Button>().onClick, timer, nameof(SynthTimer.AddCells));
+        EngineHost.Bind(machine.transform.Find("remove").GetComponent<Button>().onClick, timer, nameof(SynthTimer.QuitarCells), false);
+        // The collection tile's toggle marks its pin fusable or not
+        var toggle = scripts.GetComponent<CollecionLogic>().collectionPin.transform.Find("Toggle");
+        EngineHost.Bind(toggle.GetComponent<Toggle>().onValueChanged, toggle.GetComponent<ToggleScript>(), nameof(ToggleScript.CheckPinFusable), toggle.GetComponent<Toggle>());
         // The mob collection's map panel prefab: its header, then its mob list, as
         // BuildMobCollection (GetChild) and CheckAllMobColVisible (Find) both read them
         var mobPanel = scripts.GetComponent<CollecionLogic>().mobColPanelPrefab.transform;
@@ -118,6 +126,15 @@ public static class GameHost
         // The promo code field shows the redeem button as it changes, as the scene binds it
         var codes = scripts.GetComponent<Codes>();
         codes.iFieldCode.onValueChanged.AddListener(text => codes.CheckCodePositive());
+        // The achievement category buttons, one per list that AchievementManager.Start fills, each
+        // showing its neutral sprite; the combat one is the first shown
+        foreach (var cat in new[] { "CombatCat", "FormCat", "TuningCat", "CollectionCat", "SeasonCat", "TowerCat", "GeneralCat" })
+        {
+            var button = GameObject.Find("AchievementManager/categoryButtons/" + cat).AddComponent<AchievementButton>();
+            button.achievementList = GameObject.Find(cat);
+            button.GetComponent<Image>().sprite = button.neutral;
+            if (cat == "CombatCat") scripts.GetComponent<AchievementManager>().activeButton = button;
+        }
     }
 
     /// <summary>Runs one command line and returns what it printed.</summary>
@@ -280,6 +297,7 @@ public static class GameHost
                 else if (t.IsEnum) values[i] = Enum.Parse(t, args[i], true);
                 else if (t == typeof(bool)) values[i] = bool.Parse(args[i]);
                 else if (t.IsPrimitive || t == typeof(decimal)) values[i] = System.Convert.ChangeType(args[i], t, CultureInfo.InvariantCulture);
+                else if (t == typeof(GameObject) && EngineHost.Resolve(args[i]) is GameObject g) values[i] = g;
                 else return null;
             }
             catch (FormatException) { return null; }

@@ -19,11 +19,14 @@ public class GeneralJobsTests
         Assert.Equal(13, m.GameDataList[0].TUTO);
         Assert.Contains("Help Pin", GameHost.Execute("show TutorialManager/TutorialText"));
 
+        Assert.Contains("(inactive)", GameHost.Execute("show Main/tutorialGO"));
         GameHost.Execute("click Tablero/bc/bcmask/BolasContainer/Pin_94");
         string panels = GameHost.Execute("show Main/tutorialGO");
         Assert.Contains("Welcome", panels);
         Assert.Contains("Discord", panels);
         Assert.DoesNotContain("Formations", panels);
+        GameHost.Execute("click Tablero/bc/bcmask/BolasContainer/Pin_94");
+        Assert.Contains("(inactive)", GameHost.Execute("show Main/tutorialGO"));
 
         GameHost.Execute("call TutorialManager.NextTutorial");
         GameHost.Execute("call TutorialManager.NextTutorial");
@@ -31,6 +34,20 @@ public class GeneralJobsTests
 
         scripts = TestGame.Restart(2);
         Assert.Equal(15, scripts.GetComponent<Main>().GameDataList[0].TUTO);
+    }
+
+    // A category button's list is shown and the one shown before is hidden; combat is first.
+    [Fact]
+    public void AchievementCategoryButtonsShowTheirListAndHideThePreviousOne()
+    {
+        TestGame.NewGame();
+        string choose(string cat) => GameHost.Execute("call AchievementManager.ChangeCategory AchievementManager/categoryButtons/" + cat);
+        Assert.Equal("", choose("TowerCat"));
+        Assert.Contains("(inactive)", GameHost.Execute("show CombatCat"));
+        Assert.Contains("achievementPrefab(Clone)", GameHost.Execute("show TowerCat"));
+        choose("CombatCat");
+        Assert.Contains("(inactive)", GameHost.Execute("show TowerCat"));
+        Assert.Contains("achievementPrefab(Clone)", GameHost.Execute("show CombatCat"));
     }
 
     // J33: Space shows the fake-productivity overlay, holding T shows tooltips while they are

@@ -98,11 +98,12 @@ public class LabJobsTests
         Assert.DoesNotContain("Pin_3", Show("Tablero/bc/bcmask/BolasContainer"));
         Assert.Contains("text=\"15\"", Show("SynthLogic/soulsText"));
 
-        // Cells given to a machine level its pin: 1000 cells give 10 exp a second, level 2 at 1000.
+        // Cells given to a machine by its add button level its pin: 1000 cells give 10 exp a
+        // second, level 2 at 1000.
         m.GameDataList[0].TOTAL_CELLS = 1000;
         GameHost.Execute("call SynthLogic.SelectCantidad1 max");
         SynthTimer beta = GameObject.Find("SynthLab/SacrificePanel/MachinesPanel/Mask/Machines/2").GetComponent<SynthTimer>();
-        beta.AddCells();
+        GameHost.Execute("click SynthLab/SacrificePanel/MachinesPanel/Mask/Machines/2/add");
         Assert.Equal(1000, beta.pinData.CELLS);
         Assert.Contains("text=\"0\"", Show("SynthLogic/soulsText"));
         GameHost.Execute("wait 101");
@@ -117,6 +118,13 @@ public class LabJobsTests
         double exp = sdb.TunedSaveDataList.First(t => t.LIST_ID == 2).EXP;
         Assert.InRange(exp, saved + 2000, saved + 2100);
         Assert.Contains("While you were away your machines gained 1 levels.", Show("Main/_notifContainer"));
+
+        // Its remove button takes the chosen amount back.
+        GameHost.Execute("call ButtonsFunctions.ShowSynth");
+        GameHost.Execute("call SynthLogic.SelectCantidad1 10");
+        GameHost.Execute("click SynthLab/SacrificePanel/MachinesPanel/Mask/Machines/2/remove");
+        Assert.Equal(990, sdb.TunedSaveDataList.First(t => t.LIST_ID == 2).CELLS);
+        Assert.Contains("text=\"10\"", Show("SynthLogic/soulsText"));
         Assert.Equal("", err.ToString());
     }
 
@@ -244,11 +252,8 @@ public class LabJobsTests
         Assert.Contains("Stats at L 1", Show("CollecionLogic/currStatsTT"));
 
         // Beta's toggle off keeps it from autofuse, across a restart.
-        Transform beta = GameObject.Find("CollecionLogic/collectionContainer/2").transform;
         Assert.Contains("Toggle  alpha=1", Show("CollecionLogic/collectionContainer/2"));
-        Toggle toggle = beta.GetComponentInChildren<Toggle>();
-        toggle.isOn = false;
-        beta.Find("Toggle").GetComponent<ToggleScript>().CheckPinFusable(toggle);
+        GameHost.Execute("click CollecionLogic/collectionContainer/2/Toggle");
         Assert.False(sdb.NewPins[2].FUSABLE);
         scripts.GetComponent<SaveLoad>().SaveSome();
         Restart();
