@@ -335,7 +335,6 @@ public static class GameHost
                 case Text t: line.Append("  text=").Append(Quote(t.text)); break;
                 case TMP_Text t: line.Append("  text=").Append(Quote(t.text)); break;
                 case InputField f: line.Append("  input=").Append(Quote(f.text)); break;
-                case TMP_InputField f: line.Append("  input=").Append(Quote(f.text)); break;
                 case Image i: line.Append("  image=").Append(i.sprite == null ? "none" : i.sprite.name).Append(" fill=").Append(Num(i.fillAmount)); break;
                 case CanvasGroup g: line.Append("  alpha=").Append(Num(g.alpha)); break;
             }

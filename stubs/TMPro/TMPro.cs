@@ -1,7 +1,6 @@
 // Stand-in for TextMeshPro (TMP_Text, TextMeshProUGUI, TMP_InputField) so the game's scripts run
 // without Unity. Not the real TextMeshPro: the components keep the text the scripts set.
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace TMPro
@@ -15,23 +14,6 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TMP_InputField : Selectable
-    {
-        public class OnChangeEvent : UnityEvent<string> { }
-
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        string _text = "";
-
-        public string text
-        {
-            get => _text;
-            set
-            {
-                value ??= "";
-                if (_text == value) return;
-                _text = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-    }
+    /// <summary>Works as UnityEngine.UI's InputField.</summary>
+    public class TMP_InputField : InputField { }
 }

@@ -240,7 +240,6 @@ namespace UnityEngine
                 try
                 {
                     if (c is UI.InputField f) { f.text = text; return true; }
-                    if (c is TMPro.TMP_InputField tf) { tf.text = text; return true; }
                 }
                 catch (Exception e) { Engine.LogException(e); return true; }
             }
