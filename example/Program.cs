@@ -126,14 +126,15 @@ public static class GameHost
         // The promo code field shows the redeem button as it changes, as the scene binds it
         var codes = scripts.GetComponent<Codes>();
         codes.iFieldCode.onValueChanged.AddListener(text => codes.CheckCodePositive());
-        // The achievement category buttons, one per list that AchievementManager.Start fills, each
-        // showing its neutral sprite; the combat one is the first shown
+        // The achievement category buttons, one per list in catContainer that AchievementManager.Start
+        // fills, each showing its neutral sprite; the combat one is the first shown and selected
+        var achievements = scripts.GetComponent<AchievementManager>();
         foreach (var cat in new[] { "CombatCat", "FormCat", "TuningCat", "CollectionCat", "SeasonCat", "TowerCat", "GeneralCat" })
         {
             var button = GameObject.Find("AchievementManager/categoryButtons/" + cat).AddComponent<AchievementButton>();
-            button.achievementList = GameObject.Find(cat);
+            button.achievementList = GameObject.Find("AchievementManager/catContainer/" + cat);
             button.GetComponent<Image>().sprite = button.neutral;
-            if (cat == "CombatCat") scripts.GetComponent<AchievementManager>().activeButton = button;
+            if (cat == "CombatCat") (achievements.activeButton, achievements.combatcat) = (button, button.achievementList);
         }
     }
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -36,18 +37,21 @@ public class GeneralJobsTests
         Assert.Equal(15, scripts.GetComponent<Main>().GameDataList[0].TUTO);
     }
 
-    // A category button's list is shown and the one shown before is hidden; combat is first.
+    // The lists sit in catContainer and show one at a time: a category button's list is shown
+    // and the one shown before is hidden; combat is first, its first tile selected.
     [Fact]
     public void AchievementCategoryButtonsShowTheirListAndHideThePreviousOne()
     {
         TestGame.NewGame();
         string choose(string cat) => GameHost.Execute("call AchievementManager.ChangeCategory AchievementManager/categoryButtons/" + cat);
+        string lists() => string.Join(",", EngineHost.Children(GameObject.Find("AchievementManager/catContainer")).Where(l => l.activeSelf).Select(l => l.name));
+        Assert.Equal("CombatCat", lists());
+        Assert.True(GameObject.Find("AchievementManager/catContainer/CombatCat").transform.GetChild(0).GetChild(3).gameObject.activeSelf);
         Assert.Equal("", choose("TowerCat"));
-        Assert.Contains("(inactive)", GameHost.Execute("show CombatCat"));
-        Assert.Contains("achievementPrefab(Clone)", GameHost.Execute("show TowerCat"));
+        Assert.Equal("TowerCat", lists());
+        Assert.Contains("achievementPrefab(Clone)", GameHost.Execute("show AchievementManager/catContainer/TowerCat"));
         choose("CombatCat");
-        Assert.Contains("(inactive)", GameHost.Execute("show TowerCat"));
-        Assert.Contains("achievementPrefab(Clone)", GameHost.Execute("show CombatCat"));
+        Assert.Equal("CombatCat", lists());
     }
 
     // Space shows the fake-productivity overlay, and holding T shows tooltips while they are off.

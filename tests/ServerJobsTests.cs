@@ -227,7 +227,7 @@ public class ServerJobsTests
         GameHost.Execute("click EarnCanvas/visualAchievement(Clone)");
         Assert.DoesNotContain("visualAchievement", GameHost.Execute("show EarnCanvas"));
 
-        GameHost.Execute("click CombatCat/achievementPrefab(Clone)[0]");
+        GameHost.Execute("click AchievementManager/catContainer/CombatCat/achievementPrefab(Clone)[0]");
         Assert.Contains("OVERCHARGE I (5p)", ach.textInfo.text);
         Assert.Contains("<color=#7EFF7E>10</color>", ach.textInfo.text);
 

@@ -150,10 +150,25 @@ namespace UnityEngine
         {
             var seg = Segments(path);
             if (seg.Length == 0) return null;
-            GameObject g = roots.FirstOrDefault(r => r.name == seg[0]) ?? new GameObject(seg[0]);
+            // A plain name: a top-level object first, then any active object of that name
+            GameObject g = roots.FirstOrDefault(r => r.name == seg[0])
+                ?? (seg.Length == 1 ? roots.Where(r => r.activeSelf).Select(r => ActiveNamed(r.transform, seg[0])).FirstOrDefault(f => f != null) : null)
+                ?? new GameObject(seg[0]);
             for (int i = 1; i < seg.Length; i++)
                 g = (ChildNamed(g.transform, seg[i]) ?? NewChild(g.transform, seg[i]).transform).go;
             return g;
+        }
+
+        static GameObject ActiveNamed(Transform t, string name)
+        {
+            foreach (var c in t.children)
+            {
+                if (!c.go.activeSelf) continue;
+                if (c.go.name == name) return c.go;
+                var g = ActiveNamed(c, name);
+                if (g != null) return g;
+            }
+            return null;
         }
 
         internal static Transform FindOrCreateChildPath(Transform t, string path)
