@@ -36,7 +36,6 @@ namespace UnityEngine
         static readonly HashSet<Type> filling = new HashSet<Type>();
         internal static FrameSyncContext sync = new FrameSyncContext();
         internal static bool quitting;
-        static int invokeSeq;
 
         class InvokeItem
         {
@@ -44,7 +43,6 @@ namespace UnityEngine
             public MethodInfo method;
             public double due;
             public int frame;
-            public int seq;
         }
 
         // ---------------------------------------------------------------- reset
@@ -152,28 +150,16 @@ namespace UnityEngine
             if (seg.Length == 0) return null;
             // A plain name: a top-level object first, then any active object of that name
             GameObject g = roots.FirstOrDefault(r => r.name == seg[0])
-                ?? (seg.Length == 1 ? roots.Where(r => r.activeSelf).Select(r => ActiveNamed(r.transform, seg[0])).FirstOrDefault(f => f != null) : null)
+                ?? (seg.Length == 1 ? roots.Where(r => r.activeSelf).Select(r => FirstActive(r, x => x.name == seg[0] ? x : null)).FirstOrDefault(f => f != null) : null)
                 ?? new GameObject(seg[0]);
-            for (int i = 1; i < seg.Length; i++)
-                g = (ChildNamed(g.transform, seg[i]) ?? NewChild(g.transform, seg[i]).transform).go;
-            return g;
+            return ChildPath(g.transform, seg.Skip(1)).go;
         }
 
-        static GameObject ActiveNamed(Transform t, string name)
-        {
-            foreach (var c in t.children)
-            {
-                if (!c.go.activeSelf) continue;
-                if (c.go.name == name) return c.go;
-                var g = ActiveNamed(c, name);
-                if (g != null) return g;
-            }
-            return null;
-        }
+        internal static Transform FindOrCreateChildPath(Transform t, string path) => ChildPath(t, Segments(path));
 
-        internal static Transform FindOrCreateChildPath(Transform t, string path)
+        static Transform ChildPath(Transform t, IEnumerable<string> segments)
         {
-            foreach (var s in Segments(path))
+            foreach (var s in segments)
                 t = ChildNamed(t, s) ?? NewChild(t, s).transform;
             return t;
         }
@@ -235,12 +221,15 @@ namespace UnityEngine
             return AddComponent(g, type, true);
         }
 
-        static Component FindInChildren(GameObject g, Type type)
+        static Component FindInChildren(GameObject g, Type type) => FirstActive(g, x => FindComponent(x, type));
+
+        // What pick finds first on g or, depth first, on its active children
+        static T FirstActive<T>(GameObject g, Func<GameObject, T> pick) where T : class
         {
-            var c = FindComponent(g, type);
-            if (c != null) return c;
+            var found = pick(g);
+            if (found != null) return found;
             foreach (var ch in g.transform.children)
-                if (ch.go.activeSelf && (c = FindInChildren(ch.go, type)) != null) return c;
+                if (ch.go.activeSelf && (found = FirstActive(ch.go, pick)) != null) return found;
             return null;
         }
 
@@ -422,7 +411,9 @@ namespace UnityEngine
             if (!mb.awoken)
             {
                 mb.awoken = true;
-                startPending.Add(mb);
+                // One with no Start has nothing to wait for before its first Update
+                if (FindMethod(mb.GetType(), "Start", Type.EmptyTypes) == null) mb.started = true;
+                else startPending.Add(mb);
                 var upd = FindMethod(mb.GetType(), "Update", Type.EmptyTypes);
                 if (upd != null && upd.ReturnType == typeof(void))
                 {
@@ -620,13 +611,13 @@ namespace UnityEngine
                 Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + methodName + " couldn't be called.");
                 return;
             }
-            invokes.Add(new InvokeItem { target = mb, method = mi, due = time + delay, frame = frameCount, seq = ++invokeSeq });
+            invokes.Add(new InvokeItem { target = mb, method = mi, due = time + delay, frame = frameCount });
         }
 
         static void TickInvokes()
         {
             var due = invokes.Where(i => i.frame < frameCount && i.due <= time + 1e-4)
-                .OrderBy(i => i.due).ThenBy(i => i.seq).ToList();
+                .OrderBy(i => i.due).ToList();
             if (due.Count == 0) return;
             foreach (var i in due) invokes.Remove(i);
             foreach (var i in due)
@@ -816,8 +807,6 @@ namespace UnityEngine
                     Send(mb, "OnApplicationQuit");
             return true;
         }
-
-        internal static IEnumerable<GameObject> Roots => roots;
     }
 
     /// <summary>The main thread's SynchronizationContext, as Unity installs one: continuations

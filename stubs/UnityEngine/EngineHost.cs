@@ -128,8 +128,9 @@ namespace UnityEngine
 
         static bool Live(Component c) => !c.destroyed && (!(c is Behaviour b) || b.isActiveAndEnabled);
 
-        // The first object from go upwards with a live handler of that kind; all its handlers run.
-        static GameObject Execute<T>(GameObject go, Action<T> call) where T : class
+        // The first object from go upwards with a live handler of that kind (or, not first, every
+        // one); all its handlers run.
+        static void Execute<T>(GameObject go, Action<T> call, bool first = true) where T : class
         {
             for (Transform t = go.transform; t != null; t = t.parent)
             {
@@ -140,9 +141,8 @@ namespace UnityEngine
                     try { call(h); }
                     catch (Exception e) { Engine.LogException(e); }
                 }
-                return t.gameObject;
+                if (first) return;
             }
-            return null;
         }
 
         /// <summary>A click: pointer down and click, each to the nearest handler from the
@@ -160,24 +160,14 @@ namespace UnityEngine
         {
             Input.mousePosition = go.transform.position;
             var data = new PointerEventData { position = go.transform.position };
-            for (Transform t = go.transform; t != null; t = t.parent)
-                foreach (var h in t.gameObject.components.Where(c => c is IPointerEnterHandler && Live(c)).Cast<IPointerEnterHandler>().ToList())
-                {
-                    try { h.OnPointerEnter(data); }
-                    catch (Exception e) { Engine.LogException(e); }
-                }
+            Execute<IPointerEnterHandler>(go, h => h.OnPointerEnter(data), false);
         }
 
         /// <summary>The pointer leaves the object: every exit handler on it and its parents.</summary>
         public static void PointerExit(GameObject go)
         {
             var data = new PointerEventData { position = Input.mousePosition };
-            for (Transform t = go.transform; t != null; t = t.parent)
-                foreach (var h in t.gameObject.components.Where(c => c is IPointerExitHandler && Live(c)).Cast<IPointerExitHandler>().ToList())
-                {
-                    try { h.OnPointerExit(data); }
-                    catch (Exception e) { Engine.LogException(e); }
-                }
+            Execute<IPointerExitHandler>(go, h => h.OnPointerExit(data), false);
         }
 
         /// <summary>Drags the object onto the target, one frame between steps: OnBeginDrag,
