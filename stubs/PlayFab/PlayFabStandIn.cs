@@ -30,12 +30,14 @@ namespace PlayFab
             // A restart on the same player's file goes on from the clock's last reading: the game
             // time waited has passed for the server too.
             DateTime last = Now;
-            bool samePlayer = path != null && path == Path.GetFullPath(Environment.GetEnvironmentVariable("PLAYFAB_STANDIN_FILE") ?? "playfab-standin.json");
+            bool samePlayer = path != null && path == FilePath;
             path = null;
             account = null;
             titleData = null;
             startUtc = samePlayer && last > DateTime.UtcNow ? last : DateTime.UtcNow;
         }
+
+        static string FilePath => Path.GetFullPath(Environment.GetEnvironmentVariable("PLAYFAB_STANDIN_FILE") ?? "playfab-standin.json");
 
         internal static Account Account
         {
@@ -43,7 +45,7 @@ namespace PlayFab
             {
                 if (account == null)
                 {
-                    path = Path.GetFullPath(Environment.GetEnvironmentVariable("PLAYFAB_STANDIN_FILE") ?? "playfab-standin.json");
+                    path = FilePath;
                     account = File.Exists(path) ? JsonConvert.DeserializeObject<Account>(File.ReadAllText(path)) : new Account();
                     // The clock never goes back: it goes on from the file's last write
                     if (account.LastTime > Now) startUtc = account.LastTime.AddSeconds(-UnityEngine.Time.time);
