@@ -66,8 +66,6 @@ public class ButtonsFunctions : MonoBehaviour
     // The number format option shows a sample number in the chosen format.
     public TMP_Text textFormatText;
 
-    private List<GameObject> pinsSortList = new List<GameObject>();
-
     private void Awake()
     {
         GameObject scriptObject = GameObject.Find("Scripts");
@@ -257,7 +255,7 @@ public class ButtonsFunctions : MonoBehaviour
 
     private void OrdenarPins(bool descendente)
     {
-        pinsSortList = new List<GameObject>();
+        List<GameObject> pinsSortList = new List<GameObject>();
         foreach (Transform child in spawn.container.transform)
         {
             pinsSortList.Add(child.gameObject);

@@ -117,7 +117,6 @@ public class CraftLogic : MonoBehaviour
         checkCready = true;
         UpdateCraftsUnlocked();
         UpdateCraftingSlotsLeftText();
-        ShowToggle(m.GameDataList[0].SHOW_COMPLETED_CRAFTS, showCompletedCraft);
     }
 
     async System.Threading.Tasks.Task SyncServerTime()

@@ -533,7 +533,7 @@ public class Season : MonoBehaviour
         {
             resumenSPText.text += string.Format("{0,-16}{1,-12}\n", spNames[i] + ": ", bn.miles(parts[i]) + " SP");
         }
-        resumenSPText.text += string.Format("{0,-16}{1,-12}", "Total: ", bn.miles(GetSeasonPoints()) + " Season Points");
+        resumenSPText.text += string.Format("{0,-16}{1,-12}", "Total: ", bn.miles(parts.Sum()) + " Season Points");
     }
 
     /// <summary>
