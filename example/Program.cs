@@ -49,15 +49,13 @@ public static class GameHost
         return scripts;
     }
 
-    /// <summary>What the scene wires that the stand-in's rules cannot know: BigNumbers.main is
-    /// Main (every formatter reads main.GameDataList[0]), and the arrays whose length is a count
-    /// of the scene's objects (their elements are then filled with blank objects): the 12
+    /// <summary>What the scene wires that the stand-in's rules cannot know: the arrays whose
+    /// length is a count of the scene's objects (their elements are then filled with blank objects): the 12
     /// material slots (materials 1-12) and the 4 formation presets; the Help Pin's panels, whose
     /// names TutorialBlockID reads to pick each one's unlock rule, in Main's one tutorialGO; the
     /// tuning stars and the place of the Synth Lab machines.</summary>
     static void WireScene(GameObject scripts)
     {
-        scripts.GetComponent<BigNumbers>().main = scripts.GetComponent<Main>();
         var levels = scripts.GetComponent<Levels>();
         levels.mats = new GameObject[12];
         levels.matsCraft = new GameObject[12];
@@ -125,7 +123,7 @@ public static class GameHost
         mobPanel.Find("SingMobList");
         // The promo code field shows the redeem button as it changes, as the scene binds it
         var codes = scripts.GetComponent<Codes>();
-        codes.iFieldCode.onValueChanged.AddListener(text => codes.CheckCodePositive());
+        EngineHost.Bind(codes.iFieldCode.onValueChanged, codes, nameof(Codes.CheckCodePositive));
         // The achievement category buttons, one per list in catContainer that AchievementManager.Start
         // fills, each showing its neutral sprite; the combat one is the first shown and selected
         var achievements = scripts.GetComponent<AchievementManager>();
