@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -8,52 +7,34 @@ using Xunit;
 // drop tooltip, the Leaders, resting and the replicator.
 public class CombatJobsTests
 {
-    // A new game past the tutorial's two chests (the Alpha Pin and The Beginning formation), with
-    // the scripts' exceptions caught.
-    static GameObject NewGame(StringWriter errors)
-    {
-        Console.SetError(errors);
-        return TestGame.NewGamePastTutorial();
-    }
-
-    static void ToFormation(int pinId, int slot)
-    {
-        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_" + pinId + " FormationsLogic/pinsFormationContainer/Slot_" + slot);
-    }
-
-    static string Show(string path)
-    {
-        return GameHost.Execute("show " + path);
-    }
-
     // Alpha charges Mutated Lamp to kills; each kill rolls its drops, and the materials land
     // in their slots.
     [Fact]
     public void TheFormationKillsTheMobAndItsDropsReachTheMaterialSlots()
     {
         var errors = new StringWriter();
-        GameObject scripts = NewGame(errors);
+        GameObject scripts = TestGame.NewGamePastTutorial(errors);
         StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
         GameDataSave gd = scripts.GetComponent<Main>().GameDataList[0];
-        ToFormation(1, 0);
+        TestGame.ToFormation(1, 0);
         GameHost.Execute("wait 3.1");
-        Assert.Contains("bulletPrefab(Clone)  text=\"1\"", Show("ObjectPoolMain/_dmgContainer"));
+        Assert.Contains("bulletPrefab(Clone)  text=\"1\"", TestGame.Show("ObjectPoolMain/_dmgContainer"));
 
         GameHost.Execute("wait 180");
         double kills = sdb.KillsList[1].MATADOS;
         Assert.True(kills >= 20);
-        Assert.Contains("text=\"" + kills + " / 10\"", Show("Levels/enemyKillsTxt"));
+        Assert.Contains("text=\"" + kills + " / 10\"", TestGame.Show("Levels/enemyKillsTxt"));
         Assert.Equal(kills, gd.REAL_KILLS);
         double mats = sdb.MaterialsList.Sum(x => x.CANTIDAD);
         Assert.True(mats > 0);
         Assert.Equal(mats, gd.PRES_MATS);
-        Assert.Contains("text=\"" + sdb.MaterialsList[1].CANTIDAD + "\"", Show("Levels/mats[0]"));
+        Assert.Contains("text=\"" + sdb.MaterialsList[1].CANTIDAD + "\"", TestGame.Show("Levels/mats[0]"));
         Assert.Equal("", errors.ToString());
 
         // The kill milestones, built at load, show the kills made
         GameHost.Execute("call PlayerQuit.ConfirmYes");
         TestGame.Restart();
-        string first = Show("LogrosLogic/_achContainer/achPrefab(Clone)[0]");
+        string first = TestGame.Show("LogrosLogic/_achContainer/achPrefab(Clone)[0]");
         Assert.Contains("desc  text=\"Kill 100 enemies\"", first);
         Assert.Contains("progress  text=\"" + gd.TOTAL_KILLS + " (" + gd.TOTAL_KILLS + "%)\"", first);
         Assert.Contains("dif  text=\"E\"", first);
@@ -66,36 +47,36 @@ public class CombatJobsTests
     public void NextAndPrevMoveBetweenMobsAndTheMinibossTimerSendsBack()
     {
         var errors = new StringWriter();
-        GameObject scripts = NewGame(errors);
+        GameObject scripts = TestGame.NewGamePastTutorial(errors);
         Levels l = scripts.GetComponent<Levels>();
         GameDataSave gd = scripts.GetComponent<Main>().GameDataList[0];
-        ToFormation(1, 0);
+        TestGame.ToFormation(1, 0);
         Assert.False(l.nextB.activeSelf);
         for (int i = 0; i < 60 && !l.nextB.activeSelf; i++) GameHost.Execute("wait 5");
         Assert.True(scripts.GetComponent<StaticDataBase>().KillsList[1].MATADOS >= 10);
 
         GameHost.Execute("call Levels.NextLevel");
-        Assert.Contains("Enemy 1-2", Show("Levels/mobName"));
+        Assert.Contains("Enemy 1-2", TestGame.Show("Levels/mobName"));
         Assert.True(l.prevB.activeSelf);
         Assert.False(l.nextB.activeSelf);
         GameHost.Execute("call Levels.PrevLevel");
-        Assert.Contains("Mutated Lamp", Show("Levels/mobName"));
+        Assert.Contains("Mutated Lamp", TestGame.Show("Levels/mobName"));
         GameHost.Execute("call Levels.NextLevel");
         for (int i = 0; i < 100 && !l.nextB.activeSelf; i++) GameHost.Execute("wait 5");
-        Assert.Contains("Woooooohuuuuu!11!!", Show("Chests/encontradoText"));
+        Assert.Contains("Woooooohuuuuu!11!!", TestGame.Show("Chests/encontradoText"));
         GameHost.Execute("call Chests.ClaimChest");
         GameHost.Execute("call Chests.CloseChest");
 
         GameHost.Execute("call Levels.NextLevel");
         GameHost.Execute("wait 3");
-        Assert.Contains("Enemy 1-3", Show("Levels/mobName"));
-        Assert.Matches("bossTimeTxt  text=\"1[12]\\.\\d\\ds\"", Show("Levels/bossTimeTxt"));
+        Assert.Contains("Enemy 1-3", TestGame.Show("Levels/mobName"));
+        Assert.Matches("bossTimeTxt  text=\"1[12]\\.\\d\\ds\"", TestGame.Show("Levels/bossTimeTxt"));
         GameHost.Execute("wait 12.5");
         Assert.Equal(2, gd.FIGHTING_MOB_ID);
-        Assert.Contains("Enemy 1-2", Show("Levels/mobName"));
+        Assert.Contains("Enemy 1-2", TestGame.Show("Levels/mobName"));
 
         scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
-        ToFormation(10, 1);
+        TestGame.ToFormation(10, 1);
         GameHost.Execute("call Season.ToggleAutoAdvance");
         Assert.True(gd.AUTO_PROG);
         GameHost.Execute("wait 10");
@@ -111,12 +92,12 @@ public class CombatJobsTests
     public void TheMapPreviewsAReachedZoneAndTravelsThere()
     {
         var errors = new StringWriter();
-        GameObject scripts = NewGame(errors);
+        GameObject scripts = TestGame.NewGamePastTutorial(errors);
         GameDataSave gd = scripts.GetComponent<Main>().GameDataList[0];
         MapLogic ml = scripts.GetComponent<MapLogic>();
         scripts.GetComponent<StaticDataBase>().CraftsDataSaveList[2].TIMES_COMPLETED_TOTAL = 1;
         scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
-        ToFormation(10, 0);
+        TestGame.ToFormation(10, 0);
         gd.AUTO_PROG = true;
         GameHost.Execute("wait 90");
         Assert.Equal(3, gd.MAX_MOB);
@@ -124,11 +105,11 @@ public class CombatJobsTests
 
         GameHost.Execute("call ButtonsFunctions.ShowMap");
         Assert.Equal(0f, ml.newMapCG.alpha);
-        Assert.Contains("alpha=0", Show("Map/MapPanel/MapImg/nieblas").Split('\n')[2]);
+        Assert.Contains("alpha=0", TestGame.Show("Map/MapPanel/MapImg/nieblas").Split('\n')[2]);
         GameHost.Execute("enter Map/MapPanel/MapImg/3");
-        Assert.Contains("Map 1", Show("MapLogic/fondoTitle"));
+        Assert.Contains("Map 1", TestGame.Show("MapLogic/fondoTitle"));
         GameHost.Execute("enter Map/MapPanel/MapImg/2");
-        Assert.Contains("Map 2", Show("MapLogic/fondoTitle"));
+        Assert.Contains("Map 2", TestGame.Show("MapLogic/fondoTitle"));
         Assert.True(ml.uncMats[2].activeSelf);
         GameHost.Execute("click Map/MapPanel/MapImg/3");
         Assert.Equal(3, gd.FIGHTING_MOB_ID);
@@ -139,8 +120,8 @@ public class CombatJobsTests
         Assert.False(scripts.GetComponent<ButtonsFunctions>().mapGO.activeSelf);
         Assert.True(ml.Locations[2].activeSelf && !ml.Locations[1].activeSelf);
         GameHost.Execute("wait 3");
-        Assert.Contains("Enemy 2-1", Show("Levels/mobName"));
-        Assert.Contains("Map 2", Show("Levels/mapText"));
+        Assert.Contains("Enemy 2-1", TestGame.Show("Levels/mobName"));
+        Assert.Contains("Map 2", TestGame.Show("Levels/mapText"));
         Assert.Equal("", errors.ToString());
     }
 
@@ -149,17 +130,17 @@ public class CombatJobsTests
     public void TheDropTooltipListsTheMobsDrops()
     {
         var errors = new StringWriter();
-        GameObject scripts = NewGame(errors);
+        GameObject scripts = TestGame.NewGamePastTutorial(errors);
         Levels l = scripts.GetComponent<Levels>();
         GameHost.Execute("call Levels.ShowDropTooltip");
         Assert.Equal(1f, l.dropTTCG.alpha);
-        Assert.Contains("Mutated Lamp", Show("Levels/dropTTname"));
-        Assert.Contains("Grass", Show("Levels/dM1n"));
-        Assert.Contains("\"3\"", Show("Levels/dM1c"));
-        Assert.Contains("25%", Show("Levels/dm1prob"));
-        Assert.Contains("bossRewardImg[1]", Show("Levels/d1i"));
-        Assert.Contains("Wood", Show("Levels/dM2n"));
-        Assert.Contains("1.5%", Show("Levels/dm3prob"));
+        Assert.Contains("Mutated Lamp", TestGame.Show("Levels/dropTTname"));
+        Assert.Contains("Grass", TestGame.Show("Levels/dM1n"));
+        Assert.Contains("\"3\"", TestGame.Show("Levels/dM1c"));
+        Assert.Contains("25%", TestGame.Show("Levels/dm1prob"));
+        Assert.Contains("bossRewardImg[1]", TestGame.Show("Levels/d1i"));
+        Assert.Contains("Wood", TestGame.Show("Levels/dM2n"));
+        Assert.Contains("1.5%", TestGame.Show("Levels/dm3prob"));
         GameHost.Execute("call Levels.HideDropTooltip");
         Assert.Equal(0f, l.dropTTCG.alpha);
         Assert.Equal("", errors.ToString());
@@ -172,7 +153,7 @@ public class CombatJobsTests
     public void ALeaderIsFoughtRewardedAndComesBackAfterItsCooldown()
     {
         var errors = new StringWriter();
-        GameObject scripts = NewGame(errors);
+        GameObject scripts = TestGame.NewGamePastTutorial(errors);
         StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
         Levels l = scripts.GetComponent<Levels>();
         sdb.CraftsDataSaveList[10].TIMES_COMPLETED_TOTAL = 1;
@@ -180,29 +161,29 @@ public class CombatJobsTests
         GameHost.Execute("call Chests.ClaimChest");
         GameHost.Execute("call Chests.CloseChest");
         scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
-        ToFormation(10, 0);
+        TestGame.ToFormation(10, 0);
 
         GameHost.Execute("call ButtonsFunctions.ShowBoss");
-        Assert.Contains("Leader 1 Lv.1 (0.00%)", Show("Levels/_bossContainer/1/Nombre"));
-        Assert.Contains("READY", Show("Levels/_bossContainer/1/Time"));
+        Assert.Contains("Leader 1 Lv.1 (0.00%)", TestGame.Show("Levels/_bossContainer/1/Nombre"));
+        Assert.Contains("READY", TestGame.Show("Levels/_bossContainer/1/Time"));
         Assert.False(l._bossContainer.transform.Find("2").gameObject.activeSelf);
         GameHost.Execute("click Levels/_bossContainer/1/InfoButton");
-        Assert.Contains("RESISTANCES | <color=red>50% </color>", Show("Levels/bossInfoTxt2"));
+        Assert.Contains("RESISTANCES | <color=red>50% </color>", TestGame.Show("Levels/bossInfoTxt2"));
         GameHost.Execute("click Levels/_bossContainer/1/Fight");
-        Assert.Contains("Challenge #1", Show("Levels/mapText"));
+        Assert.Contains("Challenge #1", TestGame.Show("Levels/mapText"));
         GameHost.Execute("click Levels/_bossContainer/1/Fight");
-        Assert.Contains("You are already fighting a Leader.", Show("Main/_notifContainer"));
+        Assert.Contains("You are already fighting a Leader.", TestGame.Notifications());
 
         GameHost.Execute("wait 8");
         Assert.Equal(1, sdb.BossSaveList[1].KILLS);
         Assert.Equal(10, sdb.BossSaveList[1].EXP);
         Assert.Equal(25, sdb.MaterialsList[12].CANTIDAD);
-        Assert.Contains("Leader 1 Lv.1 (50.00%)", Show("Levels/_bossContainer/1/Nombre"));
-        Assert.Contains("00:59:", Show("Levels/_bossContainer/1/Time"));
+        Assert.Contains("Leader 1 Lv.1 (50.00%)", TestGame.Show("Levels/_bossContainer/1/Nombre"));
+        Assert.Contains("00:59:", TestGame.Show("Levels/_bossContainer/1/Time"));
         Assert.False(l._bossContainer.transform.Find("1/Fight").gameObject.activeSelf);
         Assert.Equal(1f, l.bossChestPanelGO.alpha);
         GameHost.Execute("call Levels.ShowRewards");
-        Assert.Contains("x25", Show("Levels/_bossRewardsContainer"));
+        Assert.Contains("x25", TestGame.Show("Levels/_bossRewardsContainer"));
         GameHost.Execute("call Levels.CloseBossRW");
         Assert.False(l.cycleLeader);
 
@@ -211,9 +192,9 @@ public class CombatJobsTests
         GameHost.Execute("wait 100");
         scripts = TestGame.Restart(2);
         l = scripts.GetComponent<Levels>();
-        Assert.Contains("00:48:", Show("Levels/_bossContainer/1/Time"));
+        Assert.Contains("00:48:", TestGame.Show("Levels/_bossContainer/1/Time"));
         GameHost.Execute("wait 2900");
-        Assert.Contains("READY!", Show("Levels/_bossContainer/1/Time"));
+        Assert.Contains("READY!", TestGame.Show("Levels/_bossContainer/1/Time"));
         Assert.True(l._bossContainer.transform.Find("1/Fight").gameObject.activeSelf);
         Assert.False(scripts.GetComponent<StaticDataBase>().BossSaveList[1].IS_ON_CD);
         Assert.Equal("", errors.ToString());
@@ -226,7 +207,7 @@ public class CombatJobsTests
     public void RestHealsThePinsAndTheReplicatorSpendsRCapPerKill()
     {
         var errors = new StringWriter();
-        GameObject scripts = NewGame(errors);
+        GameObject scripts = TestGame.NewGamePastTutorial(errors);
         StaticDataBase sdb = scripts.GetComponent<StaticDataBase>();
         sdb.PrestigeSaveList[3].COMPRADO = 1;
         sdb.PrestigeSaveList[4].COMPRADO = 1;
@@ -248,7 +229,7 @@ public class CombatJobsTests
         GameHost.Execute("call Levels.ToggleRest");
         Assert.False(l.resting || l.restFlame.activeSelf);
 
-        ToFormation(1, 0);
+        TestGame.ToFormation(1, 0);
         for (int i = 0; i < 100 && !l.resting; i++) GameHost.Execute("wait 1");
         Assert.True(l.resting);
         Assert.Equal(1, spawn.deadBolasContainer.transform.childCount);
@@ -260,14 +241,14 @@ public class CombatJobsTests
         Assert.Equal(1, spawn.activeBolasContainer.transform.childCount);
 
         GameHost.Execute("call Levels.ToggleReplication");
-        Assert.Contains("You have no RCap.", Show("Main/_notifContainer"));
+        Assert.Contains("You have no RCap.", TestGame.Notifications());
         gd.REPLICATIONS = 2;
         GameHost.Execute("call Levels.ToggleReplication");
         Assert.True(gd.IS_REPLICATING && l.replicationgOn.activeSelf);
         double kills = sdb.KillsList[1].MATADOS;
         for (int i = 0; i < 60 && sdb.KillsList[1].MATADOS < kills + 3; i++) GameHost.Execute("wait 1");
         Assert.Equal(0, gd.REPLICATIONS);
-        Assert.Contains("text=\"0\"", Show("Levels/replicationsText"));
+        Assert.Contains("text=\"0\"", TestGame.Show("Levels/replicationsText"));
         Assert.Equal("", errors.ToString());
     }
 }

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using PlayFab;
 using UnityEngine;
 using Xunit;
 
@@ -77,13 +76,13 @@ public class CraftLogicTests
         craft.StartCraft(1);
         Assert.False(sdb.CraftsDataSaveList[1].IS_CRAFTING);
         Assert.Equal(10, sdb.MaterialsList[1].CANTIDAD);
-        Assert.Contains("No free crafting slot", GameHost.Execute("show Main/_notifContainer"));
+        Assert.Contains("No free crafting slot", TestGame.Notifications());
 
         scripts.GetComponent<SpawnBalls>().SpawnBall(71, 0);
         sdb.MaterialsList[1].CANTIDAD = 4;
         craft.StartCraft(1);
         Assert.False(sdb.CraftsDataSaveList[1].IS_CRAFTING);
         Assert.Equal(4, sdb.MaterialsList[1].CANTIDAD);
-        Assert.Contains("Not enough Grass", GameHost.Execute("show Main/_notifContainer"));
+        Assert.Contains("Not enough Grass", TestGame.Notifications());
     }
 }

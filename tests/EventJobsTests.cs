@@ -1,8 +1,5 @@
-using System;
-using System.IO;
 using PlayFab;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class EventJobsTests
@@ -74,10 +71,9 @@ public class EventJobsTests
     public void ValentinesChocolatesDropWhileFightingTheCandyHouse()
     {
         Valentines val = NewGameWithDerium(0, "valentines").GetComponent<Valentines>();
-        for (int i = 0; i < 3; i++) GameHost.Execute("call TutorialManager.NextTutorial");
-        foreach (string c in new[] { "call Chests.ClaimChest", "call Chests.CloseChest", "call Chests.ClaimChest", "call Chests.CloseChest",
-            "drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0",
-            "call Valentines.SummonHouse", "call ButtonsFunctions.ShowValentines", "wait 120" })
+        TestGame.PassTutorial();
+        TestGame.ToFormation(1, 0);
+        foreach (string c in new[] { "call Valentines.SummonHouse", "call ButtonsFunctions.ShowValentines", "wait 120" })
             GameHost.Execute(c);
 
         Assert.True(val.totalChoc > 0);

@@ -86,7 +86,7 @@ public class GeneralJobsTests
 
         GameHost.Execute("call SaveLoad.ManualSave");
         GameHost.Execute("call SaveLoad.ManualSave");
-        string notes = GameHost.Execute("show Main/_notifContainer");
+        string notes = TestGame.Notifications();
         Assert.Contains("Game saved!", notes);
         Assert.Contains("Manual save has 1 minute cooldown.", notes);
 

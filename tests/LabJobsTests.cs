@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -18,8 +17,7 @@ public class LabJobsTests
     void NewGame()
     {
         err = new StringWriter();
-        Console.SetError(err);
-        scripts = TestGame.NewGamePastTutorial();
+        scripts = TestGame.NewGamePastTutorial(err);
         Refs();
     }
 
@@ -35,8 +33,6 @@ public class LabJobsTests
         m = scripts.GetComponent<Main>();
     }
 
-    string Show(string path) => GameHost.Execute("show " + path);
-
     [Fact]
     public void CriticalCraftChestOpensAgainOnCloseAndHiddenCraftsAreClaimedAtOnce()
     {
@@ -49,18 +45,18 @@ public class LabJobsTests
 
         GameHost.Execute("click CraftLogic/_craftContainer/1/Start");
         GameHost.Execute("wait 31");
-        Assert.Contains("Chest  image=chestImg[0]", Show("ChestPanel"));
+        Assert.Contains("Chest  image=chestImg[0]", TestGame.Show("ChestPanel"));
         GameHost.Execute("call Chests.ClaimChest");
-        Assert.Contains("RewardImg", Show("ChestPanel"));
+        Assert.Contains("RewardImg", TestGame.Show("ChestPanel"));
         Assert.Equal(alphas + 1, sdb.NewPins[1].AM);
 
         // Closing a critical craft's chest opens the same reward again.
         GameHost.Execute("call Chests.CloseChest");
-        Assert.Contains("Chest  image=chestImg[8]", Show("ChestPanel"));
-        Assert.Contains("Critical Craft!", Show("Chests/encontradoText"));
+        Assert.Contains("Chest  image=chestImg[8]", TestGame.Show("ChestPanel"));
+        Assert.Contains("Critical Craft!", TestGame.Show("Chests/encontradoText"));
         GameHost.Execute("call Chests.ClaimChest");
         GameHost.Execute("call Chests.CloseChest");
-        Assert.Contains("(inactive)", Show("ChestPanel"));
+        Assert.Contains("(inactive)", TestGame.Show("ChestPanel"));
         Assert.Equal(alphas + 2, sdb.NewPins[1].AM);
         Assert.Equal(2, m.GameDataList[0].PRES_CRAFT);
 
@@ -68,7 +64,7 @@ public class LabJobsTests
         GameHost.Execute("call CraftLogic.ToggleShowCompletedCrafts");
         GameHost.Execute("click CraftLogic/_craftContainer/1/Start");
         GameHost.Execute("wait 31");
-        Assert.Contains("(inactive)", Show("ChestPanel"));
+        Assert.Contains("(inactive)", TestGame.Show("ChestPanel"));
         Assert.Equal(alphas + 4, sdb.NewPins[1].AM);
         Assert.Equal(301, scripts.GetComponent<Chests>().chestID);
         Assert.Equal("", err.ToString());
@@ -84,18 +80,18 @@ public class LabJobsTests
 
         // Opening the lab shows the machines of the pins got since the load and lists them to dismantle.
         GameHost.Execute("call ButtonsFunctions.ShowSynth");
-        string lab = Show("SynthLogic/_containerDismantle");
+        string lab = TestGame.Show("SynthLogic/_containerDismantle");
         Assert.Contains("Beta\\nDismantle for 10 Cells", lab);
         Assert.Contains("Gamma\\nDismantle for 15 Cells", lab);
         Assert.DoesNotContain("Alpha", lab);
-        Assert.DoesNotContain("(inactive)", Show("SynthLab/SacrificePanel/MachinesPanel/Mask/Machines/3"));
+        Assert.DoesNotContain("(inactive)", TestGame.Show("SynthLab/SacrificePanel/MachinesPanel/Mask/Machines/3"));
 
         GameHost.Execute("click SynthLogic/_containerDismantle/3");
         Assert.Equal(15, m.GameDataList[0].TOTAL_CELLS);
         Assert.Equal(0, sdb.NewPins[3].AM);
         Assert.Equal(1, sdb.OwnedPinsStatsList[3].RECYCLED);
-        Assert.DoesNotContain("Pin_3", Show("Tablero/bc/bcmask/BolasContainer"));
-        Assert.Contains("text=\"15\"", Show("SynthLogic/soulsText"));
+        Assert.DoesNotContain("Pin_3", TestGame.Show("Tablero/bc/bcmask/BolasContainer"));
+        Assert.Contains("text=\"15\"", TestGame.Show("SynthLogic/soulsText"));
 
         // Cells given to a machine by its add button level its pin: 1000 cells give 10 exp a
         // second, level 2 at 1000.
@@ -104,9 +100,9 @@ public class LabJobsTests
         SynthTimer beta = GameObject.Find("SynthLab/SacrificePanel/MachinesPanel/Mask/Machines/2").GetComponent<SynthTimer>();
         GameHost.Execute("click SynthLab/SacrificePanel/MachinesPanel/Mask/Machines/2/add");
         Assert.Equal(1000, beta.pinData.CELLS);
-        Assert.Contains("text=\"0\"", Show("SynthLogic/soulsText"));
+        Assert.Contains("text=\"0\"", TestGame.Show("SynthLogic/soulsText"));
         GameHost.Execute("wait 101");
-        Assert.Contains("text=\"L 2\"", Show("SynthLab/SacrificePanel/MachinesPanel/Mask/Machines/2/level"));
+        Assert.Contains("text=\"L 2\"", TestGame.Show("SynthLab/SacrificePanel/MachinesPanel/Mask/Machines/2/level"));
         Assert.Equal(1, m.GameDataList[0].PRES_LEVEL);
 
         // Offline: the time since the last save levels the machines at the next start.
@@ -116,14 +112,14 @@ public class LabJobsTests
         Restart();
         double exp = sdb.TunedSaveDataList.First(t => t.LIST_ID == 2).EXP;
         Assert.InRange(exp, saved + 2000, saved + 2100);
-        Assert.Contains("While you were away your machines gained 1 levels.", Show("Main/_notifContainer"));
+        Assert.Contains("While you were away your machines gained 1 levels.", TestGame.Notifications());
 
         // Its remove button takes the chosen amount back.
         GameHost.Execute("call ButtonsFunctions.ShowSynth");
         GameHost.Execute("call SynthLogic.SelectCantidad1 10");
         GameHost.Execute("click SynthLab/SacrificePanel/MachinesPanel/Mask/Machines/2/remove");
         Assert.Equal(990, sdb.TunedSaveDataList.First(t => t.LIST_ID == 2).CELLS);
-        Assert.Contains("text=\"10\"", Show("SynthLogic/soulsText"));
+        Assert.Contains("text=\"10\"", TestGame.Show("SynthLogic/soulsText"));
         Assert.Equal("", err.ToString());
     }
 
@@ -138,12 +134,12 @@ public class LabJobsTests
         GameHost.Execute("click SynthLogic/_containerDismantle/2");
         Assert.Equal(9995, m.GameDataList[0].TOTAL_CELLS);
         Assert.Equal(1, sdb.NewPins[2].AM);
-        Assert.DoesNotContain("(inactive)", Show("SynthLogic/breakConfirmCG"));
+        Assert.DoesNotContain("(inactive)", TestGame.Show("SynthLogic/breakConfirmCG"));
 
         GameHost.Execute("click SynthLogic/confirmBreakButt");
         Assert.Equal(10000, m.GameDataList[0].TOTAL_CELLS);
         Assert.Equal(0, sdb.NewPins[2].AM);
-        Assert.Contains("(inactive)", Show("SynthLogic/breakConfirmCG"));
+        Assert.Contains("(inactive)", TestGame.Show("SynthLogic/breakConfirmCG"));
     }
 
     [Fact]
@@ -158,24 +154,24 @@ public class LabJobsTests
         Assert.Equal(1000, sdb.MaterialsList[12].CANTIDAD);
 
         GameHost.Execute("call ButtonsFunctions.ShowTuning");
-        Assert.Contains("text=\"1K\"", Show("TuningLogic/crysAmText"));
+        Assert.Contains("text=\"1K\"", TestGame.Show("TuningLogic/crysAmText"));
         GameHost.Execute("click TuningLogic/_pinsTuningContainer/1");
-        Assert.Contains("Lv.1 Alpha", Show("TuningLogic/nombreText"));
-        Assert.Contains("100 Crysblood\\n(0 Locks)", Show("TuningLogic/costeTxt"));
+        Assert.Contains("Lv.1 Alpha", TestGame.Show("TuningLogic/nombreText"));
+        Assert.Contains("100 Crysblood\\n(0 Locks)", TestGame.Show("TuningLogic/costeTxt"));
 
         GameHost.Execute("call TuningLogic.TryRoll");
         PinsTunedSaveData alpha = sdb.TunedSaveDataList.First(t => t.NOMBRE == "Alpha");
         Assert.Equal(900, sdb.MaterialsList[12].CANTIDAD);
         Assert.True(alpha.DAMAGE > 0);
         Assert.Equal(0, alpha.CRIT_CHANCE);
-        Assert.Contains("| Discharge</color>\\n+" + alpha.DAMAGE + "%", Show("TuningLogic/tunTexts[0]"));
+        Assert.Contains("| Discharge</color>\\n+" + alpha.DAMAGE + "%", TestGame.Show("TuningLogic/tunTexts[0]"));
         Assert.NotEqual("StarImg[0]", scripts.GetComponent<TuningLogic>().tierStars[0].sprite.name);
         Assert.Equal(1, m.GameDataList[0].TOTAL_ROLLS);
 
         // A level 1 pin has one stat: locking it leaves nothing to roll.
         GameHost.Execute("call TuningLogic.BlockStat 0");
         GameHost.Execute("call TuningLogic.TryRoll");
-        Assert.Contains("You have locked all the stats", Show("Main/popUpText"));
+        Assert.Contains("You have locked all the stats", TestGame.Show("Main/popUpText"));
         Assert.Equal(900, sdb.MaterialsList[12].CANTIDAD);
 
         // Saved two seconds after the roll.
@@ -189,7 +185,7 @@ public class LabJobsTests
         GameHost.Execute("call ButtonsFunctions.ShowTuning");
         GameHost.Execute("click TuningLogic/_pinsTuningContainer/1");
         GameHost.Execute("call TuningLogic.TryRoll");
-        Assert.Contains("Not enough Crysblood.", Show("Main/_notifContainer"));
+        Assert.Contains("Not enough Crysblood.", TestGame.Notifications());
         Assert.Equal(damage, sdb.TunedSaveDataList.First(t => t.NOMBRE == "Alpha").DAMAGE);
         Assert.Equal("", err.ToString());
     }
@@ -200,31 +196,31 @@ public class LabJobsTests
         NewGame();
         Trophies trop = scripts.GetComponent<Trophies>();
         GameHost.Execute("call ButtonsFunctions.ShowBoost");
-        Assert.Contains("0/63 | 0% | 0p", Show("Trophies/progressInfo"));
+        Assert.Contains("0/63 | 0% | 0p", TestGame.Show("Trophies/progressInfo"));
 
         // A tile click only tells the boost (it toggles it in the test build alone).
         GameHost.Execute("click \"Trophies/mythicalContainer/Multi Cable\"");
-        Assert.Contains("[ Multi Cable ] Doubles base maximum cells cap", Show("Trophies/bonusInfo"));
+        Assert.Contains("[ Multi Cable ] Doubles base maximum cells cap", TestGame.Show("Trophies/bonusInfo"));
         Assert.False(trop.trophyList[29].UNLOCKED);
 
         // What a lucky roll on a tower kill does.
         trop.UpdateUnlocked(30);
-        Assert.Contains("1/63 | 1.58% | 6p", Show("Trophies/progressInfo"));
-        Assert.Contains("(1p) 1 : 247,500", Show("Trophies/rareT"));
+        Assert.Contains("1/63 | 1.58% | 6p", TestGame.Show("Trophies/progressInfo"));
+        Assert.Contains("(1p) 1 : 247,500", TestGame.Show("Trophies/rareT"));
         Assert.Equal(2, trop.bonusCellsCap);
         GameHost.Execute("call Trophies.ShowSummary");
-        Assert.Contains("<color=#7EFF7E>Doubles base maximum cells cap</color>\\n\\n\\n\\n<color=#FF7E7E>[ INACTIVE BOOSTS ]", Show("Trophies/trophiesSummaryText"));
+        Assert.Contains("<color=#7EFF7E>Doubles base maximum cells cap</color>\\n\\n\\n\\n<color=#FF7E7E>[ INACTIVE BOOSTS ]", TestGame.Show("Trophies/trophiesSummaryText"));
         GameHost.Execute("call Trophies.HideSummary");
-        Assert.Contains("(inactive)", Show("Trophies/summaryGO"));
+        Assert.Contains("(inactive)", TestGame.Show("Trophies/summaryGO"));
         GameHost.Execute("call ButtonsFunctions.ShowSynth");
-        Assert.Contains("text=\"20,000\"", Show("SynthLogic/capTxt"));
+        Assert.Contains("text=\"20,000\"", TestGame.Show("SynthLogic/capTxt"));
 
         Restart();
         trop = scripts.GetComponent<Trophies>();
         Assert.True(trop.trophyList[29].UNLOCKED);
         Assert.Equal(2, trop.bonusCellsCap);
         Assert.Equal(new string('0', 29) + "1" + new string('0', 33), m.GameDataList[0].BOOL_BOOSTS);
-        Assert.Contains("1/63 | 1.58% | 6p", Show("Trophies/progressInfo"));
+        Assert.Contains("1/63 | 1.58% | 6p", TestGame.Show("Trophies/progressInfo"));
         Assert.Equal("", err.ToString());
     }
 
@@ -238,20 +234,20 @@ public class LabJobsTests
         Restart();
 
         GameHost.Execute("call ButtonsFunctions.ShowCollection");
-        Assert.Contains("2 / 257 (+0.5% all Pins charge)", Show("CollecionLogic/totalCollectionText"));
-        Assert.Contains("Name  text=\"Alpha\"", Show("CollecionLogic/collectionContainer/1"));
-        Assert.Contains("PinImg  image=PinsImages[0]", Show("CollecionLogic/collectionContainer/2"));
+        Assert.Contains("2 / 257 (+0.5% all Pins charge)", TestGame.Show("CollecionLogic/totalCollectionText"));
+        Assert.Contains("Name  text=\"Alpha\"", TestGame.Show("CollecionLogic/collectionContainer/1"));
+        Assert.Contains("PinImg  image=PinsImages[0]", TestGame.Show("CollecionLogic/collectionContainer/2"));
         scripts.GetComponent<SpawnBalls>().SpawnBall(2, 0);
-        Assert.Contains("Name  text=\"Beta\"", Show("CollecionLogic/collectionContainer/2"));
+        Assert.Contains("Name  text=\"Beta\"", TestGame.Show("CollecionLogic/collectionContainer/2"));
         GameHost.Execute("call ButtonsFunctions.ShowCollection");
-        Assert.Contains("3 / 257", Show("CollecionLogic/totalCollectionText"));
+        Assert.Contains("3 / 257", TestGame.Show("CollecionLogic/totalCollectionText"));
 
         GameHost.Execute("call CollecionLogic.UpdateStats 1");
-        Assert.Contains("Alpha\\nLv.1", Show("CollecionLogic/nameTT"));
-        Assert.Contains("Stats at L 1", Show("CollecionLogic/currStatsTT"));
+        Assert.Contains("Alpha\\nLv.1", TestGame.Show("CollecionLogic/nameTT"));
+        Assert.Contains("Stats at L 1", TestGame.Show("CollecionLogic/currStatsTT"));
 
         // Beta's toggle off keeps it from autofuse, across a restart.
-        Assert.Contains("Toggle  alpha=1", Show("CollecionLogic/collectionContainer/2"));
+        Assert.Contains("Toggle  alpha=1", TestGame.Show("CollecionLogic/collectionContainer/2"));
         GameHost.Execute("click CollecionLogic/collectionContainer/2/Toggle");
         Assert.False(sdb.NewPins[2].FUSABLE);
         scripts.GetComponent<SaveLoad>().SaveSome();
@@ -261,7 +257,7 @@ public class LabJobsTests
         Assert.True(GameObject.Find("CollecionLogic/collectionContainer/1").transform.GetComponentInChildren<Toggle>().isOn);
 
         // A killed mob is lit in the mob collection and tells its stats; an unkilled one stays dark.
-        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
+        TestGame.ToFormation(1, 0);
         GameHost.Execute("wait 12");
         Assert.True(sdb.KillsList[1].MATADOS_TOTAL > 0);
         GameHost.Execute("call CollecionLogic.ShowMobsCol");
@@ -270,10 +266,10 @@ public class LabJobsTests
         Assert.Equal(Color.white, mobs.GetChild(0).GetComponent<Image>().color);
         Assert.Equal(Color.black, mobs.GetChild(1).GetComponent<Image>().color);
         GameHost.Execute("click CollecionLogic/_mobCollContainer/1/SingMobList/1");
-        Assert.Contains("Mutated Lamp", Show("CollecionLogic/mobNameTextCol"));
-        Assert.Contains("Map 1 - 1", Show("CollecionLogic/mobMapTextCol"));
+        Assert.Contains("Mutated Lamp", TestGame.Show("CollecionLogic/mobNameTextCol"));
+        Assert.Contains("Map 1 - 1", TestGame.Show("CollecionLogic/mobMapTextCol"));
         GameHost.Execute("click CollecionLogic/_mobCollContainer/1/SingMobList/2");
-        Assert.Contains("Mutated Lamp", Show("CollecionLogic/mobNameTextCol"));
+        Assert.Contains("Mutated Lamp", TestGame.Show("CollecionLogic/mobNameTextCol"));
         Assert.Equal("", err.ToString());
     }
 
@@ -286,17 +282,17 @@ public class LabJobsTests
         NewGame();
         scripts.GetComponent<SpawnBalls>().SpawnBall(112, 0);
         scripts.GetComponent<SpawnBalls>().SpawnBall(114, 0);
-        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
+        TestGame.ToFormation(1, 0);
         GameHost.Execute("call ButtonsFunctions.ShowRecycle");
-        Assert.Contains("\"ECL\"", Show(list));
-        Assert.DoesNotContain("\"Alpha\"", Show(list));
+        Assert.Contains("\"ECL\"", TestGame.Show(list));
+        Assert.DoesNotContain("\"Alpha\"", TestGame.Show(list));
 
         GameHost.Execute("call SacrificeLogic.SwitchSacrificeConfirmation");
         GameHost.Execute("click " + list + "/SacrificePrefab(Clone)[1]");
-        Assert.Contains("The EM Pin will be recycled for 6", Show("SacrificeLogic/confirmationTxt"));
+        Assert.Contains("The EM Pin will be recycled for 6", TestGame.Show("SacrificeLogic/confirmationTxt"));
         GameHost.Execute("click SacrificeLogic/siButton");
-        Assert.DoesNotContain("\"EM\"", Show(list));
-        Assert.Contains("6 stored", Show("SacrificeLogic/sacrificeTxt"));
+        Assert.DoesNotContain("\"EM\"", TestGame.Show(list));
+        Assert.Contains("6 stored", TestGame.Show("SacrificeLogic/sacrificeTxt"));
         Assert.Equal(1, sdb.OwnedPinsStatsList[114].RECYCLED);
         GameHost.Execute("call PlayerQuit.ConfirmYes");
         Restart();
@@ -307,6 +303,6 @@ public class LabJobsTests
         GameHost.Execute("call ButtonsFunctions.ShowRecycle");
         GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_112[0] Tablero/bc/bcmask/BolasContainer/Pin_112[1]");
         GameHost.Execute("call ButtonsFunctions.ShowRecycle");
-        Assert.DoesNotContain("\"ECL\"", Show(list));
+        Assert.DoesNotContain("\"ECL\"", TestGame.Show(list));
     }
 }

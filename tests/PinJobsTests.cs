@@ -1,7 +1,4 @@
-using System;
-using System.IO;
 using System.Linq;
-using PlayFab;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -10,7 +7,6 @@ using Xunit;
 // formations, formation layouts, gravity and filter bags.
 public class PinJobsTests
 {
-    const string Bag = "Tablero/bc/bcmask/BolasContainer/";
     GameObject scripts;
     Main m;
     StaticDataBase sdb;
@@ -38,53 +34,43 @@ public class PinJobsTests
         GameHost.Execute("call Chests.CloseChest");
     }
 
-    int InBag(int id)
-    {
-        return spawn.container.transform.Cast<Transform>().Count(t => t.GetComponent<PinInformation>().PIN_ID == id);
-    }
-
-    string Notes()
-    {
-        return GameHost.Execute("show Main/_notifContainer");
-    }
-
     [Fact]
     public void DraggingFusesEqualPinsMapPiecesAndReagentsAndAttachesToABooster()
     {
         NewGameWithAlpha();
         // Alpha charges in the formation; two claims bring two more Alphas to the bag.
-        GameHost.Execute("drag " + Bag + "Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
+        TestGame.ToFormation(1, 0);
         GameHost.Execute("wait 40");
         GameHost.Execute("call SpawnBalls.ClaimSpawn");
         GameHost.Execute("wait 120");
         GameHost.Execute("call SpawnBalls.ClaimSpawn");
-        Assert.Equal(2, InBag(1));
+        Assert.Equal(2, TestGame.InBag(spawn, 1));
 
-        GameHost.Execute("drag " + Bag + "Pin_1[0] " + Bag + "Pin_1[1]");
-        Assert.Equal(0, InBag(1));
-        Assert.Equal(1, InBag(2));
+        GameHost.Execute("drag " + TestGame.Bag + "Pin_1[0] " + TestGame.Bag + "Pin_1[1]");
+        Assert.Equal(0, TestGame.InBag(spawn, 1));
+        Assert.Equal(1, TestGame.InBag(spawn, 2));
         Assert.Equal(1, sdb.NewPins[1].AM);
         Assert.Equal(1, sdb.NewPins[2].AM);
         Assert.Equal(2, sdb.OwnedPinsStatsList[1].MIXED);
         Assert.Equal(1, m.GameDataList[0].TOTAL_FUSE);
 
         // The Beta onto the first booster: it sits there and the booster is taken.
-        GameObject beta = GameObject.Find(Bag + "Pin_2");
+        GameObject beta = GameObject.Find(TestGame.Bag + "Pin_2");
         GameObject booster = GameObject.Find("Tablero/BosterContainer/1");
-        GameHost.Execute("drag " + Bag + "Pin_2 Tablero/BosterContainer/1");
+        GameHost.Execute("drag " + TestGame.Bag + "Pin_2 Tablero/BosterContainer/1");
         Assert.True(scripts.GetComponent<Levels>().bosterList[1]);
         Assert.Equal(booster.transform.position, beta.transform.position);
         Assert.Equal(1, beta.GetComponent<PinInformation>().BOOST_ID);
 
         // The four map pieces fuse in two steps into the tower map, which lifts the tower lock.
         foreach (int id in new[] { 210, 211, 212, 213 }) spawn.SpawnBall(id, 0);
-        GameHost.Execute("drag " + Bag + "Pin_210 " + Bag + "Pin_211");
-        GameHost.Execute("drag " + Bag + "Pin_213 " + Bag + "Pin_212");
-        GameHost.Execute("drag " + Bag + "Pin_214 " + Bag + "Pin_215");
-        Assert.Equal(1, InBag(216));
+        GameHost.Execute("drag " + TestGame.Bag + "Pin_210 " + TestGame.Bag + "Pin_211");
+        GameHost.Execute("drag " + TestGame.Bag + "Pin_213 " + TestGame.Bag + "Pin_212");
+        GameHost.Execute("drag " + TestGame.Bag + "Pin_214 " + TestGame.Bag + "Pin_215");
+        Assert.Equal(1, TestGame.InBag(spawn, 216));
         Assert.Equal(1, sdb.NewPins[216].AM);
         Assert.All(new[] { 210, 211, 212, 213, 214, 215 }, id => Assert.Equal(0, sdb.NewPins[id].AM));
-        Assert.Contains("You found something!", Notes());
+        Assert.Contains("You found something!", TestGame.Notifications());
         Assert.False(scripts.GetComponent<Levels>().towerButton.activeSelf);
 
         // A reagent: ReA (199) dragged onto a Small Potion (129), on a seeded roll that succeeds
@@ -94,11 +80,11 @@ public class PinJobsTests
         int step = (int)m.GameDataList[0].RANDOM_STEP;
         while (RandomContinuous.NextFeatureRange(step, 0, 100) > 53) step++;
         m.GameDataList[0].RANDOM_STEP = step;
-        GameHost.Execute("drag " + Bag + "Pin_199 " + Bag + "Pin_129");
-        Assert.Equal(0, InBag(199) + InBag(129));
-        Assert.Equal(1, InBag(179) + InBag(189));
+        GameHost.Execute("drag " + TestGame.Bag + "Pin_199 " + TestGame.Bag + "Pin_129");
+        Assert.Equal(0, TestGame.InBag(spawn, 199) + TestGame.InBag(spawn, 129));
+        Assert.Equal(1, TestGame.InBag(spawn, 179) + TestGame.InBag(spawn, 189));
         Assert.Equal(0, sdb.NewPins[199].AM + sdb.NewPins[129].AM);
-        Assert.Contains("You have applied the reagent successfully!", Notes());
+        Assert.Contains("You have applied the reagent successfully!", TestGame.Notifications());
     }
 
     [Fact]
@@ -110,10 +96,10 @@ public class PinJobsTests
         spawn.SpawnBall(1, 0);
 
         // Not bought: a double click does nothing.
-        GameHost.Execute("click " + Bag + "Pin_1[0]");
+        GameHost.Execute("click " + TestGame.Bag + "Pin_1[0]");
         GameHost.Execute("wait 0.2");
-        GameHost.Execute("click " + Bag + "Pin_1[0]");
-        Assert.Equal(2, InBag(1));
+        GameHost.Execute("click " + TestGame.Bag + "Pin_1[0]");
+        Assert.Equal(2, TestGame.InBag(spawn, 1));
 
         GameHost.Execute("click DeriumShop/_deriumShopContainer/1/bg2/buybut");
         GameHost.Execute("wait 6");
@@ -123,16 +109,16 @@ public class PinJobsTests
         Assert.Equal(0, scripts.GetComponent<PlayFabConnect>().derium);
 
         GameHost.Execute("wait 3");
-        GameHost.Execute("click " + Bag + "Pin_1[0]");
+        GameHost.Execute("click " + TestGame.Bag + "Pin_1[0]");
         GameHost.Execute("wait 0.2");
-        GameHost.Execute("click " + Bag + "Pin_1[0]");
+        GameHost.Execute("click " + TestGame.Bag + "Pin_1[0]");
         GameHost.Execute("wait 0.1");
-        Assert.Equal(0, InBag(1));
-        Assert.Equal(1, InBag(2));
+        Assert.Equal(0, TestGame.InBag(spawn, 1));
+        Assert.Equal(1, TestGame.InBag(spawn, 2));
         Assert.Equal(2, sdb.OwnedPinsStatsList[1].MIXED);
 
         // The Beta placed in the formation comes back to the bag on a double click.
-        GameHost.Execute("drag " + Bag + "Pin_2 FormationsLogic/pinsFormationContainer/Slot_0");
+        TestGame.ToFormation(2, 0);
         GameObject beta = GameObject.Find("Tablero/ActiveBolasContainer/Pin_2");
         Assert.NotNull(beta);
         GameHost.Execute("wait 3");
@@ -148,7 +134,7 @@ public class PinJobsTests
     public void FormationsAreListedLevelledWithCtrlAndShiftStepsAndSelected()
     {
         NewGameWithAlpha();
-        GameHost.Execute("drag " + Bag + "Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
+        TestGame.ToFormation(1, 0);
         GainCharfire();
         FormationsLogic f = scripts.GetComponent<FormationsLogic>();
         Assert.Equal(new[] { "0", "3" }, f.formationsContainer.transform.Cast<Transform>().Select(t => t.name).ToArray());
@@ -171,14 +157,14 @@ public class PinJobsTests
         GameHost.Execute(Lvl);
         GameHost.Execute("release LeftShift");
         Assert.Equal(37, sdb.OwnedFormationsList[0].LEVEL);
-        Assert.Contains("You don't have enough Formation points (FP)", Notes());
+        Assert.Contains("You don't have enough Formation points (FP)", TestGame.Notifications());
         Assert.Contains("The Beginning Lv.36", GameHost.Execute("show FormationsLogic/formationsContainer/0/Nombre"));
 
         GameHost.Execute("click FormationsLogic/formationsContainer/3/Seleccionar");
         Assert.Equal(3, f.formationID);
         Assert.Equal(3, m.GameDataList[0].SELECTED_FORMATION);
         Assert.Equal(sdb.FormationsList[3].IMAGELIST.Split(' ').Length, f.pinsFormationContainer.transform.childCount);
-        Assert.False(GameObject.Find(Bag + "Pin_1").GetComponent<PinInformation>().IS_IN_FORMATION);
+        Assert.False(GameObject.Find(TestGame.Bag + "Pin_1").GetComponent<PinInformation>().IS_IN_FORMATION);
         Assert.False(GameObject.Find("FormationsLogic/formationsContainer/3/Seleccionar").activeSelf);
         Assert.True(GameObject.Find("FormationsLogic/formationsContainer/0/Seleccionar").activeSelf);
     }
@@ -187,7 +173,7 @@ public class PinJobsTests
     public void ALayoutIsSavedPreviewedLoadedAndKeptAcrossARestart()
     {
         NewGameWithAlpha();
-        GameHost.Execute("drag " + Bag + "Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
+        TestGame.ToFormation(1, 0);
         GainCharfire();
         GameHost.Execute("call FormationPresets.ShowPreset");
         GameHost.Execute("type FormationPresets/PresetInputs[0] Alpha first");
@@ -224,7 +210,7 @@ public class PinJobsTests
     {
         NewGameWithAlpha();
         spawn.SpawnBall(199, 0);
-        Rigidbody2D body = GameObject.Find(Bag + "Pin_1").GetComponent<Rigidbody2D>();
+        Rigidbody2D body = GameObject.Find(TestGame.Bag + "Pin_1").GetComponent<Rigidbody2D>();
         GameHost.Execute("call SpawnBalls.ToggleGravity");
         Assert.Equal(30, body.gravityScale);
         GameHost.Execute("call SpawnBalls.ToggleGravity");
@@ -239,14 +225,14 @@ public class PinJobsTests
         GameHost.Execute("call FilterBag.ShowFilterOptions false");
         Assert.Equal("$0110111111$1111111111$1111111111", m.GameDataList[0].FILTER);
         GameHost.Execute("call FilterBag.UpdateSelectedBag 0");
-        string shown = GameHost.Execute("show " + Bag.TrimEnd('/'));
+        string shown = GameHost.Execute("show " + TestGame.Bag.TrimEnd('/'));
         Assert.DoesNotContain("Pin_1 ", shown);
         Assert.Contains("Pin_61", shown);
         Assert.Contains("Pin_199", shown);
         GameHost.Execute("call FilterBag.UpdateSelectedBag 101");
-        Assert.DoesNotContain("Pin_", GameHost.Execute("show " + Bag.TrimEnd('/')));
+        Assert.DoesNotContain("Pin_", GameHost.Execute("show " + TestGame.Bag.TrimEnd('/')));
         GameHost.Execute("call FilterBag.UpdateSelectedBag 100");
-        Assert.Contains("Pin_1 ", GameHost.Execute("show " + Bag.TrimEnd('/')));
+        Assert.Contains("Pin_1 ", GameHost.Execute("show " + TestGame.Bag.TrimEnd('/')));
 
         scripts.GetComponent<SaveLoad>().SaveAll();
         Refs(TestGame.Restart(3));

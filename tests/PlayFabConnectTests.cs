@@ -47,6 +47,6 @@ public class PlayFabConnectTests
         Assert.False(hall.unlockingPumpkin);
         Assert.False(hall.unlockingPumpkinGO.activeSelf);
         Assert.Equal(100, p.derium);
-        Assert.Contains("enough Derium", GameHost.Execute("show Main/_notifContainer"));
+        Assert.Contains("enough Derium", TestGame.Notifications());
     }
 }

@@ -1,7 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
-using PlayFab;
 using UnityEngine;
 using Xunit;
 
@@ -103,19 +99,18 @@ public class SeasonTests
         m.GameDataList[0].AUTOCORE = true;
         spawn.SpawnBall(109, 0, false, false, false, false, 0, false);
         spawn.SpawnBall(109, 0, false, false, false, false, 0, false);
-        Func<int, int> count = id => spawn.container.transform.Cast<Transform>().Count(t => t.GetComponent<PinInformation>().PIN_ID == id);
 
         // A new game has AUTOF on: off, the loop stops and nothing fuses.
         GameHost.Execute("call Season.ToggleAutoFuse");
         Assert.False(m.GameDataList[0].AUTOF);
         GameHost.Execute("wait " + (season.autoFtime + 1));
-        Assert.Equal(2, count(109));
+        Assert.Equal(2, TestGame.InBag(spawn, 109));
 
         // On again, the loop runs again and fuses the pair.
         GameHost.Execute("call Season.ToggleAutoFuse");
         Assert.True(m.GameDataList[0].AUTOF);
         GameHost.Execute("wait " + (season.autoFtime + 1));
-        Assert.Equal(0, count(109));
-        Assert.Equal(1, count(110));
+        Assert.Equal(0, TestGame.InBag(spawn, 109));
+        Assert.Equal(1, TestGame.InBag(spawn, 110));
     }
 }

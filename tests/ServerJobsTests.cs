@@ -12,11 +12,6 @@ using Xunit;
 // check-in and achievements with their leaderboard and Steam stats.
 public class ServerJobsTests
 {
-    static string Notifications()
-    {
-        return GameHost.Execute("show Main/_notifContainer");
-    }
-
     // the key opens the tower, dismantled pins buy a second slot, an expedition rolls a floor
     // into it and the floor is fought; all of it is there again after a restart.
     [Fact]
@@ -56,7 +51,7 @@ public class ServerJobsTests
         GameHost.Execute("call TowerLogic.RollTorreCheck false");
         Assert.Single(t.TempFloorList);
         Assert.Equal(4800, p.derium);
-        Assert.Contains("NOICE!", Notifications());
+        Assert.Contains("NOICE!", TestGame.Notifications());
 
         GameHost.Execute("hold C");
         GameHost.Execute("click TowerLogic/_ownedFloorListContainer/EmptyFloor/Replace");
@@ -102,7 +97,7 @@ public class ServerJobsTests
         Assert.True(der._deriumShopContainer.transform.Find("5").gameObject.activeSelf);
 
         GameHost.Execute("click DeriumShop/_deriumShopContainerRep/83/bg2/buybut");
-        Assert.Contains("Wait 5 seconds to buy more stuff.", Notifications());
+        Assert.Contains("Wait 5 seconds to buy more stuff.", TestGame.Notifications());
         Assert.Equal(0, gd.REPLICATIONS);
 
         GameHost.Execute("wait 5.1");
@@ -131,7 +126,7 @@ public class ServerJobsTests
         GameHost.Execute("call Codes.CheckCodePositive");
         Assert.Equal(1f, codes.redeemCG.alpha);
         GameHost.Execute("call Codes.RedeemCode");
-        Assert.Contains("This code does not exist or already expired.", Notifications());
+        Assert.Contains("This code does not exist or already expired.", TestGame.Notifications());
 
         GameHost.Execute("wait 5.1");
         GameHost.Execute("type Codes/iFieldCode RCAP");
@@ -147,7 +142,7 @@ public class ServerJobsTests
         Assert.Equal(100, scripts.GetComponent<Main>().GameDataList[0].REPLICATIONS);
         GameHost.Execute("type Codes/iFieldCode RCAP");
         GameHost.Execute("call Codes.RedeemCode");
-        Assert.Contains("You already used this code.", Notifications());
+        Assert.Contains("You already used this code.", TestGame.Notifications());
         Assert.Equal(100, scripts.GetComponent<Main>().GameDataList[0].REPLICATIONS);
     }
 
@@ -164,7 +159,7 @@ public class ServerJobsTests
         GameHost.Execute("call Checkin.CheckIn");
         Assert.Equal(100, scripts.GetComponent<PlayFabConnect>().derium);
         Assert.Equal(.4f, cin.checkinButton.alpha);
-        Assert.Contains("Success!", Notifications());
+        Assert.Contains("Success!", TestGame.Notifications());
         Assert.Matches(@"^Last Checkin: \d\d/\d\d/\d{4}$", cin.lastCheckinText.text);
         Assert.True(cin._rewContainer.transform.Find("1/done").gameObject.activeSelf);
         Assert.False(cin._rewContainer.transform.Find("2/done").gameObject.activeSelf);
@@ -185,7 +180,7 @@ public class ServerJobsTests
         EditLastCheckIn(-2);
         cin = TestGame.Restart(2).GetComponent<Checkin>();
         GameHost.Execute("call Checkin.CheckIn");
-        Assert.Contains("Your consecutive login streak has been broken.", Notifications());
+        Assert.Contains("Your consecutive login streak has been broken.", TestGame.Notifications());
         Assert.Equal(1, cin.cStreak);
 
         // Day 40 of a streak, then a missed day.
@@ -197,7 +192,7 @@ public class ServerJobsTests
         EditLastCheckIn(-2);
         cin = TestGame.Restart(2).GetComponent<Checkin>();
         GameHost.Execute("call Checkin.CheckIn");
-        Assert.DoesNotContain("broken", Notifications());
+        Assert.DoesNotContain("broken", TestGame.Notifications());
         Assert.Equal(41, cin.cStreak);
     }
 

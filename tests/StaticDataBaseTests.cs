@@ -25,7 +25,7 @@ public class StaticDataBaseTests
         Assert.Equal(sdb.PinsList[1].CD, alpha.PIN_CD);
         Assert.Equal(1, sdb.OwnedFormationsList[0].LEVEL);
 
-        GameHost.Execute("drag Tablero/bc/bcmask/BolasContainer/Pin_1 FormationsLogic/pinsFormationContainer/Slot_0");
+        TestGame.ToFormation(1, 0);
         Assert.True(alpha.IS_IN_FORMATION);
         GameHost.Execute("wait 40");
         Assert.True(sdb.KillsList[1].MATADOS >= 5);
