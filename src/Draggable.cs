@@ -264,10 +264,11 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 
     public void OnBeginDrag(PointerEventData eventData)
     {
-        // Fresh lists are created so that contacts left over from an earlier drag cannot trigger a
-        // merge or placement.
+        // Fresh lists and a cleared booster flag, so that contacts left over from an earlier drag
+        // cannot trigger a merge, placement or booster attach.
         colList = new List<GameObject>();
         fList = new List<GameObject>();
+        hitBoster = false;
         colocarTy = 0;
         colocarIndex = 0;
 
@@ -610,8 +611,8 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
                 this.moviendo = false;
 
                 this.conectado = false;
-                // Only BOOST_ID is reset; l.bosterList is left as it was. A booster this piece
-                // occupied still reads as taken until the piece merges.
+                // The booster this piece occupied is freed before BOOST_ID is reset.
+                l.bosterList[info.BOOST_ID] = false;
                 info.BOOST_ID = 0;                
                 CircleCollider2D collider = this.gameObject.GetComponent<CircleCollider2D>();
                 Collider2D[] realCol = Physics2D.OverlapAreaAll(collider.bounds.min, collider.bounds.max);

@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
@@ -61,6 +62,31 @@ public class PinJobsTests
         Assert.True(scripts.GetComponent<Levels>().bosterList[1]);
         Assert.Equal(booster.transform.position, beta.transform.position);
         Assert.Equal(1, beta.GetComponent<PinInformation>().BOOST_ID);
+
+        // Moved off onto the board, it frees the booster.
+        Levels levels = scripts.GetComponent<Levels>();
+        Draggable betaDrag = beta.GetComponent<Draggable>();
+        GameHost.Execute("drag " + TestGame.Bag + "Pin_2 Tablero/bc");
+        Assert.False(levels.bosterList[1]);
+        Assert.False(betaDrag.conectado);
+
+        // A drag touching the free second booster and a non-matching pin (The Beginning) leaves
+        // nothing behind: a later drag that touches nothing attaches it to no booster.
+        var data = new PointerEventData();
+        betaDrag.OnBeginDrag(data);
+        betaDrag.OnDrag(data);
+        EngineHost.Collide(beta, GameObject.Find(TestGame.Bag + "Pin_61"));
+        EngineHost.Collide(beta, GameObject.Find("Tablero/BosterContainer/2"));
+        betaDrag.OnEndDrag(data);
+        GameHost.Execute("drag " + TestGame.Bag + "Pin_2 Tablero/bc");
+        Assert.False(betaDrag.conectado);
+        Assert.False(levels.bosterList[0]);
+        Assert.False(levels.bosterList[2]);
+
+        // The freed first booster takes it again.
+        GameHost.Execute("drag " + TestGame.Bag + "Pin_2 Tablero/BosterContainer/1");
+        Assert.True(levels.bosterList[1]);
+        Assert.True(betaDrag.conectado);
 
         // The four map pieces fuse in two steps into the tower map, which lifts the tower lock.
         foreach (int id in new[] { 210, 211, 212, 213 }) spawn.SpawnBall(id, 0);
