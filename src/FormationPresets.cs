@@ -195,9 +195,8 @@ public class FormationPresets : MonoBehaviour
         for(int i = 0; i< PresetList.Count; i++)
         {
             // Format is "?" followed by "!NOM$FORM_ID$PINS" per layout. For example, two layouts
-            // give "?!A$2$5 7!B$0$". A name containing "!" or "$" would break splitting on these
-            // markers.
-            PresetListString = PresetListString + "!" + PresetList[i].NOM + "$" + PresetList[i].FORM_ID.ToString() + "$" + PresetList[i].PINS;
+            // give "?!A$2$5 7!B$0$". The name is saved without "?", "!" and "$", the markers.
+            PresetListString = PresetListString + "!" + string.Concat(PresetList[i].NOM.Split('?', '!', '$')) + "$" + PresetList[i].FORM_ID.ToString() + "$" + PresetList[i].PINS;
         }
         return PresetListString;
     }

@@ -124,16 +124,15 @@ public class Main : MonoBehaviour
     void Update()
     {
         // Holding T shows tooltips for the moment only if they were off. falseShowTT records that
-        // they were forced on, so releasing T turns them back off.
+        // they were forced on, so releasing T turns them back off, once.
         if (Input.GetKeyDown(KeyCode.T) && !GameDataList[0].SHOW_TOOLTIPS)
         {
             falseShowTT = true;
             GameDataList[0].SHOW_TOOLTIPS = true;
         }
-        // falseShowTT is never reset here, so once it has been set, every later T release clears
-        // SHOW_TOOLTIPS.
         if (Input.GetKeyUp(KeyCode.T) && falseShowTT)
         {
+            falseShowTT = false;
             GameDataList[0].SHOW_TOOLTIPS = false;
         }
 
@@ -487,10 +486,8 @@ public class Main : MonoBehaviour
                     AutoFuseExe();
                     if(season.GetSeason(212))
                     {
-                        // Raising elfFuseComboChance raises the lower bound of the roll, which
-                        // makes the combo less likely. If it exceeds autoCombo, the combo never
-                        // fires.
-                        if (Random.Range(spawn.elfFuseComboChance, 100f) <= season.autoCombo)
+                        // elfFuseComboChance adds to the combo chance of autoCombo.
+                        if (Random.Range(0f, 100f) <= season.autoCombo + spawn.elfFuseComboChance)
                         {
                             if (season.GetSeason(217))
                             {

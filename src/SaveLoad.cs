@@ -848,8 +848,8 @@ public class SaveLoad : MonoBehaviour
     }
 
     /// <summary>
-    /// Each preset is "!name$formId$pins". A '$' or '!' inside a name or pin string would break
-    /// this split.
+    /// Each preset is "!name$formId$pins"; GetLayoutsString leaves '?', '!' and '$' out of the
+    /// name, and the pins are digits and spaces.
     /// </summary>
     void SetLayout(string s)
     {

@@ -1105,8 +1105,9 @@ public class SpawnBalls : MonoBehaviour
     //ELF EFFECT
     public void GetElfMultipliers()
     {
-        // This only ever sets the elf values and never resets them, so removing pin 145 leaves its
-        // bonus in place.
+        // The elf values go back to no bonus first, so removing pin 145 removes its bonus.
+        elfFuseComboChance = 0;
+        elfCellEffi = 1;
         foreach(Transform active in container.transform)
         {
             PinInformation activePin = active.GetComponent<PinInformation>();
@@ -1488,8 +1489,8 @@ public class SpawnBalls : MonoBehaviour
     }
 
     /// <summary>
-    /// When gravity is turned off, drag of 999 effectively freezes pins in place. The rotation is
-    /// reset to an all-zero quaternion, not to the identity.
+    /// When gravity is turned off, drag of 999 effectively freezes pins in place and the rotation
+    /// is reset to the identity.
     /// </summary>
     public void ToggleGravity()
     {
@@ -1510,7 +1511,7 @@ public class SpawnBalls : MonoBehaviour
                 active.GetComponent<Rigidbody2D>().gravityScale = 0;
                 active.GetComponent<Rigidbody2D>().drag = 999;
                 active.GetComponent<Rigidbody2D>().angularDrag = 999;
-                active.rotation = new Quaternion(0, 0, 0, 0);
+                active.rotation = Quaternion.identity;
             }
 
         }
