@@ -443,7 +443,7 @@ public class BallAttack : MonoBehaviour
 
                             if (season.GetSeason(3) && levels.resting)
                             {
-                                if(spawn.deadBolasContainer.transform.childCount == 0)
+                                if(main.GameDataList[0].AOR_ON && spawn.deadBolasContainer.transform.childCount == 0)
                                 {
                                     levels.resting = false;
                                     levels.CheckRestFire();
@@ -692,6 +692,7 @@ public class BallAttack : MonoBehaviour
                 dmgIcon.transform.position = new Vector3(x, y, 1);
 
                 dmgIcon.transform.GetComponent<Text>().text = bn.DoubleNoDec(calcDmg);
+                dmgIcon.transform.GetComponent<Text>().color = Color.black;
 
                 if (isCrit)
                 {
@@ -706,7 +707,6 @@ public class BallAttack : MonoBehaviour
                 else
                 {
                     dmgIcon.transform.GetComponent<Text>().text = bn.DoubleNoDec(calcDmg);
-                    dmgIcon.transform.GetComponent<Text>().color = Color.black;
                 }
             }
             if (!t.fightingFloor || (t.fightingFloor && levels.fightingBoss))

@@ -40,9 +40,25 @@ public class CombatJobsTests
         Assert.Contains("dif  text=\"E\"", first);
     }
 
+    // With Alpha tuned to always crit, its hit numbers show in red.
+    [Fact]
+    public void ACritShowsItsHitNumberInRed()
+    {
+        var errors = new StringWriter();
+        GameObject scripts = TestGame.NewGamePastTutorial(errors);
+        scripts.GetComponent<StaticDataBase>().TunedSaveDataList[0].CRIT_CHANCE = 100;
+        TestGame.ToFormation(1, 0);
+        GameHost.Execute("wait 3.1");
+        var shown = scripts.GetComponent<ObjectPoolMain>().bullets.Where(b => b.gameObject.activeSelf).ToList();
+        Assert.NotEmpty(shown);
+        Assert.All(shown, b => Assert.Equal(Color.red, b.GetComponent<UnityEngine.UI.Text>().color));
+        Assert.Equal("", errors.ToString());
+    }
+
     // Next shows once 10 kills are made; Prev goes back; 10 kills on the second mob give the
-    // craft chest; the miniboss's 15 s timer runs out and sends the player back; with auto
-    // advance on, Kappa goes on by itself and beats the miniboss in time.
+    // craft chest; the miniboss's 15 s timer runs out and sends the player back, and a second
+    // try gets the full 15 s again; with auto advance on, Kappa goes on by itself and beats the
+    // miniboss in time.
     [Fact]
     public void NextAndPrevMoveBetweenMobsAndTheMinibossTimerSendsBack()
     {
