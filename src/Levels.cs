@@ -1064,8 +1064,7 @@ public class Levels : MonoBehaviour
     private System.Collections.IEnumerator BossCR(double dur, bool _isBoss)
     {
         bosst = dur;
-        // bossd holds the last enemy cooldown that the fail paths wrote, not 0. The countdown ends
-        // once it falls to that value.
+        // The countdown ends once it falls to bossd, which stays 0.
         while (bosst > bossd)
         {
             bosst -= Time.deltaTime;
@@ -1074,7 +1073,7 @@ public class Levels : MonoBehaviour
             {
                 // The coroutine stops itself here, so yield return null is never reached after a
                 // fail.
-                bossd = (float)MONSTER_CD;
+                bossd = 0;
                 bosst = 0;
                 bossTimeTxt.text = "Fail";
                 // bossCorroutine must be the coroutine that is running now. StartBossCR always
@@ -2588,7 +2587,7 @@ public class Levels : MonoBehaviour
         {
             // Same state as a fail in BossCR. It is skipped for event mobs, which do not use the
             // Leader coroutine.
-            bossd = (float)MONSTER_CD;
+            bossd = 0;
             bosst = 0;
             bossTimeTxt.text = "Fail";
             StopCoroutine(bossCorroutine);

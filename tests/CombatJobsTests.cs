@@ -90,6 +90,12 @@ public class CombatJobsTests
         GameHost.Execute("wait 12.5");
         Assert.Equal(2, gd.FIGHTING_MOB_ID);
         Assert.Contains("Enemy 1-2", TestGame.Show("Levels/mobName"));
+        GameHost.Execute("call Levels.NextLevel");
+        GameHost.Execute("wait 14");
+        Assert.Equal(3, gd.FIGHTING_MOB_ID);
+        Assert.Matches("bossTimeTxt  text=\"[01]\\.\\d\\ds\"", TestGame.Show("Levels/bossTimeTxt"));
+        GameHost.Execute("wait 1.5");
+        Assert.Equal(2, gd.FIGHTING_MOB_ID);
 
         scripts.GetComponent<SpawnBalls>().SpawnBall(10, 0);
         TestGame.ToFormation(10, 1);
