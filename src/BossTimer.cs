@@ -55,9 +55,9 @@ public class BossTimer : MonoBehaviour
     private IEnumerator StartBossCD(double t, double s)
     {
         duration = (float)t;
-        totalTime = (float)s;
-        // If s is already greater than t, the loop body never runs, so the boss is not unlocked
-        // and the saved reload time is not updated.
+        // Time already past the full cooldown counts as the full cooldown, so the loop still runs
+        // once and unlocks the boss.
+        totalTime = System.Math.Min((float)s, duration);
         while (totalTime <= duration)
         {
             totalTime += Time.deltaTime;
