@@ -423,6 +423,7 @@ public class SpawnBalls : MonoBehaviour
         //set ORIGINSET
         pInfo.SET_NAME = sdb.PinsList[_ID].SET;
         pInfo.PIN_NAME = sdb.PinsList[_ID].NAME;
+        pInfo.IS_IN_FORMATION = _inForm;
 
         if(sdb.PinsList[_ID].TYPE == 1)
         {
@@ -446,7 +447,6 @@ public class SpawnBalls : MonoBehaviour
         pInfo.CLARIDAD = sdb.PinsList[_ID].LUZ;
         pInfo.VELOCIDAD = sdb.PinsList[_ID].SPEED;
 
-        pInfo.IS_IN_FORMATION = _inForm;
         pInfo.MIX_POS = _fIndex;
         //TOP
         Pin.transform.Find("top").gameObject.SetActive(UpdateIsTopVisible(pInfo.PIN_NAME));
