@@ -25,7 +25,8 @@ public class DamageTextMove : MonoBehaviour
     {
         xSpeed += Time.deltaTime * xAccel;
         ySpeed -= Time.deltaTime * yAccel;
-        transform.position = new Vector2(transform.position.x + xSpeed, transform.position.y + ySpeed);
+        // The speeds are per frame at the game's 30 frames a second, scaled to the frame's length.
+        transform.position = new Vector2(transform.position.x + xSpeed * Time.deltaTime * 30, transform.position.y + ySpeed * Time.deltaTime * 30);
         // Speeds are reset here because Awake does not run again when a pooled object is
         // reactivated, so every reuse starts at a flat 2.
         if(ySpeed < -10)

@@ -23,7 +23,7 @@ public class SelfDelete : MonoBehaviour
 
     IEnumerator desactivar()
     {
-        double duration = timeAlive;
+        double duration = System.Math.Max(timeAlive, 0);
         double totalTime = 0f;
 
         // Time.deltaTime is scaled, so with timeScale at zero the object is never removed.
