@@ -110,6 +110,7 @@ public class Checkin : MonoBehaviour
         //check for errors from the cloudscript function
         if (result.Error != null) {
             m.ShowPopUp("Ops! Something went wrong. Save and refresh the game.\nError Code 012");
+            _isChecking = false;
             return;
         }
         checkinReadyCG.alpha = 0f;
@@ -290,6 +291,10 @@ public class Checkin : MonoBehaviour
     }
 
     private void OnGetStk(ExecuteCloudScriptResult result) {
+        if (result.Error != null) {
+            m.ShowPopUp("Connection error.\nError Code 015");
+            return;
+        }
         object r;
         var jsonResult = (JsonObject)result.FunctionResult;
         jsonResult.TryGetValue("r", out r);

@@ -1201,6 +1201,8 @@ public class Christmas20 : MonoBehaviour
 		for (int i = 0; i < 100; i++)
 		{
 			Transform mg = minigameContainer.transform.GetChild(i);
+			// The cell's listener from an earlier board is dropped before this board adds its own.
+			mg.GetComponent<Button>().onClick.RemoveAllListeners();
 			
 			if (i == 0)
 			{

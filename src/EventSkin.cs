@@ -191,11 +191,11 @@ public class EventSkin : MonoBehaviour
                     break;
 
                 default:
-                    // For any other theme name only eventImg is changed, using the image's own
-                    // position as the sprite slot. Every other image keeps its previous sprite.
+                    // For any other theme name only eventImg is changed, to the normal event
+                    // sprite (slot 0). Every other image keeps its previous sprite.
                     for (int i = 0; i < eventImg.Length; i++)
                     {
-                        eventImg[i].sprite = normalSprites[i];
+                        eventImg[i].sprite = normalSprites[0];
                     }
                     break;
                 

@@ -61,6 +61,7 @@ public class PlayerQuit : MonoBehaviour
         // during a load.
         if (p.loadingCG.alpha == 0)
             sl.SaveAll();
+        Application.Quit();
     }
     public void ConfirmNo()
     {

@@ -258,8 +258,7 @@ public class SaveLoad : MonoBehaviour
                 buttons.playedSession.text = Utilities.TimeFormatDHMS(ach.sessionTime);
             }
             // The save only fires once TUTO has reached the tutorial's button-enable state. If
-            // that is not yet the case, totalTime stays at or above duration, so the while
-            // condition fails and the coroutine returns.
+            // that is not yet the case, the save is skipped and the countdown starts again.
             if (totalTime >= duration && m.GameDataList[0].TUTO >= tut.TutorialEnableButtonsState)
             {
                 SaveSome(true);
@@ -267,6 +266,8 @@ public class SaveLoad : MonoBehaviour
                 // the next 30-minute cycle.
                 totalTime = 0;
             }
+            else if (totalTime >= duration)
+                totalTime = 0;
 
             yield return null;
         }

@@ -178,18 +178,21 @@ public class Talking : MonoBehaviour
 
 	/// <summary>
 	/// Shows the helper with the intro for screen s and wires its question buttons to answer
-	/// indices. An unmatched s still activates the helper but leaves texts and buttons unchanged.
+	/// indices. The listeners of an earlier screen are removed first; an unmatched s still
+	/// activates the helper but leaves the texts unchanged and the buttons without handlers.
 	/// </summary>
 	public void ShowChica(string s)
 	{
 		chicaGO.SetActive(true);
+		bHelp1.onClick.RemoveAllListeners();
+		bHelp2.onClick.RemoveAllListeners();
+		bHelp3.onClick.RemoveAllListeners();
+		bHelp4.onClick.RemoveAllListeners();
 		switch (s)
 		{
 			case "synth":
 				HelpText(6);
 				BotonesText("SynthLab?", "How it works?", "Anything else?", "");
-				// AddListener adds to any listeners already registered on the button, so each
-				// click runs every handler added by earlier calls.
 				bHelp1.onClick.AddListener(() => HelpText(7));
 				bHelp2.onClick.AddListener(() => HelpText(8));
 				bHelp3.onClick.AddListener(() => HelpText(9));

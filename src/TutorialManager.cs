@@ -103,6 +103,11 @@ public class TutorialManager : MonoBehaviour
 		{
 			return;
 		}
+		// A talk still running from the previous step is stopped first, as in OnOpenTalk.
+		if (talkCo != null)
+		{
+			StopCoroutine(talkCo);
+		}
 		StartTalkCO(4f);
 		// Only steps 0 to 14 have text in ConvList; at exactly 15 the guide is hidden instead of
 		// looked up.

@@ -715,6 +715,8 @@ public class Valentines : MonoBehaviour {
                         ValentinesList[0].REW24 = true;
                         CheckBought();
                         CompardoAlgo = true; // Search for the pin if closed in the shop
+                    } else {
+                        NoChocolateError();
                     }
                     break;
                 }

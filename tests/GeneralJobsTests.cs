@@ -97,7 +97,9 @@ public class GeneralJobsTests
 
         Assert.StartsWith("quit cancelled", GameHost.Execute("quit"));
         Assert.True(scripts.GetComponent<PlayerQuit>().confirmGO.activeSelf);
+        // Yes saves and quits at once
         GameHost.Execute("call PlayerQuit.ConfirmYes");
+        Assert.True(EngineHost.HasQuit);
         Assert.Equal("quit\n", GameHost.Execute("quit"));
 
         scripts = TestGame.Restart(2);
