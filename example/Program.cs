@@ -215,6 +215,8 @@ public static class GameHost
                 o.WriteLine("error: unknown command " + cmd + " (wait, call, click, enter, exit, drag, key, hold, release, type, show, quit)");
                 return;
         }
+        // The game quit itself (Application.Quit): the start ends
+        if (EngineHost.HasQuit) { o.WriteLine("quit"); return; }
         EngineHost.Step();
     }
 
