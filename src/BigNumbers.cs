@@ -455,8 +455,7 @@ public class BigNumbers : MonoBehaviour
             value /= 1000;
         }
 
-        // A whole mantissa such as 5000 -> 5 prints with no decimals. This branch always uses
-        // myNum, whatever TEXT_FORMAT is set to.
+        // A whole mantissa such as 5000 -> 5 prints with no decimals.
         if (value % 1 != 0)
         {
             // This tests the second decimal digit. For 1.25, Floor(1250)/100 = 12.5 has a
@@ -500,7 +499,15 @@ public class BigNumbers : MonoBehaviour
         }
         else
         {
-            return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+            switch (main.GameDataList[0].TEXT_FORMAT)
+            {
+                case 2:
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[num];
+                case 3:
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[num];
+                default:
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+            }
         }
     }
 
@@ -552,7 +559,15 @@ public class BigNumbers : MonoBehaviour
         }
         else
         {
-            return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+            switch (main.GameDataList[0].TEXT_FORMAT)
+            {
+                case 2:
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[num];
+                case 3:
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[num];
+                default:
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+            }
         }
     }
 

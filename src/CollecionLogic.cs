@@ -414,14 +414,14 @@ public class CollecionLogic : MonoBehaviour
 
     public void OrdenarColeccion()
     {
+        collectionSortList.Clear();
         foreach (Transform child in collectionContainer.transform)
         {
             collectionSortList.Add(child.gameObject);
         }
 
         // Sort key is the pin's ORDEN from PinsList, looked up by parsing each child's name, so
-        // every child of collectionContainer must be named with its numeric pin id. The list is
-        // never cleared first, so calling this twice appends the same children again.
+        // every child of collectionContainer must be named with its numeric pin id.
         collectionSortList = collectionSortList.OrderBy(go => sdb.PinsList[int.Parse(go.name)].ORDEN).ToList();
         for (int i = 0; i < collectionSortList.Count; i++)
         {
@@ -937,7 +937,7 @@ public class CollecionLogic : MonoBehaviour
 
     /// <summary>
     /// Creates one panel per active map, named 1..maxMapActive, then fills each with its mobs. Mobs
-    /// whose MAP has no panel make Find return null and the loop throws.
+    /// of maps past maxMapActive have no panel and are left out.
     /// </summary>
     public void BuildMobCollection()
     {
@@ -954,7 +954,7 @@ public class CollecionLogic : MonoBehaviour
         foreach (MobsData item in sdb.MobsList)
         {
             // ID 0 is skipped and IDs must fit mobImg, since the sprite index is ID - 1.
-            if (item.ID > 0 && item.ID <= l.mobImg.Length)
+            if (item.ID > 0 && item.ID <= l.mobImg.Length && item.MAP <= mlogic.maxMapActive)
             {
                 // busca el mapa
                 var mapN = item.MAP;

@@ -201,7 +201,7 @@ public class MapLogic : MonoBehaviour
                 AddMat(1, 7);
                 AddMat(1, 8);
                 AddMat(1, 9);
-                AddMat(2, 10);
+                AddMat(1, 10);
                 break;
         }
     }

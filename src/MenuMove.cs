@@ -26,18 +26,19 @@ public class MenuMove : MonoBehaviour
     }
 
     /// <summary>
-    /// Both branches start a new slide without stopping a running one, so fast clicks can overlap
-    /// two slides.
+    /// A click during a slide finishes that slide at once, then slides back from there.
     /// </summary>
     public void MoverMenu()
     {
         if (co != null)
         {
+            StopCoroutine(co);
+            go.transform.localPosition = finalPos;
             co = StartCoroutine(Mover());
         }
         else
         {
-            StartCoroutine(Mover());
+            co = StartCoroutine(Mover());
         }
     }
 
@@ -46,8 +47,7 @@ public class MenuMove : MonoBehaviour
         float t = 0;
         Vector2 currentPos = go.transform.localPosition;
 
-        // Direction comes from the current x: left of zero slides right, otherwise left. A slide
-        // that starts mid-move therefore uses that in-between position.
+        // Direction comes from the current x: left of zero slides right, otherwise left.
         if (currentPos.x < 0)
         {
             finalPos = new Vector2(currentPos.x + desplazar, currentPos.y);

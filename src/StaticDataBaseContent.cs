@@ -595,7 +595,7 @@ public partial class StaticDataBase : MonoBehaviour {
         new MobsData(31, "Enemy 11-1", 11, 1, 5368709120, 1329228, 3f, 3, 31, 10, 1, 3, 25f, 4, 3, 25f, 7, 3, 25f, 10, 1, 1.5f, false),
         new MobsData(32, "Enemy 11-2", 11, 2, 10737418240, 2126765, 3f, 3, 32, 10, 1, 3, 25f, 3, 3, 25f, 6, 3, 25f, 9, 1, 1.5f, false),
         new MobsData(33, "Enemy 11-3", 11, 3, 21474836480, 3402824, 3f, 3, 33, 10, 1, 3, 25f, 2, 3, 25f, 5, 3, 25f, 8, 3, 25f, true),
-        new MobsData(34, "Enemy 12-1", 12, 1, 42949672960, 5444518, 3f, 3, 34, 10, 4, 3, 25f, 6, 3, 25f, 8, 3, 25f, 10, 2, 10f, false),
+        new MobsData(34, "Enemy 12-1", 12, 1, 42949672960, 5444518, 3f, 3, 34, 10, 4, 3, 25f, 6, 3, 25f, 8, 3, 25f, 10, 3, 25f, false),
         new MobsData(35, "Enemy 12-2", 12, 2, 85899345920, 8711229, 3f, 3, 35, 10, 3, 3, 25f, 5, 3, 25f, 7, 3, 25f, 9, 3, 25f, true),
     };
     public List<MobsKills> KillsList = Fill(36, i => new MobsKills(i, 0, 0));

@@ -83,8 +83,9 @@ public class SynthLogic : MonoBehaviour
     /// </summary>
     public void CreateMachines()
     {
-        foreach (Transform child in _containerMachines.transform)
+        foreach (Transform child in _containerMachines.transform.Cast<Transform>().ToList())
         {
+            child.SetParent(null);
             Destroy(child.gameObject);
         }
         foreach (PinsTunedSaveData item in sdb.TunedSaveDataList)
@@ -161,8 +162,9 @@ public class SynthLogic : MonoBehaviour
     //Dismantle
     public void UpdateDismantlePins()
     {
-        foreach (Transform child in _containerDismantle.transform)
+        foreach (Transform child in _containerDismantle.transform.Cast<Transform>().ToList())
         {
+            child.SetParent(null);
             Destroy(child.gameObject);
         }
 
@@ -227,11 +229,10 @@ public class SynthLogic : MonoBehaviour
         }
         else
         {
-            // The confirmed path removes the first piece in the container with the same ID, which
-            // need not be the row's own pin.
+            // The confirmed path removes the row's own pin.
             foreach (Transform pinn in spawn.container.transform)
             {
-                if (pinn.GetComponent<PinInformation>().PIN_ID == ID)
+                if (pinn == pin)
                 {
                     main.OwnedList.Remove(pinn.gameObject);
                     sdb.OwnedPinsStatsList[ID].RECYCLED += 1;

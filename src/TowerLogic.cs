@@ -203,7 +203,7 @@ public class TowerLogic : MonoBehaviour
             mod2 = ModsSpecial1TempList[UnityEngine.Random.Range(1, ModsSpecial1TempList.Count)].ID;
             // On a normal roll a tier-2 drop exists only from 4 stars up. A special roll always
             // gets one, and gets a tier-3 drop from 4 stars up.
-            mod3 = total2 >= 4 ? ModsSpecial2TempList[UnityEngine.Random.Range(0, ModsSpecial2TempList.Count)].ID : 0;
+            mod3 = total2 >= 4 ? ModsSpecial2TempList[UnityEngine.Random.Range(1, ModsSpecial2TempList.Count)].ID : 0;
             mod4 = 0;
 
 
@@ -546,7 +546,7 @@ public class TowerLogic : MonoBehaviour
             //drops
             GameObject m = go.transform.Find("drops").gameObject;
             GameObject mat = Instantiate(FloorMatPrefab2, m.transform);
-            mat.GetComponent<Image>().sprite = towerMats[f.DROP1];
+            mat.GetComponent<Image>().sprite = towerMats[sdb.ModsDataListMats[f.DROP1].IMG];
             mat.GetComponentInChildren<Text>().text = bn.DoubleNoDec(sdb.ModsDataListMats[f.DROP1].CANTIDAD * (ach.floorqMats / 100d + 1) * f.QUALITY * der.materialsBU * spawn.spoilMulti * trop.bonusToweMatDropAm) + "/" + finalQ + "%";
             GameObject t1 = Instantiate(FloorMatPrefab2, m.transform);
             t1.GetComponentInChildren<Text>().text = sdb.ModsDataListT1[f.DROP2].CANTIDAD + ancientBonus + "/" + bn.Double3dec(0.1 * finalMod) + "%";

@@ -63,5 +63,10 @@ public class ButtonsFunctionsTests
         Assert.Equal("normalSprites[2]", but.namesButImg.sprite.name);
         Assert.Equal("normalSprites[3]", but.ttButtImg.sprite.name);
         Assert.Equal("1.23b", but.textFormatText.text);
+
+        // A whole scaled value takes the chosen format too: 2,000 kills show as 2a.
+        but.GetComponent<Main>().GameDataList[0].TOTAL_KILLS = 2000;
+        GameHost.Execute("click AchievementManager/catContainer/CombatCat/achievementPrefab(Clone)[4]");
+        Assert.Contains(">2a<", TestGame.Show("AchievementManager/textInfo"));
     }
 }

@@ -122,6 +122,13 @@ public class CombatJobsTests
         GameHost.Execute("wait 3");
         Assert.Contains("Enemy 2-1", TestGame.Show("Levels/mobName"));
         Assert.Contains("Map 2", TestGame.Show("Levels/mapText"));
+
+        // Once reached, Map 12 lists its tenth material among the common ones.
+        gd.MAX_MOB = 35;
+        GameHost.Execute("call ButtonsFunctions.ShowMap");
+        GameHost.Execute("enter Map/MapPanel/MapImg/12");
+        Assert.Contains("Map 12", TestGame.Show("MapLogic/fondoTitle"));
+        Assert.True(ml.commonMats[9].activeSelf);
         Assert.Equal("", errors.ToString());
     }
 

@@ -75,6 +75,27 @@ public class GeneralJobsTests
         Assert.False(m.GameDataList[0].SHOW_TOOLTIPS);
     }
 
+    // A second click on a menu's slide toggle within its 0.4 s slide sends the menu back where it
+    // was, however often it is clicked so.
+    [Fact]
+    public void MenuToggleClickedDuringItsSlideSlidesBack()
+    {
+        TestGame.NewGame();
+        GameObject toggle = new GameObject("MenuToggle");
+        MenuMove menu = toggle.AddComponent<MenuMove>();
+        toggle.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(menu.MoverMenu);
+        GameHost.Execute("wait 0.1");
+        float x = menu.go.transform.localPosition.x;
+        for (int i = 0; i < 2; i++)
+        {
+            GameHost.Execute("click MenuToggle");
+            GameHost.Execute("wait 0.1");
+            GameHost.Execute("click MenuToggle");
+            GameHost.Execute("wait 1");
+            Assert.Equal(x, menu.go.transform.localPosition.x, 3);
+        }
+    }
+
     // manual save and its cooldown, the autosave, the quit confirmation, and the hard reset
     // that leaves a new game (event progress included).
     [Fact]

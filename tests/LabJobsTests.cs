@@ -140,6 +140,20 @@ public class LabJobsTests
         Assert.Equal(10000, m.GameDataList[0].TOTAL_CELLS);
         Assert.Equal(0, sdb.NewPins[2].AM);
         Assert.Contains("(inactive)", TestGame.Show("SynthLogic/breakConfirmCG"));
+
+        // With two copies, the confirmed break takes the clicked row's own copy.
+        SpawnBalls spawn = scripts.GetComponent<SpawnBalls>();
+        spawn.SpawnBall(2, 0);
+        spawn.SpawnBall(2, 0);
+        GameObject[] betas = spawn.container.transform.Cast<Transform>()
+            .Where(p => p.GetComponent<PinInformation>().PIN_ID == 2).Select(p => p.gameObject).ToArray();
+        GameHost.Execute("call ButtonsFunctions.ShowSynth");
+        GameHost.Execute("click SynthLogic/_containerDismantle/2[1]");
+        GameHost.Execute("click SynthLogic/confirmBreakButt");
+        GameHost.Execute("wait 0.1");
+        Assert.True(betas[0] != null);
+        Assert.True(betas[1] == null);
+        Assert.Equal(1, sdb.NewPins[2].AM);
     }
 
     [Fact]
@@ -242,6 +256,14 @@ public class LabJobsTests
         GameHost.Execute("call ButtonsFunctions.ShowCollection");
         Assert.Contains("3 / 257", TestGame.Show("CollecionLogic/totalCollectionText"));
 
+        // Rebuilt twice, the collection still holds one tile a pin.
+        for (int i = 0; i < 2; i++)
+        {
+            GameHost.Execute("call CollecionLogic.CreateCollection");
+            GameHost.Execute("wait 2");
+        }
+        Assert.Equal(257, scripts.GetComponent<CollecionLogic>().collectionContainer.transform.childCount);
+
         GameHost.Execute("call CollecionLogic.UpdateStats 1");
         Assert.Contains("Alpha\\nLv.1", TestGame.Show("CollecionLogic/nameTT"));
         Assert.Contains("Stats at L 1", TestGame.Show("CollecionLogic/currStatsTT"));
@@ -270,6 +292,19 @@ public class LabJobsTests
         Assert.Contains("Map 1 - 1", TestGame.Show("CollecionLogic/mobMapTextCol"));
         GameHost.Execute("click CollecionLogic/_mobCollContainer/1/SingMobList/2");
         Assert.Contains("Mutated Lamp", TestGame.Show("CollecionLogic/mobNameTextCol"));
+        Assert.Equal("", err.ToString());
+    }
+
+    // A build with 11 active maps leaves map 12's mobs out of the mob collection.
+    [Fact]
+    public void MobCollectionLeavesOutTheMobsOfMapsPastTheActiveOnes()
+    {
+        err = new StringWriter();
+        System.Console.SetError(err);
+        scripts = TestGame.NewGame(0);
+        scripts.GetComponent<MapLogic>().maxMapActive = 11;
+        GameHost.Execute("wait 2");
+        Assert.Equal(11, scripts.GetComponent<CollecionLogic>()._mobCollContainer.childCount);
         Assert.Equal("", err.ToString());
     }
 

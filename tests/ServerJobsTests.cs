@@ -77,6 +77,25 @@ public class ServerJobsTests
         Assert.Equal(2, t._floorContainer.transform.Cast<Transform>().Count(c => c.name == "PisoPrefab(Clone)"));
     }
 
+    // every normal expedition of four stars or more brings a tier-2 drop.
+    [Fact]
+    public void AFourStarExpeditionAlwaysBringsATierTwoDrop()
+    {
+        TowerLogic t = TestGame.NewGame(2).GetComponent<TowerLogic>();
+        GameHost.Execute("hold C");
+        for (int fourStars = 0; fourStars < 12;)
+        {
+            GameHost.Execute("call TowerLogic.RollFloor false");
+            FloorData f = t.TempFloorList[0];
+            if (t.GetFloorTier(f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER) >= 4)
+            {
+                fourStars++;
+                Assert.True(f.DROP3 > 0);
+            }
+            GameHost.Execute("call TowerLogic.DiscardTempSlotFloor");
+        }
+    }
+
     // a chained upgrade is charged, gives its bonus and shows the next tier; the 5 s buy
     // cooldown refuses a second buy; a repeatable pack can be bought after it; all kept on restart.
     [Fact]
