@@ -1,10 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// A MonoBehaviour with a constructor. Unity does not create components through constructors, so
-/// instances built with new are not attached to any GameObject.
+/// A floor's data, plain data built with new by the tower's roll and the save's load.
 /// </summary>
-public class FloorData : MonoBehaviour
+public class FloorData
 {
 	//-----------------
 	// Enemy Data

@@ -548,7 +548,8 @@ public class TuningLogic : MonoBehaviour {
 
 		public void CrearTuningListaPins() {
 
-			foreach(Transform t in _pinsTuningContainer.transform) {
+			foreach(Transform t in _pinsTuningContainer.transform.Cast<Transform>().ToList()) {
+				t.SetParent (null);
 				Destroy (t.gameObject);
 			}
 
