@@ -77,7 +77,7 @@ public class Main : MonoBehaviour
     public bool didAlchemy;
 
     bool falseShowTT = false;
-    bool showingNSGW = false;
+    bool showingNSFW = false;
     public InputField inpField;
     public GameObject nsfwGO;
 
@@ -140,7 +140,7 @@ public class Main : MonoBehaviour
         // and before cargadoT is set.
         if(!fp.FormationOptionsGO.activeInHierarchy && Input.GetKeyDown(KeyCode.Space) && !inpField.isFocused && cargadoT)
         {
-            showingNSGW = !showingNSGW;
+            showingNSFW = !showingNSFW;
             UpdateNSFW();
         }
     }
@@ -164,7 +164,7 @@ public class Main : MonoBehaviour
 
     public void UpdateNSFW()
     {
-        if (showingNSGW)
+        if (showingNSFW)
         {
             nsfwGO.SetActive(true);
             if (!ach.BOOL_ACH["PRODUCTIVE"])
@@ -183,7 +183,7 @@ public class Main : MonoBehaviour
     public void HideNSFW()
     {
         nsfwGO.SetActive(false);
-        showingNSGW = false;
+        showingNSFW = false;
     }
 
     void Start()
