@@ -517,14 +517,14 @@ public class Main : MonoBehaviour
     /// </summary>
     public void AutoFuseExe()
     {
-        int a = 10, c = 7, d = 3, f = 10, g = 8;
+        int coreLeafTierCap = 10, swordBubblesTierCap = 7, trashTierCap = 3, alchemyTierCap = 10, healingTierCap = 8;
         if (GameDataList[0].AUTOFULL)
         {
-            a = 11;
-            c = 8;
-            d = 4;
-            f = 11;
-            g = 9;
+            coreLeafTierCap = 11;
+            swordBubblesTierCap = 8;
+            trashTierCap = 4;
+            alchemyTierCap = 11;
+            healingTierCap = 9;
         }
         //Lo que hacemos es asegurarnos que no están desbloqueados los acorns, ya que si no lo están, los acorns son el sustituto de los pins.
         if (season.DismPinsCG.alpha != 1)
@@ -538,14 +538,14 @@ public class Main : MonoBehaviour
                 int SEARCH = p.PIN_ID;
 
                 if ((p.SET_NAME == "Particles Set" && GameDataList[0].AUTOPART && sdb.PinsList[p.PIN_ID].TIER < 24) ||
-                    (p.SET_NAME == "Core Set" && GameDataList[0].AUTOCORE && sdb.PinsList[p.PIN_ID].TIER < a) ||
-                    (p.SET_NAME == "Sword Set" && GameDataList[0].AUTOCORE10 && sdb.PinsList[p.PIN_ID].TIER < c) ||
-                    (p.SET_NAME == "Bubbles Set" && GameDataList[0].AUTOBUB && sdb.PinsList[p.PIN_ID].TIER < c) ||
-                    (p.SET_NAME == "Leaf Set" && GameDataList[0].AUTOLEAF && sdb.PinsList[p.PIN_ID].TIER < a) ||
-                    (p.SET_NAME == "Alchemy Set" && GameDataList[0].AUTOALCH && sdb.PinsList[p.PIN_ID].TIER < f) ||
-                    (p.SET_NAME == "Healing Set" && GameDataList[0].AUTOHEAL && sdb.PinsList[p.PIN_ID].TIER < g) ||
+                    (p.SET_NAME == "Core Set" && GameDataList[0].AUTOCORE && sdb.PinsList[p.PIN_ID].TIER < coreLeafTierCap) ||
+                    (p.SET_NAME == "Sword Set" && GameDataList[0].AUTOCORE10 && sdb.PinsList[p.PIN_ID].TIER < swordBubblesTierCap) ||
+                    (p.SET_NAME == "Bubbles Set" && GameDataList[0].AUTOBUB && sdb.PinsList[p.PIN_ID].TIER < swordBubblesTierCap) ||
+                    (p.SET_NAME == "Leaf Set" && GameDataList[0].AUTOLEAF && sdb.PinsList[p.PIN_ID].TIER < coreLeafTierCap) ||
+                    (p.SET_NAME == "Alchemy Set" && GameDataList[0].AUTOALCH && sdb.PinsList[p.PIN_ID].TIER < alchemyTierCap) ||
+                    (p.SET_NAME == "Healing Set" && GameDataList[0].AUTOHEAL && sdb.PinsList[p.PIN_ID].TIER < healingTierCap) ||
                     (p.SET_NAME == "Wish Set" && GameDataList[0].AUTOWISH && sdb.PinsList[p.PIN_ID].TIER < 10) ||
-                    (p.SET_NAME == "Trash Set" && GameDataList[0].AUTOSCRAP && sdb.PinsList[p.PIN_ID].TIER < d))
+                    (p.SET_NAME == "Trash Set" && GameDataList[0].AUTOSCRAP && sdb.PinsList[p.PIN_ID].TIER < trashTierCap))
                 {
                     //Comprobamos que el pin tenga RESULTADO
                     if (p.RESULTADO > 0)
