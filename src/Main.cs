@@ -270,7 +270,7 @@ public class Main : MonoBehaviour
 
     CanvasGroup imgCG;
     /// <summary>
-    /// TargetScale and InitScale are not read anywhere in the shown code. The animation relies only
+    /// TargetScale and InitScale are not read anywhere. The animation relies only
     /// on _dx.
     /// </summary>
     const float TargetScale = 0.001f, InitScale = 1;
