@@ -15,11 +15,11 @@ public class PlayerQuit : MonoBehaviour
 
     private void Awake()
     {
-        GameObject obj = GameObject.Find("Scripts");
-        sl = obj.GetComponent<SaveLoad>();
-        ach = obj.GetComponent<AchievementManager>();
-        p = obj.GetComponent<PlayFabConnect>();
-        but = obj.GetComponent<ButtonsFunctions>();
+        GameObject scripts = GameObject.Find("Scripts");
+        sl = scripts.GetComponent<SaveLoad>();
+        ach = scripts.GetComponent<AchievementManager>();
+        p = scripts.GetComponent<PlayFabConnect>();
+        but = scripts.GetComponent<ButtonsFunctions>();
     }
 
     private void OnEnable()

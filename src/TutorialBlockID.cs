@@ -11,9 +11,9 @@ public class TutorialBlockID : MonoBehaviour
 
 	private void Awake()
 	{
-		GameObject gameObject = GameObject.Find("Scripts");
-		m = gameObject.GetComponent<Main>();
-		sdb = gameObject.GetComponent<StaticDataBase>();
+		GameObject scripts = GameObject.Find("Scripts");
+		m = scripts.GetComponent<Main>();
+		sdb = scripts.GetComponent<StaticDataBase>();
 	}
 
 	/// <summary>

@@ -56,11 +56,11 @@ public class TutorialManager : MonoBehaviour
 
 	private void Awake()
 	{
-		GameObject gameObject = GameObject.Find("Scripts");
-		ch = gameObject.GetComponent<Chests>();
-		sl = gameObject.GetComponent<SaveLoad>();
-		u = gameObject.GetComponent<Utilities>();
-		m = gameObject.GetComponent<Main>();
+		GameObject scripts = GameObject.Find("Scripts");
+		ch = scripts.GetComponent<Chests>();
+		sl = scripts.GetComponent<SaveLoad>();
+		u = scripts.GetComponent<Utilities>();
+		m = scripts.GetComponent<Main>();
 		TutorialEnableButtonsState = 15;
 		ConvList.Add(0, "Welcome to Idle Pins!\n\nI am your assigned Pin Soldier. My name is Aigua and I am a Master Rank Pin Soldier!\n\nI will be guiding and assisting you in this game.\n\n\n[NEXT]");
 		ConvList.Add(1, "I know that tutorials are boring and you already graduated from the soldiers academy, so let's start.\n\n\n[NEXT]");
