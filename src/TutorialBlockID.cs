@@ -23,7 +23,7 @@ public class TutorialBlockID : MonoBehaviour
 	public void CheckVisible()
 	{
 		ShowPanel(false);
-		switch (base.gameObject.name)
+		switch (gameObject.name)
 		{
 		case "Welcome":
 		case "Pins":
@@ -128,6 +128,6 @@ public class TutorialBlockID : MonoBehaviour
 
 	private void ShowPanel(bool b)
 	{
-		base.gameObject.SetActive(b);
+		gameObject.SetActive(b);
 	}
 }

@@ -204,10 +204,9 @@ public class TutorialManager : MonoBehaviour
 
 	public void UpdateBlocks()
 	{
-		GameObject[] tutorialBlocksGO = TutorialBlocksGO;
-		foreach (GameObject gameObject in tutorialBlocksGO)
+		foreach (GameObject block in TutorialBlocksGO)
 		{
-			gameObject.GetComponent<TutorialBlockID>().CheckVisible();
+			block.GetComponent<TutorialBlockID>().CheckVisible();
 		}
 	}
 
