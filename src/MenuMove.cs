@@ -21,7 +21,7 @@ public class MenuMove : MonoBehaviour
     {
         if (go.transform.localPosition.x > 0)
         {
-            go.transform.localPosition = new Vector2(go.transform.localPosition.x - 100f, go.transform.localPosition.y);
+            go.transform.localPosition = new Vector2(go.transform.localPosition.x - desplazar, go.transform.localPosition.y);
         }
     }
 

@@ -93,7 +93,7 @@ public class TutorialManager : MonoBehaviour
 	{
 		// The save runs once after step 14 sets finishedTut; clearing the flag keeps later calls
 		// from saving again.
-		if (m.GameDataList[0].TUTO == 15 && finishedTut)
+		if (m.GameDataList[0].TUTO == TutorialEnableButtonsState && finishedTut)
 		{
 			sl.SaveSome(false);
 			finishedTut = false;
