@@ -52,42 +52,42 @@ public class LogrosLogic : MonoBehaviour
             // Entries with ID 0 or below are skipped and get no row.
             if (l.ID > 0)
             {
-                GameObject a;
-                a = Instantiate(achPrefab, _achContainer.transform);
+                GameObject row;
+                row = Instantiate(achPrefab, _achContainer.transform);
 
-                a.transform.Find("nombreTitle/nombre").GetComponent<Text>().text = l.NAME;
-                a.transform.Find("desc").GetComponent<Text>().text = l.DESC;
+                row.transform.Find("nombreTitle/nombre").GetComponent<Text>().text = l.NAME;
+                row.transform.Find("desc").GetComponent<Text>().text = l.DESC;
                 double valor = m.GameDataList[0].TOTAL_KILLS;
                 // Fill is capped at 1. For example, 150 kills against a VALUE of 100 gives 1, and
                 // 30 against 100 gives 0.3. A VALUE of 0 divides to infinity or NaN, so it needs
                 // care.
                 float fill = (float)(m.GameDataList[0].TOTAL_KILLS / l.VALUE)>1 ? 1 : (float)(valor / l.VALUE);
-                a.transform.Find("bar").GetComponent<Image>().fillAmount = fill;
+                row.transform.Find("bar").GetComponent<Image>().fillAmount = fill;
 
                 // The bar colour steps from green down to red in bands of 0.2. A fill of 0.3, for
                 // example, falls in the 0.2 band and shows orange.
-                Color32 a1;
+                Color32 barColor;
                 if(fill>=0.8)
                 {
-                    a1 = new Color32(0, 255, 0, 255);
+                    barColor = new Color32(0, 255, 0, 255);
                 }
                 else if(fill >=0.6)
                 {
-                    a1 = new Color32(150, 255, 0, 255);
+                    barColor = new Color32(150, 255, 0, 255);
                 }
                 else if(fill>=0.4)
                 {
-                    a1 = new Color32(255, 255, 0, 255);
+                    barColor = new Color32(255, 255, 0, 255);
                 }
                 else if(fill >= 0.2)
                 {
-                    a1 = new Color32(255, 150, 0, 255);
+                    barColor = new Color32(255, 150, 0, 255);
                 }
                 else
                 {
-                    a1 = new Color32(255, 0, 0, 255);
+                    barColor = new Color32(255, 0, 0, 255);
                 }
-                a.transform.Find("bar").GetComponent<Image>().color = a1;
+                row.transform.Find("bar").GetComponent<Image>().color = barColor;
 
                 // The percentage is capped at 100 the same way as the fill. For example, 45 kills
                 // of a VALUE of 60 shows 75%.
@@ -97,16 +97,16 @@ public class LogrosLogic : MonoBehaviour
                 // label.
                 if(l.COMPELTED==0)
                 {
-                    a.transform.Find("bar/progress").GetComponent<Text>().text = bn.DoubleNoDec(valor) + " (" + bn.Double2dec(p) + "%)";
+                    row.transform.Find("bar/progress").GetComponent<Text>().text = bn.DoubleNoDec(valor) + " (" + bn.Double2dec(p) + "%)";
                 }
                 else
                 {
-                    a.transform.Find("bar/progress").GetComponent<Text>().text = "COMPLETED";
+                    row.transform.Find("bar/progress").GetComponent<Text>().text = "COMPLETED";
                 }
 
                 // RARITY is used directly as an index into logroDifImg, so the array needs a slot
                 // for every rarity value in use, including index 0.
-                a.GetComponent<Image>().sprite = logroDifImg[l.RARITY];
+                row.GetComponent<Image>().sprite = logroDifImg[l.RARITY];
 
                 string dif = "";
                 // A rarity outside 1 to 5 leaves the difficulty label empty.
@@ -129,7 +129,7 @@ public class LogrosLogic : MonoBehaviour
                         break;
                 }
 
-                a.transform.Find("dif").GetComponent<Text>().text = dif;
+                row.transform.Find("dif").GetComponent<Text>().text = dif;
             }
         }
     }

@@ -22,8 +22,8 @@ public class ToggleScript : MonoBehaviour {
 	{
         // The parent's name must be the pin's index as an integer. Any other name makes int.Parse
         // throw.
-        int num = int.Parse(transform.parent.name);
-        sdb.NewPins[num].FUSABLE = t.isOn;
+        int pinID = int.Parse(transform.parent.name);
+        sdb.NewPins[pinID].FUSABLE = t.isOn;
     }
 
 }

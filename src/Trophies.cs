@@ -751,9 +751,9 @@ public class Trophies : MonoBehaviour
 
         }
 
-        bool b1 = false;
-        bool b2 = false;
-        bool b3 = false;
+        bool cEffShown = false;
+        bool pinsShown = false;
+        bool droprShown = false;
 
         foreach (Trofeos t in trophyList)
         {
@@ -761,26 +761,26 @@ public class Trophies : MonoBehaviour
             {
                 if (t.IMG >= 11 && t.IMG <= 19)
                 {
-                    if (!b1 && cEff > 0)
+                    if (!cEffShown && cEff > 0)
                     {
                         trophiesSummaryText.text += "<color=#7EFF7E>Cells Efficiency +" + cEff.ToString() + "%</color>\n";
-                        b1 = true;
+                        cEffShown = true;
                     }
                 }
                 else if (t.IMG >= 50 && t.IMG <= 52)
                 {
-                    if (!b2 && pins > 0)
+                    if (!pinsShown && pins > 0)
                     {
                         trophiesSummaryText.text += "<color=#7EFF7E>Maximum Pins storage +" + pins.ToString() + "</color>\n";
-                        b2 = true;
+                        pinsShown = true;
                     }
                 }
                 else if (t.IMG >= 27 && t.IMG <= 28)
                 {
-                    if (!b3 && dropr > 0)
+                    if (!droprShown && dropr > 0)
                     {
                         trophiesSummaryText.text += "<color=#7EFF7E>Trophies drop +" + dropr.ToString() + "% more often</color>\n";
-                        b3 = true;
+                        droprShown = true;
                     }
                 }
                 else
