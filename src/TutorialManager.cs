@@ -56,11 +56,11 @@ public class TutorialManager : MonoBehaviour
 
 	private void Awake()
 	{
-		GameObject gameObject = GameObject.Find("Scripts");
-		ch = gameObject.GetComponent<Chests>();
-		sl = gameObject.GetComponent<SaveLoad>();
-		u = gameObject.GetComponent<Utilities>();
-		m = gameObject.GetComponent<Main>();
+		GameObject scripts = GameObject.Find("Scripts");
+		ch = scripts.GetComponent<Chests>();
+		sl = scripts.GetComponent<SaveLoad>();
+		u = scripts.GetComponent<Utilities>();
+		m = scripts.GetComponent<Main>();
 		TutorialEnableButtonsState = 15;
 		ConvList.Add(0, "Welcome to Idle Pins!\n\nI am your assigned Pin Soldier. My name is Aigua and I am a Master Rank Pin Soldier!\n\nI will be guiding and assisting you in this game.\n\n\n[NEXT]");
 		ConvList.Add(1, "I know that tutorials are boring and you already graduated from the soldiers academy, so let's start.\n\n\n[NEXT]");
@@ -93,7 +93,7 @@ public class TutorialManager : MonoBehaviour
 	{
 		// The save runs once after step 14 sets finishedTut; clearing the flag keeps later calls
 		// from saving again.
-		if (m.GameDataList[0].TUTO == 15 && finishedTut)
+		if (m.GameDataList[0].TUTO == TutorialEnableButtonsState && finishedTut)
 		{
 			sl.SaveSome(false);
 			finishedTut = false;
@@ -204,10 +204,9 @@ public class TutorialManager : MonoBehaviour
 
 	public void UpdateBlocks()
 	{
-		GameObject[] tutorialBlocksGO = TutorialBlocksGO;
-		foreach (GameObject gameObject in tutorialBlocksGO)
+		foreach (GameObject block in TutorialBlocksGO)
 		{
-			gameObject.GetComponent<TutorialBlockID>().CheckVisible();
+			block.GetComponent<TutorialBlockID>().CheckVisible();
 		}
 	}
 
