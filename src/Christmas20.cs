@@ -1023,15 +1023,15 @@ public class Christmas20 : MonoBehaviour
 		}
 	}
 
-	private void UpdateSingleInfo(int id, CUpg l)
+	private void UpdateSingleInfo(int id, CUpg upg)
 	{
 		//DPS que genera el upgrade = str multiplicado por los multiplicadores, y por la cantidad,
 		//todo eso dividido por la velocidad menos multiplicadores que tambien se suman
-		double dps = ((l.STR * l.DMGMULTI) / (l.SPD - l.SPEEDMULTI)) * l.AMOUNT;
-		dpsContainer.transform.GetChild(id).GetChild(0).GetComponent<Text>().text = "Lv." + bn.DoubleNoDec(l.AMOUNT) + " " + l.NAME;
+		double dps = ((upg.STR * upg.DMGMULTI) / (upg.SPD - upg.SPEEDMULTI)) * upg.AMOUNT;
+		dpsContainer.transform.GetChild(id).GetChild(0).GetComponent<Text>().text = "Lv." + bn.DoubleNoDec(upg.AMOUNT) + " " + upg.NAME;
 		// The share of total DPS is guarded so a zero-output hitter shows 0%.
 		double procentage = dps > 0 ? (dps / DPS) * 100 : 0;
-		dpsContainer.transform.GetChild(id).GetChild(1).GetComponent<Text>().text = "Pow " + bn.DoubleNoDec(l.STR * l.DMGMULTI) + " | Spd " + bn.Double2dec(l.SPD - l.SPEEDMULTI) + "s" + "\n" + bn.Double2dec(dps) + " pps (" + bn.Double2dec(procentage) + "%)";
+		dpsContainer.transform.GetChild(id).GetChild(1).GetComponent<Text>().text = "Pow " + bn.DoubleNoDec(upg.STR * upg.DMGMULTI) + " | Spd " + bn.Double2dec(upg.SPD - upg.SPEEDMULTI) + "s" + "\n" + bn.Double2dec(dps) + " pps (" + bn.Double2dec(procentage) + "%)";
 	}
 
 	private void UpdateBuyable()
@@ -1080,11 +1080,11 @@ public class Christmas20 : MonoBehaviour
 		}
 	}
 
-	private double GetCostUpg(CUpg l)
+	private double GetCostUpg(CUpg upg)
 	{
 		// Cost grows geometrically. Example: base 15, factor 1.15, level 10 gives 15 * 4.0456 ≈
 		// 60.68, which floors to 60.
-		return Math.Floor(l.COST * Math.Pow(l.FACTOR, l.AMOUNT));
+		return Math.Floor(upg.COST * Math.Pow(upg.FACTOR, upg.AMOUNT));
 	}
 
 	private void LevelUpDPS(int id)
