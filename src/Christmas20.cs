@@ -1360,7 +1360,7 @@ public class Christmas20 : MonoBehaviour
 		}
 	}
 
-	private int GetTriesLeft()
+	private int GetTriesUsed()
 	{
 		int x = 0;
 		foreach (Transform mg in minigameContainer.transform)
@@ -1392,7 +1392,7 @@ public class Christmas20 : MonoBehaviour
 	private void UpdateTriesLeft()
 	{
 		// Example: after 3 reveals this shows "7 more tries".
-		playTxt.text = "< Reveal a Reward!\n" + (10 - GetTriesLeft()) + " more tries on this board\nGood Luck!";
+		playTxt.text = "< Reveal a Reward!\n" + (10 - GetTriesUsed()) + " more tries on this board\nGood Luck!";
 	}
 	
 	private void RevealMini(Transform t)
