@@ -370,7 +370,7 @@ public class Christmas20 : MonoBehaviour
 	/// </summary>
 	public void UpdateMilestonesText()
 	{
-		double target = cDataList[0].DAMAGET;
+		double total = cDataList[0].DAMAGET;
 		double done = cDataList[0].CLAIMED;
 
 		foreach (Transform milestone in milestonesContainer.transform)
@@ -379,7 +379,7 @@ public class Christmas20 : MonoBehaviour
 			Text _text = milestone.GetComponent<Text>();
 			milestone.GetChild(0).gameObject.SetActive(false);
 
-			if (target < milestonesList[id])
+			if (total < milestonesList[id])
 			{
 				_text.text = "<color=#FF7E7E>" + bn.Double2dec(milestonesList[id]) + "</color>";
 			}
@@ -428,7 +428,7 @@ public class Christmas20 : MonoBehaviour
 				_text.text = "<color=#7EFF7E>" + bn.Double2dec(milestonesList[i]) + "</color>";
 				claimbutton.SetActive(false);
 			}
-			else if (target < milestonesList[i])
+			else if (total < milestonesList[i])
 			{
 				_text.text = "<color=#FF7E7E>" + bn.Double2dec(milestonesList[i]) + "</color>";
 			}
