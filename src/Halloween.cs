@@ -338,7 +338,7 @@ public class Halloween : MonoBehaviour
         }
         else
         {
-            tankBar.fillAmount = (float)vol;
+            tankBar.fillAmount = vol;
             tankBarPC.text = bn.Double2dec(vol * 100f) + "%";
             barraFullAnim.SetActive(false);
         }
