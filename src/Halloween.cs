@@ -414,9 +414,9 @@ public class Halloween : MonoBehaviour
         // Spawn Animation - Confetti
         if (m.GameDataList[0].SHOW_FX == true)
         {
-            GameObject p = Instantiate(candyPrefab, l._dropContainer.transform);
-            p.transform.position = l._dropContainer.transform.position;
-            p.GetComponent<GameObjectMove>().target = l.eventTarget.position;
+            GameObject candy = Instantiate(candyPrefab, l._dropContainer.transform);
+            candy.transform.position = l._dropContainer.transform.position;
+            candy.GetComponent<GameObjectMove>().target = l.eventTarget.position;
         }
 
         if (hallCG.alpha == 1)
@@ -722,11 +722,11 @@ public class Halloween : MonoBehaviour
 
                 // Update text and reload card
                 GameObject pump = _pumpContainer.transform.GetChild(planted).gameObject;
-                SeedsData p = SeedsList[planted];
+                SeedsData seed = SeedsList[planted];
 
                 // Both CHARGES and the fill are doubles, so the ratio keeps its fraction, for
                 // example 5 charges out of 10 gives 0.5.
-                pump.transform.GetChild(1).GetComponent<Image>().fillAmount = (float)((p.CHARGES / CANDIES_TO_HARVEST[p.TIER]));
+                pump.transform.GetChild(1).GetComponent<Image>().fillAmount = (float)((seed.CHARGES / CANDIES_TO_HARVEST[seed.TIER]));
 
                 if (pump.transform.GetChild(1).GetComponent<Image>().fillAmount >= 1)
                 {
@@ -736,7 +736,7 @@ public class Halloween : MonoBehaviour
                     PlantedList.RemoveAt(id);
                 }
                 else
-                    pump.transform.GetChild(2).GetComponent<Text>().text = (p.CHARGES / CANDIES_TO_HARVEST[p.TIER] * 100d).ToString("F1") + "%";
+                    pump.transform.GetChild(2).GetComponent<Text>().text = (seed.CHARGES / CANDIES_TO_HARVEST[seed.TIER] * 100d).ToString("F1") + "%";
             }
             else
             {
