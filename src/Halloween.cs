@@ -168,23 +168,23 @@ public class Halloween : MonoBehaviour
             pumpkin.transform.GetChild(1).GetComponent<Image>().fillAmount = (float)fillAmount;
             pumpkin.transform.GetChild(1).GetComponent<Image>().sprite = pumpImg[planted.TIER];
 
-            Text errorText = pumpkin.transform.GetChild(2).GetComponent<Text>();
+            Text statusText = pumpkin.transform.GetChild(2).GetComponent<Text>();
 
             if (planted.PLANTED == false)
             {
                 // Not planted
                 pumpkin.transform.GetChild(0).GetComponent<CanvasGroup>().alpha = 0.3f;
-                errorText.text = "Plant!";
+                statusText.text = "Plant!";
             }
             else
             {
                 pumpkin.transform.GetChild(0).GetComponent<CanvasGroup>().alpha = 1f;
                 // Planted - Add to tracking list
                 if (planted.CHARGES >= CANDIES_TO_HARVEST[planted.TIER])
-                    errorText.text = "100%";
+                    statusText.text = "100%";
                 else
                 {
-                    errorText.text = (fillAmount * 100d).ToString("F1") + "%";
+                    statusText.text = (fillAmount * 100d).ToString("F1") + "%";
                     PlantedList.Add(i);
                 }
             }
