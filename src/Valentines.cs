@@ -1671,8 +1671,7 @@ public class Valentines : MonoBehaviour {
             totalTime += Time.deltaTime;
             if (totalTime >= duration) {
                 // doesn't take multis in account
-                double tempchoc = (choc1temp * 1.666) + (choc2temp * 3.333) + (choc3temp * 12.5) + (choc4temp * 52.63) + (choc5temp * 1000);
-                ChocPSvalue = tempchoc;
+                ChocPSvalue = (choc1temp * 1.666) + (choc2temp * 3.333) + (choc3temp * 12.5) + (choc4temp * 52.63) + (choc5temp * 1000);
                 // listStep counts elapsed seconds, so every shown figure is a per-second average.
                 // Example: 600 chocolates after 60 ticks shows 10.
                 listStep++;
