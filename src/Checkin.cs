@@ -117,8 +117,8 @@ public class Checkin : MonoBehaviour
         checkinButton.alpha = .4f;
         // The function result is turned back into text and read as a list of items; a non-empty
         // list means an item was granted.
-        List<ItemInstance> list = PlayFabSimpleJson.DeserializeObject<List<ItemInstance>>(result.FunctionResult.ToString());
-        if (list != null && list.Count > 0) {       //check ITEM REWARD
+        List<ItemInstance> grantedItems = PlayFabSimpleJson.DeserializeObject<List<ItemInstance>>(result.FunctionResult.ToString());
+        if (grantedItems != null && grantedItems.Count > 0) {       //check ITEM REWARD
             p.GetUserInventory();
         } else if (result.Logs.Count > 0) {
             // Inventory is refreshed once per log entry, so several logs cause several refresh
