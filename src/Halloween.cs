@@ -168,23 +168,23 @@ public class Halloween : MonoBehaviour
             pumpkin.transform.GetChild(1).GetComponent<Image>().fillAmount = (float)fillAmount;
             pumpkin.transform.GetChild(1).GetComponent<Image>().sprite = pumpImg[planted.TIER];
 
-            Text errorText = pumpkin.transform.GetChild(2).GetComponent<Text>();
+            Text statusText = pumpkin.transform.GetChild(2).GetComponent<Text>();
 
             if (planted.PLANTED == false)
             {
                 // Not planted
                 pumpkin.transform.GetChild(0).GetComponent<CanvasGroup>().alpha = 0.3f;
-                errorText.text = "Plant!";
+                statusText.text = "Plant!";
             }
             else
             {
                 pumpkin.transform.GetChild(0).GetComponent<CanvasGroup>().alpha = 1f;
                 // Planted - Add to tracking list
                 if (planted.CHARGES >= CANDIES_TO_HARVEST[planted.TIER])
-                    errorText.text = "100%";
+                    statusText.text = "100%";
                 else
                 {
-                    errorText.text = (fillAmount * 100d).ToString("F1") + "%";
+                    statusText.text = (fillAmount * 100d).ToString("F1") + "%";
                     PlantedList.Add(i);
                 }
             }
@@ -338,7 +338,7 @@ public class Halloween : MonoBehaviour
         }
         else
         {
-            tankBar.fillAmount = (float)vol;
+            tankBar.fillAmount = vol;
             tankBarPC.text = bn.Double2dec(vol * 100f) + "%";
             barraFullAnim.SetActive(false);
         }
@@ -414,9 +414,9 @@ public class Halloween : MonoBehaviour
         // Spawn Animation - Confetti
         if (m.GameDataList[0].SHOW_FX == true)
         {
-            GameObject p = Instantiate(candyPrefab, l._dropContainer.transform);
-            p.transform.position = l._dropContainer.transform.position;
-            p.GetComponent<GameObjectMove>().target = l.eventTarget.position;
+            GameObject candy = Instantiate(candyPrefab, l._dropContainer.transform);
+            candy.transform.position = l._dropContainer.transform.position;
+            candy.GetComponent<GameObjectMove>().target = l.eventTarget.position;
         }
 
         if (hallCG.alpha == 1)
@@ -722,11 +722,11 @@ public class Halloween : MonoBehaviour
 
                 // Update text and reload card
                 GameObject pump = _pumpContainer.transform.GetChild(planted).gameObject;
-                SeedsData p = SeedsList[planted];
+                SeedsData seed = SeedsList[planted];
 
                 // Both CHARGES and the fill are doubles, so the ratio keeps its fraction, for
                 // example 5 charges out of 10 gives 0.5.
-                pump.transform.GetChild(1).GetComponent<Image>().fillAmount = (float)((p.CHARGES / CANDIES_TO_HARVEST[p.TIER]));
+                pump.transform.GetChild(1).GetComponent<Image>().fillAmount = (float)((seed.CHARGES / CANDIES_TO_HARVEST[seed.TIER]));
 
                 if (pump.transform.GetChild(1).GetComponent<Image>().fillAmount >= 1)
                 {
@@ -736,7 +736,7 @@ public class Halloween : MonoBehaviour
                     PlantedList.RemoveAt(id);
                 }
                 else
-                    pump.transform.GetChild(2).GetComponent<Text>().text = (p.CHARGES / CANDIES_TO_HARVEST[p.TIER] * 100d).ToString("F1") + "%";
+                    pump.transform.GetChild(2).GetComponent<Text>().text = (seed.CHARGES / CANDIES_TO_HARVEST[seed.TIER] * 100d).ToString("F1") + "%";
             }
             else
             {
