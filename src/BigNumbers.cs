@@ -444,14 +444,14 @@ public class BigNumbers : MonoBehaviour
     // float a 2 decimales
     public string Double2dec(double value)
     {
-        // num counts the divisions by 1000 and later picks the suffix. A value of 1000^n or more
-        // where n is past the last list index throws ArgumentOutOfRangeException. Negative values
-        // are never scaled and get no suffix.
-        int num = 0;
+        // suffixIndex counts the divisions by 1000 and later picks the suffix. A value of 1000^n
+        // or more where n is past the last list index throws ArgumentOutOfRangeException. Negative
+        // values are never scaled and get no suffix.
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
@@ -468,13 +468,13 @@ public class BigNumbers : MonoBehaviour
                     case 1:
                         // The value is floored before formatting, so 1.999K shows as 1.99K instead
                         // of rounding up to 2.00K.
-                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum2[num];
+                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum3[num];
+                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
 
             }
@@ -486,13 +486,13 @@ public class BigNumbers : MonoBehaviour
                         // Here F1 rounds rather than floors. For 1.2049 the test above sees a
                         // whole 12.04... no, it sees 12.04 and takes the first branch; this branch
                         // is only reached once the first two decimals end in zero.
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum2[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum3[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
             }
 
@@ -502,11 +502,11 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 2:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
     }
@@ -514,11 +514,11 @@ public class BigNumbers : MonoBehaviour
     // float a 3 decimales
     public string Double3dec(double value)
     {
-        int num = 0;
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
@@ -531,13 +531,13 @@ public class BigNumbers : MonoBehaviour
                 switch (main.GameDataList[0].TEXT_FORMAT)
                 {
                     case 1:
-                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum[num];
+                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum2[num];
+                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum3[num];
+                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum[num];
+                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
 
             }
@@ -546,13 +546,13 @@ public class BigNumbers : MonoBehaviour
                 switch (main.GameDataList[0].TEXT_FORMAT)
                 {
                     case 1:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum2[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum3[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
             }
 
@@ -562,11 +562,11 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 2:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
     }
@@ -575,11 +575,11 @@ public class BigNumbers : MonoBehaviour
     public string DoubleNoDec(double value)
     {
         double v = value;
-        int num = 0;
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
@@ -590,13 +590,13 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 case 2:
-                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum2[num];
+                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum3[num];
+                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
         else
@@ -604,13 +604,13 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 case 2:
-                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum2[num];
+                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum3[num];
+                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
     }
@@ -626,11 +626,11 @@ public class BigNumbers : MonoBehaviour
     // Otros
     public string FormatearTexto(double value)
     {
-        int num = 0;
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
@@ -641,13 +641,13 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 case 2:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
         else
@@ -657,24 +657,24 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
                 case 2:
-                    return value.ToString() + myNum2[num];
+                    return value.ToString() + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString() + myNum3[num];
+                    return value.ToString() + myNum3[suffixIndex];
                 default:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
             }
         }
     }
 
     public string FormatearTexto2(double value)
     {
-        int num = 0;
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
@@ -683,13 +683,13 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 case 2:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
         else
@@ -697,43 +697,43 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
                 case 2:
-                    return value.ToString() + myNum2[num];
+                    return value.ToString() + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString() + myNum3[num];
+                    return value.ToString() + myNum3[suffixIndex];
                 default:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
             }
         }
     }
 
     public string FormatearTexto3(double value)
     {
-        int num = 0;
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
         if (value < 1000)
         {
-            // num stays 0 only for inputs under 1000, which print as rounded whole numbers without
-            // decimals. Scaled values keep two decimals, for example 1500 gives "1.50K".
-            if (num == 0)
+            // suffixIndex stays 0 only for inputs under 1000, which print as rounded whole numbers
+            // without decimals. Scaled values keep two decimals, for example 1500 gives "1.50K".
+            if (suffixIndex == 0)
             {
                 switch (main.GameDataList[0].TEXT_FORMAT)
                 {
                     case 1:
-                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[num];
+                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[num];
+                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
             }
             else
@@ -741,13 +741,13 @@ public class BigNumbers : MonoBehaviour
                 switch (main.GameDataList[0].TEXT_FORMAT)
                 {
                     case 1:
-                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[num];
+                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[num];
+                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
             }
         }
@@ -756,13 +756,13 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
                 case 2:
-                    return value.ToString() + myNum2[num];
+                    return value.ToString() + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString() + myNum3[num];
+                    return value.ToString() + myNum3[suffixIndex];
                 default:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
             }
         }
     }
