@@ -574,7 +574,7 @@ public class BigNumbers : MonoBehaviour
     // float a 2 decimales
     public string DoubleNoDec(double value)
     {
-        double v = value;
+        double unscaled = value;
         int suffixIndex = 0;
 
         while (value >= 1000)
@@ -583,9 +583,9 @@ public class BigNumbers : MonoBehaviour
             value /= 1000;
         }
 
-        // v keeps the unscaled input because the loop overwrites value. It decides whether any
+        // unscaled keeps the input because the loop overwrites value. It decides whether any
         // scaling happened.
-        if (v >= 1000)
+        if (unscaled >= 1000)
         {
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
@@ -818,17 +818,17 @@ public class BigNumbers : MonoBehaviour
     {
         if (vueltas > 0)
         {
-            int l = 6;
-            string new_hp_next = valor.ToString();
+            int width = 6;
+            string valorText = valor.ToString();
             // This is negative when valor's text is longer than six characters, so the loop adds
             // no zeros.
-            int mod_new_hp_next = l - new_hp_next.Length;
+            int zerosToAdd = width - valorText.Length;
             string add_zero = "";
-            for (int i = 0; i < mod_new_hp_next; i++)
+            for (int i = 0; i < zerosToAdd; i++)
             {
                 add_zero += "0";
             }
-            add_zero += new_hp_next;
+            add_zero += valorText;
             if (add_zero.Length > 3)
             {
                 add_zero = add_zero.Insert(3, ",");
