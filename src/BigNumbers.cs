@@ -458,7 +458,7 @@ public class BigNumbers : MonoBehaviour
         // A whole mantissa such as 5000 -> 5 prints with no decimals.
         if (value % 1 != 0)
         {
-            // This tests the second decimal digit. For 1.25, Floor(1250)/100 = 12.5 has a
+            // This tests the second and third decimals. For 1.25, Floor(1250)/100 = 12.5 has a
             // fraction, so the value is floored to 2 decimals: 1.25. For 1.2, Floor(1200)/100 = 12
             // is whole, so it prints with one decimal: 1.2.
             if ( Math.Floor(value * 1000)/100 % 1 != 0)
@@ -483,9 +483,9 @@ public class BigNumbers : MonoBehaviour
                 switch (main.GameDataList[0].TEXT_FORMAT)
                 {
                     case 1:
-                        // Here F1 rounds rather than floors. For 1.2049 the test above sees a
-                        // whole 12.04... no, it sees 12.04 and takes the first branch; this branch
-                        // is only reached once the first two decimals end in zero.
+                        // Here F1 rounds rather than floors. This branch is only reached when the
+                        // second and third decimals are zero, as in 1.2 or 1.2004; 1.2049 takes the
+                        // first branch, since Floor(1204.9)/100 = 12.04.
                         return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
                         return value.ToString("F1", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
@@ -524,7 +524,7 @@ public class BigNumbers : MonoBehaviour
 
         if (value % 1 != 0)
         {
-            // This uses the same second-decimal test as Double2dec, so a value like 1.205 (third
+            // This uses the same decimal test as Double2dec, so a value like 1.2004 (fourth
             // decimal only) falls through to the F1 branch and shows 1.2.
             if (Math.Floor(value * 1000) / 100 % 1 != 0)
             {
