@@ -929,12 +929,12 @@ public class SaveLoad : MonoBehaviour
     /// </summary>
     string GetTuningString()
     {
-        string saveStringMats = "";
+        string saveStringTuning = "";
         foreach (var elem in sdb.TunedSaveDataList)
         {
-            saveStringMats += "!" + elem.DAMAGE.ToString() + " " + elem.CRIT_CHANCE.ToString() + " " + elem.CRI_DAMAGE.ToString() + " " + elem.PIN_LEECH.ToString() + " " + elem.EXTRA_HIT.ToString() + " " + elem.MAX_HEAL.ToString() + " " + elem.HEAL_SPEED.ToString() + " " + elem.GLOBAL_DAMAGE.ToString() + " " + elem.GLOBAL_HEAL_SPEED.ToString() + " " + elem.GLOBAL_MAX_HEAL.ToString() + " " + elem.FREE_MIX.ToString()+ " " + elem.EXP.ToString()+ " " + elem.CELLS.ToString();
+            saveStringTuning += "!" + elem.DAMAGE.ToString() + " " + elem.CRIT_CHANCE.ToString() + " " + elem.CRI_DAMAGE.ToString() + " " + elem.PIN_LEECH.ToString() + " " + elem.EXTRA_HIT.ToString() + " " + elem.MAX_HEAL.ToString() + " " + elem.HEAL_SPEED.ToString() + " " + elem.GLOBAL_DAMAGE.ToString() + " " + elem.GLOBAL_HEAL_SPEED.ToString() + " " + elem.GLOBAL_MAX_HEAL.ToString() + " " + elem.FREE_MIX.ToString()+ " " + elem.EXP.ToString()+ " " + elem.CELLS.ToString();
         }
-        return saveStringMats;
+        return saveStringTuning;
     }
     
     void SetTuning(string s)
