@@ -945,7 +945,7 @@ public class SaveLoad : MonoBehaviour
         for (int i = 0; i < all.Length; i++)
         {
             string[] data = all[i].Split(' ');
-            sdb.TunedSaveDataList[i].DAMAGE = double.Parse(data[0].Replace(",", ".").Replace(",", "."), CultureInfo.InvariantCulture);
+            sdb.TunedSaveDataList[i].DAMAGE = double.Parse(data[0].Replace(",", "."), CultureInfo.InvariantCulture);
             sdb.TunedSaveDataList[i].CRIT_CHANCE = double.Parse(data[1].Replace(",", "."), CultureInfo.InvariantCulture);
             sdb.TunedSaveDataList[i].CRI_DAMAGE = double.Parse(data[2].Replace(",", "."), CultureInfo.InvariantCulture);
             sdb.TunedSaveDataList[i].PIN_LEECH = double.Parse(data[3].Replace(",", "."), CultureInfo.InvariantCulture);
