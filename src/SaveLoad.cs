@@ -788,7 +788,7 @@ public class SaveLoad : MonoBehaviour
         {
             string[] pin = all[i].Split('.');
             sdb.NewPins[i].AM = int.Parse(pin[0]);
-            sdb.NewPins[i].FUSABLE = (pin.Length == 2) ? Utilities.StringToBool(pin[1].ToString()) : true;
+            sdb.NewPins[i].FUSABLE = (pin.Length == 2) ? Utilities.StringToBool(pin[1]) : true;
         }
         // Ball spawning is delayed 0.2 s through Invoke. The method name string must stay in step
         // with SpawnPinsOnLoadInvoked, or nothing spawns.
@@ -840,8 +840,8 @@ public class SaveLoad : MonoBehaviour
         for (int i = 0; i < all.Length; i++)
         {
             string[] data = all[i].Split(' ');
-            sdb.CraftsDataSaveList[i].UNLOCKED = Utilities.StringToBool(data[0].ToString());
-            sdb.CraftsDataSaveList[i].IS_CRAFTING = Utilities.StringToBool(data[1].ToString());
+            sdb.CraftsDataSaveList[i].UNLOCKED = Utilities.StringToBool(data[0]);
+            sdb.CraftsDataSaveList[i].IS_CRAFTING = Utilities.StringToBool(data[1]);
             sdb.CraftsDataSaveList[i].TIMES_COMPLETED = int.Parse(data[2]);
             sdb.CraftsDataSaveList[i].TIMES_COMPLETED_TOTAL = int.Parse(data[3]);
             sdb.CraftsDataSaveList[i].FINISH_TIME = double.Parse(data[4].Replace(",", "."), CultureInfo.InvariantCulture);
@@ -998,7 +998,7 @@ public class SaveLoad : MonoBehaviour
             sdb.BossSaveList[i].KILLS = int.Parse(data[0]);
             sdb.BossSaveList[i].RELOAD_TIME = double.Parse(data[1].Replace(",", "."), CultureInfo.InvariantCulture);
             sdb.BossSaveList[i].EXP = double.Parse(data[2].Replace(",", "."), CultureInfo.InvariantCulture);
-            sdb.BossSaveList[i].IS_ON_CD = Utilities.StringToBool(data[3].ToString());
+            sdb.BossSaveList[i].IS_ON_CD = Utilities.StringToBool(data[3]);
             sdb.BossSaveList[i].LVL_SEL = double.Parse(data[4].Replace(",", "."), CultureInfo.InvariantCulture);
         }
     }
