@@ -873,9 +873,7 @@ public class SaveLoad : MonoBehaviour
     /// </summary>
     public string SaveNewMats()
     {
-        string saveString = "";
-        saveString += GetMatsString();
-        return saveString;
+        return GetMatsString();
     }
 
     public void LoadNewMats(string cadena)
@@ -913,9 +911,7 @@ public class SaveLoad : MonoBehaviour
     
     public string SaveNewTuning()
     {
-        string saveString = "";
-        saveString += GetTuningString();
-        return saveString;
+        return GetTuningString();
     }
 
     public void LoadNewTuning(string cadena)
@@ -963,9 +959,7 @@ public class SaveLoad : MonoBehaviour
     
     public string SaveNewBoss()
     {
-        string saveString = "";
-        saveString += GetBossString();
-        return saveString;
+        return GetBossString();
     }
 
     public void LoadNewBoss(string cadena)
@@ -1005,9 +999,7 @@ public class SaveLoad : MonoBehaviour
     
     public string SaveNewCodes()
     {
-        string saveString = "";
-        saveString += GetCodesString();
-        return saveString;
+        return GetCodesString();
     }
 
     public void LoadNewCodes(string cadena)
@@ -1049,9 +1041,7 @@ public class SaveLoad : MonoBehaviour
     
     public string SaveNewSeason()
     {
-        string saveString = "";
-        saveString += GetSeasonString();
-        return saveString;
+        return GetSeasonString();
     }
 
     public void LoadNewSeason(string cadena)
@@ -1090,9 +1080,7 @@ public class SaveLoad : MonoBehaviour
 
     public string SaveNewDerium()
     {
-        string saveString = "";
-        saveString += GetDeriumString();
-        return saveString;
+        return GetDeriumString();
     }
 
     public void LoadNewDerium(string cadena)
@@ -1125,9 +1113,7 @@ public class SaveLoad : MonoBehaviour
     
     public string SaveNewTower()
     {
-        string saveString = "";
-        saveString += GetTowerString();
-        return saveString;
+        return GetTowerString();
     }
 
     public void LoadNewTower(string cadena)
