@@ -15,26 +15,26 @@ public static class PlayFabStaticStuff
     /// </summary>
     public static Task<Dictionary<string, UserDataRecord>> GetUserData(string[] s)
     {
-        List<string> st = new List<string>();
+        List<string> keys = new List<string>();
 
         for (int i = 0; i < s.Length; i++)
         {
-            st.Add(s[i]);
+            keys.Add(s[i]);
         }
 
         // An empty key list becomes null, which asks PlayFab for every key rather than none.
-        if (st.Count == 0)
+        if (keys.Count == 0)
         {
-            st = null;
+            keys = null;
         }
 
-        GetUserDataRequest data = new GetUserDataRequest()
+        GetUserDataRequest request = new GetUserDataRequest()
         {
-            Keys = st
+            Keys = keys
         };
 
         TaskCompletionSource<Dictionary<string, UserDataRecord>> tcs = new TaskCompletionSource<Dictionary<string, UserDataRecord>>();
-        PlayFabClientAPI.GetUserData(data,
+        PlayFabClientAPI.GetUserData(request,
             (success) =>
             {
                 tcs.SetResult(success.Data);
@@ -51,26 +51,26 @@ public static class PlayFabStaticStuff
 
     public static Task<Dictionary<string, string>> GetTitleData(string[] s)
     {
-        List<string> st = new List<string>();
+        List<string> keys = new List<string>();
 
         for (int i = 0; i < s.Length; i++)
         {
-            st.Add(s[i]);
+            keys.Add(s[i]);
         }
 
-        if (st.Count == 0)
+        if (keys.Count == 0)
         {
-            st = null;
+            keys = null;
         }
 
-        GetTitleDataRequest data = new GetTitleDataRequest()
+        GetTitleDataRequest request = new GetTitleDataRequest()
         {
-            Keys = st
+            Keys = keys
         };
 
 
         TaskCompletionSource<Dictionary<string, string>> tcs = new TaskCompletionSource<Dictionary<string, string>>();
-        PlayFabClientAPI.GetTitleData(data,
+        PlayFabClientAPI.GetTitleData(request,
             (success) =>
             {
                 tcs.SetResult(success.Data);
