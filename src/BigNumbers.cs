@@ -444,21 +444,21 @@ public class BigNumbers : MonoBehaviour
     // float a 2 decimales
     public string Double2dec(double value)
     {
-        // num counts the divisions by 1000 and later picks the suffix. A value of 1000^n or more
-        // where n is past the last list index throws ArgumentOutOfRangeException. Negative values
-        // are never scaled and get no suffix.
-        int num = 0;
+        // suffixIndex counts the divisions by 1000 and later picks the suffix. A value of 1000^n
+        // or more where n is past the last list index throws ArgumentOutOfRangeException. Negative
+        // values are never scaled and get no suffix.
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
         // A whole mantissa such as 5000 -> 5 prints with no decimals.
         if (value % 1 != 0)
         {
-            // This tests the second decimal digit. For 1.25, Floor(1250)/100 = 12.5 has a
+            // This tests the second and third decimals. For 1.25, Floor(1250)/100 = 12.5 has a
             // fraction, so the value is floored to 2 decimals: 1.25. For 1.2, Floor(1200)/100 = 12
             // is whole, so it prints with one decimal: 1.2.
             if ( Math.Floor(value * 1000)/100 % 1 != 0)
@@ -468,13 +468,13 @@ public class BigNumbers : MonoBehaviour
                     case 1:
                         // The value is floored before formatting, so 1.999K shows as 1.99K instead
                         // of rounding up to 2.00K.
-                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum2[num];
+                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum3[num];
+                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                        return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
 
             }
@@ -483,16 +483,16 @@ public class BigNumbers : MonoBehaviour
                 switch (main.GameDataList[0].TEXT_FORMAT)
                 {
                     case 1:
-                        // Here F1 rounds rather than floors. For 1.2049 the test above sees a
-                        // whole 12.04... no, it sees 12.04 and takes the first branch; this branch
-                        // is only reached once the first two decimals end in zero.
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[num];
+                        // Here F1 rounds rather than floors. This branch is only reached when the
+                        // second and third decimals are zero, as in 1.2 or 1.2004; 1.2049 takes the
+                        // first branch, since Floor(1204.9)/100 = 12.04.
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum2[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum3[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
             }
 
@@ -502,11 +502,11 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 2:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
     }
@@ -514,30 +514,30 @@ public class BigNumbers : MonoBehaviour
     // float a 3 decimales
     public string Double3dec(double value)
     {
-        int num = 0;
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
         if (value % 1 != 0)
         {
-            // This uses the same second-decimal test as Double2dec, so a value like 1.205 (third
+            // This uses the same decimal test as Double2dec, so a value like 1.2004 (fourth
             // decimal only) falls through to the F1 branch and shows 1.2.
             if (Math.Floor(value * 1000) / 100 % 1 != 0)
             {
                 switch (main.GameDataList[0].TEXT_FORMAT)
                 {
                     case 1:
-                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum[num];
+                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum2[num];
+                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum3[num];
+                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum[num];
+                        return (Math.Floor(value * 1000) / 1000).ToString("F3", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
 
             }
@@ -546,13 +546,13 @@ public class BigNumbers : MonoBehaviour
                 switch (main.GameDataList[0].TEXT_FORMAT)
                 {
                     case 1:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum2[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum3[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F1", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
             }
 
@@ -562,11 +562,11 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 2:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
     }
@@ -574,29 +574,29 @@ public class BigNumbers : MonoBehaviour
     // float a 2 decimales
     public string DoubleNoDec(double value)
     {
-        double v = value;
-        int num = 0;
+        double unscaled = value;
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
-        // v keeps the unscaled input because the loop overwrites value. It decides whether any
+        // unscaled keeps the input because the loop overwrites value. It decides whether any
         // scaling happened.
-        if (v >= 1000)
+        if (unscaled >= 1000)
         {
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 case 2:
-                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum2[num];
+                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum3[num];
+                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return (Math.Floor(value * 100) / 100).ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
         else
@@ -604,13 +604,13 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 case 2:
-                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum2[num];
+                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum3[num];
+                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                    return Math.Truncate(value).ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
     }
@@ -626,11 +626,11 @@ public class BigNumbers : MonoBehaviour
     // Otros
     public string FormatearTexto(double value)
     {
-        int num = 0;
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
@@ -641,13 +641,13 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 case 2:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
         else
@@ -657,24 +657,24 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
                 case 2:
-                    return value.ToString() + myNum2[num];
+                    return value.ToString() + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString() + myNum3[num];
+                    return value.ToString() + myNum3[suffixIndex];
                 default:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
             }
         }
     }
 
     public string FormatearTexto2(double value)
     {
-        int num = 0;
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
@@ -683,13 +683,13 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 case 2:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                 default:
-                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                    return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
             }
         }
         else
@@ -697,43 +697,43 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
                 case 2:
-                    return value.ToString() + myNum2[num];
+                    return value.ToString() + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString() + myNum3[num];
+                    return value.ToString() + myNum3[suffixIndex];
                 default:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
             }
         }
     }
 
     public string FormatearTexto3(double value)
     {
-        int num = 0;
+        int suffixIndex = 0;
 
         while (value >= 1000)
         {
-            num++;
+            suffixIndex++;
             value /= 1000;
         }
 
         if (value < 1000)
         {
-            // num stays 0 only for inputs under 1000, which print as rounded whole numbers without
-            // decimals. Scaled values keep two decimals, for example 1500 gives "1.50K".
-            if (num == 0)
+            // suffixIndex stays 0 only for inputs under 1000, which print as rounded whole numbers
+            // without decimals. Scaled values keep two decimals, for example 1500 gives "1.50K".
+            if (suffixIndex == 0)
             {
                 switch (main.GameDataList[0].TEXT_FORMAT)
                 {
                     case 1:
-                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[num];
+                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[num];
+                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F0", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
             }
             else
@@ -741,13 +741,13 @@ public class BigNumbers : MonoBehaviour
                 switch (main.GameDataList[0].TEXT_FORMAT)
                 {
                     case 1:
-                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                     case 2:
-                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[num];
+                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum2[suffixIndex];
                     case 3:
-                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[num];
+                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum3[suffixIndex];
                     default:
-                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[num];
+                        return value.ToString("F2", CultureInfo.InvariantCulture) + myNum[suffixIndex];
                 }
             }
         }
@@ -756,13 +756,13 @@ public class BigNumbers : MonoBehaviour
             switch (main.GameDataList[0].TEXT_FORMAT)
             {
                 case 1:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
                 case 2:
-                    return value.ToString() + myNum2[num];
+                    return value.ToString() + myNum2[suffixIndex];
                 case 3:
-                    return value.ToString() + myNum3[num];
+                    return value.ToString() + myNum3[suffixIndex];
                 default:
-                    return value.ToString() + myNum[num];
+                    return value.ToString() + myNum[suffixIndex];
             }
         }
     }
@@ -818,17 +818,17 @@ public class BigNumbers : MonoBehaviour
     {
         if (vueltas > 0)
         {
-            int l = 6;
-            string new_hp_next = valor.ToString();
+            int width = 6;
+            string valorText = valor.ToString();
             // This is negative when valor's text is longer than six characters, so the loop adds
             // no zeros.
-            int mod_new_hp_next = l - new_hp_next.Length;
+            int zerosToAdd = width - valorText.Length;
             string add_zero = "";
-            for (int i = 0; i < mod_new_hp_next; i++)
+            for (int i = 0; i < zerosToAdd; i++)
             {
                 add_zero += "0";
             }
-            add_zero += new_hp_next;
+            add_zero += valorText;
             if (add_zero.Length > 3)
             {
                 add_zero = add_zero.Insert(3, ",");

@@ -788,7 +788,7 @@ public class SaveLoad : MonoBehaviour
         {
             string[] pin = all[i].Split('.');
             sdb.NewPins[i].AM = int.Parse(pin[0]);
-            sdb.NewPins[i].FUSABLE = (pin.Length == 2) ? Utilities.StringToBool(pin[1].ToString()) : true;
+            sdb.NewPins[i].FUSABLE = (pin.Length == 2) ? Utilities.StringToBool(pin[1]) : true;
         }
         // Ball spawning is delayed 0.2 s through Invoke. The method name string must stay in step
         // with SpawnPinsOnLoadInvoked, or nothing spawns.
@@ -840,8 +840,8 @@ public class SaveLoad : MonoBehaviour
         for (int i = 0; i < all.Length; i++)
         {
             string[] data = all[i].Split(' ');
-            sdb.CraftsDataSaveList[i].UNLOCKED = Utilities.StringToBool(data[0].ToString());
-            sdb.CraftsDataSaveList[i].IS_CRAFTING = Utilities.StringToBool(data[1].ToString());
+            sdb.CraftsDataSaveList[i].UNLOCKED = Utilities.StringToBool(data[0]);
+            sdb.CraftsDataSaveList[i].IS_CRAFTING = Utilities.StringToBool(data[1]);
             sdb.CraftsDataSaveList[i].TIMES_COMPLETED = int.Parse(data[2]);
             sdb.CraftsDataSaveList[i].TIMES_COMPLETED_TOTAL = int.Parse(data[3]);
             sdb.CraftsDataSaveList[i].FINISH_TIME = double.Parse(data[4].Replace(",", "."), CultureInfo.InvariantCulture);
@@ -873,9 +873,7 @@ public class SaveLoad : MonoBehaviour
     /// </summary>
     public string SaveNewMats()
     {
-        string saveString = "";
-        saveString += GetMatsString();
-        return saveString;
+        return GetMatsString();
     }
 
     public void LoadNewMats(string cadena)
@@ -913,9 +911,7 @@ public class SaveLoad : MonoBehaviour
     
     public string SaveNewTuning()
     {
-        string saveString = "";
-        saveString += GetTuningString();
-        return saveString;
+        return GetTuningString();
     }
 
     public void LoadNewTuning(string cadena)
@@ -929,12 +925,12 @@ public class SaveLoad : MonoBehaviour
     /// </summary>
     string GetTuningString()
     {
-        string saveStringMats = "";
+        string saveStringTuning = "";
         foreach (var elem in sdb.TunedSaveDataList)
         {
-            saveStringMats += "!" + elem.DAMAGE.ToString() + " " + elem.CRIT_CHANCE.ToString() + " " + elem.CRI_DAMAGE.ToString() + " " + elem.PIN_LEECH.ToString() + " " + elem.EXTRA_HIT.ToString() + " " + elem.MAX_HEAL.ToString() + " " + elem.HEAL_SPEED.ToString() + " " + elem.GLOBAL_DAMAGE.ToString() + " " + elem.GLOBAL_HEAL_SPEED.ToString() + " " + elem.GLOBAL_MAX_HEAL.ToString() + " " + elem.FREE_MIX.ToString()+ " " + elem.EXP.ToString()+ " " + elem.CELLS.ToString();
+            saveStringTuning += "!" + elem.DAMAGE.ToString() + " " + elem.CRIT_CHANCE.ToString() + " " + elem.CRI_DAMAGE.ToString() + " " + elem.PIN_LEECH.ToString() + " " + elem.EXTRA_HIT.ToString() + " " + elem.MAX_HEAL.ToString() + " " + elem.HEAL_SPEED.ToString() + " " + elem.GLOBAL_DAMAGE.ToString() + " " + elem.GLOBAL_HEAL_SPEED.ToString() + " " + elem.GLOBAL_MAX_HEAL.ToString() + " " + elem.FREE_MIX.ToString()+ " " + elem.EXP.ToString()+ " " + elem.CELLS.ToString();
         }
-        return saveStringMats;
+        return saveStringTuning;
     }
     
     void SetTuning(string s)
@@ -945,7 +941,7 @@ public class SaveLoad : MonoBehaviour
         for (int i = 0; i < all.Length; i++)
         {
             string[] data = all[i].Split(' ');
-            sdb.TunedSaveDataList[i].DAMAGE = double.Parse(data[0].Replace(",", ".").Replace(",", "."), CultureInfo.InvariantCulture);
+            sdb.TunedSaveDataList[i].DAMAGE = double.Parse(data[0].Replace(",", "."), CultureInfo.InvariantCulture);
             sdb.TunedSaveDataList[i].CRIT_CHANCE = double.Parse(data[1].Replace(",", "."), CultureInfo.InvariantCulture);
             sdb.TunedSaveDataList[i].CRI_DAMAGE = double.Parse(data[2].Replace(",", "."), CultureInfo.InvariantCulture);
             sdb.TunedSaveDataList[i].PIN_LEECH = double.Parse(data[3].Replace(",", "."), CultureInfo.InvariantCulture);
@@ -963,9 +959,7 @@ public class SaveLoad : MonoBehaviour
     
     public string SaveNewBoss()
     {
-        string saveString = "";
-        saveString += GetBossString();
-        return saveString;
+        return GetBossString();
     }
 
     public void LoadNewBoss(string cadena)
@@ -998,16 +992,14 @@ public class SaveLoad : MonoBehaviour
             sdb.BossSaveList[i].KILLS = int.Parse(data[0]);
             sdb.BossSaveList[i].RELOAD_TIME = double.Parse(data[1].Replace(",", "."), CultureInfo.InvariantCulture);
             sdb.BossSaveList[i].EXP = double.Parse(data[2].Replace(",", "."), CultureInfo.InvariantCulture);
-            sdb.BossSaveList[i].IS_ON_CD = Utilities.StringToBool(data[3].ToString());
+            sdb.BossSaveList[i].IS_ON_CD = Utilities.StringToBool(data[3]);
             sdb.BossSaveList[i].LVL_SEL = double.Parse(data[4].Replace(",", "."), CultureInfo.InvariantCulture);
         }
     }
     
     public string SaveNewCodes()
     {
-        string saveString = "";
-        saveString += GetCodesString();
-        return saveString;
+        return GetCodesString();
     }
 
     public void LoadNewCodes(string cadena)
@@ -1049,9 +1041,7 @@ public class SaveLoad : MonoBehaviour
     
     public string SaveNewSeason()
     {
-        string saveString = "";
-        saveString += GetSeasonString();
-        return saveString;
+        return GetSeasonString();
     }
 
     public void LoadNewSeason(string cadena)
@@ -1090,9 +1080,7 @@ public class SaveLoad : MonoBehaviour
 
     public string SaveNewDerium()
     {
-        string saveString = "";
-        saveString += GetDeriumString();
-        return saveString;
+        return GetDeriumString();
     }
 
     public void LoadNewDerium(string cadena)
@@ -1125,9 +1113,7 @@ public class SaveLoad : MonoBehaviour
     
     public string SaveNewTower()
     {
-        string saveString = "";
-        saveString += GetTowerString();
-        return saveString;
+        return GetTowerString();
     }
 
     public void LoadNewTower(string cadena)
