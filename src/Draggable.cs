@@ -10,7 +10,6 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     private SpawnBalls spawn;
     private StaticDataBase sdb;
     private Levels l;
-    private BigNumbers b;
     private FormationsLogic fLogic;
     private Utilities u;
     private DPSmaths dps;
@@ -55,7 +54,6 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         spawn = GameObject.Find("Scripts").GetComponent<SpawnBalls>();
         sdb = GameObject.Find("Scripts").GetComponent<StaticDataBase>();
         l = GameObject.Find("Scripts").GetComponent<Levels>();
-        b = GameObject.Find("Scripts").GetComponent<BigNumbers>();
         fLogic = GameObject.Find("Scripts").GetComponent<FormationsLogic>();
         u = GameObject.Find("Scripts").GetComponent<Utilities>();
         dps = GameObject.Find("Scripts").GetComponent<DPSmaths>();

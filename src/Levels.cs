@@ -104,7 +104,6 @@ public class Levels : MonoBehaviour
     private StaticDataBase sdb;
     private SpawnBalls spawn;
     private Chests ch;
-    private BigNumbers b;
     private Utilities u;
     private DPSmaths dps;
     private CraftLogic craft;
@@ -179,7 +178,6 @@ public class Levels : MonoBehaviour
         sdb = s.GetComponent<StaticDataBase>();
         spawn = s.GetComponent<SpawnBalls>();
         ch = s.GetComponent<Chests>();
-        b = s.GetComponent<BigNumbers>();
         u = s.GetComponent<Utilities>();
         dps = s.GetComponent<DPSmaths>();
         craft = s.GetComponent<CraftLogic>();
@@ -250,12 +248,12 @@ public class Levels : MonoBehaviour
     {
         if (!t.fightingFloor)
         {
-            enemyKillsTxt.text = b.NumberDotFloat(sdb.KillsList[main.GetFightingMobID()].MATADOS);
-            enemyKillsTxt.text += " / " + b.DoubleNoDec(sdb.MobsList[main.GetFightingMobID()].NEED_KILLS);
+            enemyKillsTxt.text = bn.NumberDotFloat(sdb.KillsList[main.GetFightingMobID()].MATADOS);
+            enemyKillsTxt.text += " / " + bn.DoubleNoDec(sdb.MobsList[main.GetFightingMobID()].NEED_KILLS);
         }
         else
         {
-            enemyKillsTxt.text = b.NumberDotFloat(t.fightingFloorData.KILLS);
+            enemyKillsTxt.text = bn.NumberDotFloat(t.fightingFloorData.KILLS);
             enemyKillsTxt.text += " / " + bn.DoubleNoDec(t.fightingFloorData.QUALITY * 1000);
         }
 

@@ -13,7 +13,6 @@ public class SpawnBalls : MonoBehaviour
     //TABLE SCRIPTS
     private Main main;
     private StaticDataBase sdb;
-    private Levels levels;
     private ButtonsFunctions buttons;
     private PlayFabConnect p;
     private Levels l;
@@ -165,7 +164,6 @@ public class SpawnBalls : MonoBehaviour
         GameObject manager = GameObject.Find("Scripts");
         sdb = manager.GetComponent<StaticDataBase>();
         main = manager.GetComponent<Main>();
-        levels = manager.GetComponent<Levels>();
         buttons = manager.GetComponent<ButtonsFunctions>();
         p = manager.GetComponent<PlayFabConnect>();
         l = manager.GetComponent<Levels>();
@@ -989,7 +987,7 @@ public class SpawnBalls : MonoBehaviour
 
             if (changed)
             {
-                levels.UpdateDropText();
+                l.UpdateDropText();
             }
         }
     }
@@ -1485,7 +1483,7 @@ public class SpawnBalls : MonoBehaviour
         GetExtraFuseBobs();
         GetChanceTierUp();
 
-        levels.UpdateDropText();
+        l.UpdateDropText();
     }
 
     /// <summary>
