@@ -895,7 +895,7 @@ public class Levels : MonoBehaviour
 
                 if (main.GameDataList[0].SHOW_FX)
                 {
-                    GameObject a = Instantiate(mobHealPrefab, spawn.effectsContainer.transform) as GameObject;
+                    GameObject a = Instantiate(mobHealPrefab, spawn.effectsContainer.transform);
                     a.transform.position = enemyEffectSpawn.transform.position;
                 }
             }
@@ -991,7 +991,7 @@ public class Levels : MonoBehaviour
 
             if (main.GameDataList[0].SHOW_FX)
             {
-                GameObject ball = Instantiate(blast, spawn.effectsContainer.transform) as GameObject;
+                GameObject ball = Instantiate(blast, spawn.effectsContainer.transform);
                 ball.transform.position = calavera.transform.position;
             }
         }
@@ -1193,7 +1193,7 @@ public class Levels : MonoBehaviour
             // ID 0 is skipped and not listed.
             if (boss.ID > 0)
             {
-                GameObject jefe = Instantiate(bossGO, _bossContainer.transform) as GameObject;
+                GameObject jefe = Instantiate(bossGO, _bossContainer.transform);
 
                 jefe.name = boss.ID.ToString();
                 jefe.transform.Find("Nombre").GetComponent<UnityEngine.UI.Text>().text =
@@ -1984,7 +1984,7 @@ public class Levels : MonoBehaviour
     {
         if (main.GameDataList[0].SHOW_FX)
         {
-            var _dropImgGO = Instantiate(dropImage, _dropContainer.transform) as GameObject;
+            var _dropImgGO = Instantiate(dropImage, _dropContainer.transform);
 
             _dropImgGO.transform.position = _dropContainer.transform.position;
             _dropImgGO.transform.GetComponent<Image>().sprite = bossRewardImg[imgID];
@@ -1997,7 +1997,7 @@ public class Levels : MonoBehaviour
     {
         if (main.GameDataList[0].SHOW_FX)
         {
-            var _dropImgGO = Instantiate(dropImage, _dropContainer.transform) as GameObject;
+            var _dropImgGO = Instantiate(dropImage, _dropContainer.transform);
 
             _dropImgGO.transform.position = _dropContainer.transform.position;
             _dropImgGO.transform.GetComponent<Image>().sprite = eventDropImg[imgID];

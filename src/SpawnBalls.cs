@@ -560,7 +560,7 @@ public class SpawnBalls : MonoBehaviour
         if (_boostID != 0 & _isBoostConnected)
         {
             boostName = pInfo.BOOST_ID.ToString();
-            booster = (GameObject)GameObject.Find("Tablero/BosterContainer/" + boostName);
+            booster = GameObject.Find("Tablero/BosterContainer/" + boostName);
             Pin.transform.position = booster.gameObject.transform.position;
             l.bosterList[_boostID] = true;
             Pin.GetComponent<CircleCollider2D>().enabled = false;
