@@ -496,8 +496,8 @@ public class Levels : MonoBehaviour
         if (dropTTCG.alpha == 1)
         {
             var _eventCD = p.eventDrop ? 1.5 : 1;
-            var _06 = p.luckBoBRdy ? 1.25 : 1;
-            var _24 = p.godBoBRdy ? 1.5 : 1;
+            var _luckBoB = p.luckBoBRdy ? 1.25 : 1;
+            var _godBoB = p.godBoBRdy ? 1.5 : 1;
 
             int _FIGHTING_MOB_ID;
             double _spec1 = 1;
@@ -571,10 +571,10 @@ public class Levels : MonoBehaviour
                 dM3c.text = bn.DoubleNoDec(_count3);
                 dM4c.text = bn.DoubleNoDec(_count4);
 
-                dm1prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_1_CHANCE * _eventCD * _06 * _24 * _spec1) + "%";
-                dm2prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_2_CHANCE * _eventCD * _06 * _24 * _spec2) + "%";
-                dm3prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_3_CHANCE * _eventCD * _06 * _24 * _spec3) + "%";
-                dm4prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_4_CHANCE * _eventCD * _06 * _24 * _spec4) + "%";
+                dm1prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_1_CHANCE * _eventCD * _luckBoB * _godBoB * _spec1) + "%";
+                dm2prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_2_CHANCE * _eventCD * _luckBoB * _godBoB * _spec2) + "%";
+                dm3prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_3_CHANCE * _eventCD * _luckBoB * _godBoB * _spec3) + "%";
+                dm4prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_4_CHANCE * _eventCD * _luckBoB * _godBoB * _spec4) + "%";
 
                 //SPRITES
                 d1i.sprite = bossRewardImg[sdb.MobsList[_FIGHTING_MOB_ID].DROP_1_ID];
@@ -611,7 +611,7 @@ public class Levels : MonoBehaviour
                 dM1c.text = bn.DoubleNoDec(_count1);
                 dM2c.text = bn.DoubleNoDec(_count2);
 
-                double _pf1 = 0.1 * _eventCD * _06 * _24;
+                double _pf1 = 0.1 * _eventCD * _luckBoB * _godBoB;
                 // Trophy bonus 44 raises the shown tower material chance to at least 1%.
                 if (trop.CheckBonus(44))
                 {
@@ -622,7 +622,7 @@ public class Levels : MonoBehaviour
                 }
 
                 dm1prob.text = bn.Double3dec(_pf1) + "%";
-                dm2prob.text = bn.Double3dec(0.1 * _eventCD * _06 * _24 * _spec2) + "%";
+                dm2prob.text = bn.Double3dec(0.1 * _eventCD * _luckBoB * _godBoB * _spec2) + "%";
 
                 d1i.sprite = bossRewardImg[sdb.ModsDataListMats[t.fightingFloorData.DROP1].ITEM_ID];
                 d2i.sprite = bossRewardImg[sdb.ModsDataListT1[t.fightingFloorData.DROP2].ITEM_ID];
@@ -642,7 +642,7 @@ public class Levels : MonoBehaviour
 
                     dM3n.text = sdb.BossDropList[sdb.ModsDataListT2[t.fightingFloorData.DROP3].ITEM_ID].NAME;
                     dM3c.text = bn.DoubleNoDec(_count3);
-                    dm3prob.text = bn.Double3dec(t.fightingFloorData.DROP3_CHANCE * _eventCD * _06 * _24 * _spec3) + "%";
+                    dm3prob.text = bn.Double3dec(t.fightingFloorData.DROP3_CHANCE * _eventCD * _luckBoB * _godBoB * _spec3) + "%";
                     d3i.sprite = bossRewardImg[sdb.ModsDataListT2[t.fightingFloorData.DROP3].ITEM_ID];
                 }
                 else
@@ -664,7 +664,7 @@ public class Levels : MonoBehaviour
 
                     dM4n.text = sdb.BossDropList[sdb.ModsDataListT3[t.fightingFloorData.DROP4].ITEM_ID].NAME;
                     dM4c.text = bn.DoubleNoDec(_count4);
-                    dm4prob.text = bn.Double3dec(t.fightingFloorData.DROP4_CHANCE * _eventCD * _06 * _24 * _spec4) + "%";
+                    dm4prob.text = bn.Double3dec(t.fightingFloorData.DROP4_CHANCE * _eventCD * _luckBoB * _godBoB * _spec4) + "%";
                     d4i.sprite = bossRewardImg[sdb.ModsDataListT3[t.fightingFloorData.DROP4].ITEM_ID];
                 }
                 else
@@ -707,49 +707,49 @@ public class Levels : MonoBehaviour
         BossData _bossData = sdb.BossDataList[id];
 
         var _eventCD = p.eventDrop ? 1.5 : 1;
-        var _06 = p.luckBoBRdy ? 1.25 : 1;
-        var _24 = p.godBoBRdy ? 1.5 : 1;
+        var _luckBoB = p.luckBoBRdy ? 1.25 : 1;
+        var _godBoB = p.godBoBRdy ? 1.5 : 1;
 
         // Shows the same item 12 amount that GetBossLoot gives.
         GetBossDrop(12, (int)Math.Floor(25 * id * lvl * der.crysbloodBU), 100, 1);
 
-        GetBossDrop(_bossData.DROP_1, _bossData.DROP_1_AM, _bossData.DROP_1_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 1);
+        GetBossDrop(_bossData.DROP_1, _bossData.DROP_1_AM, _bossData.DROP_1_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 1);
 
         if (lvl >= 2)
         {
-            GetBossDrop(_bossData.DROP_2, _bossData.DROP_2_AM, _bossData.DROP_2_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 2);
+            GetBossDrop(_bossData.DROP_2, _bossData.DROP_2_AM, _bossData.DROP_2_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 2);
         }
         if (lvl >= 3)
         {
-            GetBossDrop(_bossData.DROP_3, _bossData.DROP_3_AM, _bossData.DROP_3_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 3);
+            GetBossDrop(_bossData.DROP_3, _bossData.DROP_3_AM, _bossData.DROP_3_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 3);
         }
         if (lvl >= 4)
         {
-            GetBossDrop(_bossData.DROP_4, _bossData.DROP_4_AM, _bossData.DROP_4_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 4);
+            GetBossDrop(_bossData.DROP_4, _bossData.DROP_4_AM, _bossData.DROP_4_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 4);
         }
         if (lvl >= 5)
         {
-            GetBossDrop(_bossData.DROP_5, _bossData.DROP_5_AM, _bossData.DROP_5_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 5);
+            GetBossDrop(_bossData.DROP_5, _bossData.DROP_5_AM, _bossData.DROP_5_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 5);
         }
         if (lvl >= 6)
         {
-            GetBossDrop(_bossData.DROP_6, _bossData.DROP_6_AM, _bossData.DROP_6_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 6);
+            GetBossDrop(_bossData.DROP_6, _bossData.DROP_6_AM, _bossData.DROP_6_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 6);
         }
         if (lvl >= 7)
         {
-            GetBossDrop(_bossData.DROP_7, _bossData.DROP_7_AM, _bossData.DROP_7_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 7);
+            GetBossDrop(_bossData.DROP_7, _bossData.DROP_7_AM, _bossData.DROP_7_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 7);
         }
         if (lvl >= 8)
         {
-            GetBossDrop(_bossData.DROP_8, _bossData.DROP_8_AM, _bossData.DROP_8_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 8);
+            GetBossDrop(_bossData.DROP_8, _bossData.DROP_8_AM, _bossData.DROP_8_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 8);
         }
         if (lvl >= 9)
         {
-            GetBossDrop(_bossData.DROP_9, _bossData.DROP_9_AM, _bossData.DROP_9_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 9);
+            GetBossDrop(_bossData.DROP_9, _bossData.DROP_9_AM, _bossData.DROP_9_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 9);
         }
         if (lvl >= 10)
         {
-            GetBossDrop(_bossData.DROP_10, _bossData.DROP_10_AM, _bossData.DROP_10_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 10);
+            GetBossDrop(_bossData.DROP_10, _bossData.DROP_10_AM, _bossData.DROP_10_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 10);
         }
     }
 
@@ -1463,21 +1463,21 @@ public class Levels : MonoBehaviour
         }
 
         var _eventCD = p.eventDrop ? 1.5 : 1;
-        var _06 = p.luckBoBRdy ? 1.25 : 1;
-        var _24 = p.godBoBRdy ? 1.5 : 1;
+        var _luckBoB = p.luckBoBRdy ? 1.25 : 1;
+        var _godBoB = p.godBoBRdy ? 1.5 : 1;
 
         if (!t.fightingFloor)
         {
             MobsData _mobsdata = sdb.MobsList[main.GetFightingMobID()];
 
             //1
-            RollLootedItem(_mobsdata.DROP_1_ID, _mobsdata.DROP_1_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _mobsdata.DROP_1_AM, specialTuning);
+            RollLootedItem(_mobsdata.DROP_1_ID, _mobsdata.DROP_1_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _mobsdata.DROP_1_AM, specialTuning);
             //2
-            RollLootedItem(_mobsdata.DROP_2_ID, _mobsdata.DROP_2_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _mobsdata.DROP_2_AM, specialTuning);
+            RollLootedItem(_mobsdata.DROP_2_ID, _mobsdata.DROP_2_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _mobsdata.DROP_2_AM, specialTuning);
             //3
-            RollLootedItem(_mobsdata.DROP_3_ID, _mobsdata.DROP_3_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _mobsdata.DROP_3_AM, specialTuning);
+            RollLootedItem(_mobsdata.DROP_3_ID, _mobsdata.DROP_3_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _mobsdata.DROP_3_AM, specialTuning);
             //4
-            RollLootedItem(_mobsdata.DROP_4_ID, _mobsdata.DROP_4_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _mobsdata.DROP_4_AM, specialTuning);
+            RollLootedItem(_mobsdata.DROP_4_ID, _mobsdata.DROP_4_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _mobsdata.DROP_4_AM, specialTuning);
         }
         else
         {
@@ -1486,17 +1486,17 @@ public class Levels : MonoBehaviour
             // RollLootedItem then applies the material boosts on top.
             int _mats = (int)Math.Floor(sdb.ModsDataListMats[t.fightingFloorData.DROP1].CANTIDAD * ((ach.floorqMats / 100) + 1) * t.fightingFloorData.QUALITY * trop.bonusToweMatDropAm);
             // Tower drops 1 and 2 have a base chance of 0.1%. The tooltip shows the same value.
-            RollLootedItem(sdb.ModsDataListMats[t.fightingFloorData.DROP1].ITEM_ID, 1f / 10 * (float)_eventCD * (float)_06 * (float)_24, _mats, specialTuning);
-            RollLootedItem(sdb.ModsDataListT1[t.fightingFloorData.DROP2].ITEM_ID, 1f / 10 * (float)_eventCD * (float)_06 * (float)_24, (int)sdb.ModsDataListT1[t.fightingFloorData.DROP2].CANTIDAD, specialTuning);
-            RollLootedItem(sdb.ModsDataListT2[t.fightingFloorData.DROP3].ITEM_ID, t.fightingFloorData.DROP3_CHANCE * (float)_eventCD * (float)_06 * (float)_24, (int)sdb.ModsDataListT2[t.fightingFloorData.DROP3].CANTIDAD, specialTuning);
-            RollLootedItem(sdb.ModsDataListT3[t.fightingFloorData.DROP4].ITEM_ID, t.fightingFloorData.DROP4_CHANCE * (float)_eventCD * (float)_06 * (float)_24, (int)sdb.ModsDataListT3[t.fightingFloorData.DROP4].CANTIDAD, specialTuning);
+            RollLootedItem(sdb.ModsDataListMats[t.fightingFloorData.DROP1].ITEM_ID, 1f / 10 * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _mats, specialTuning);
+            RollLootedItem(sdb.ModsDataListT1[t.fightingFloorData.DROP2].ITEM_ID, 1f / 10 * (float)_eventCD * (float)_luckBoB * (float)_godBoB, (int)sdb.ModsDataListT1[t.fightingFloorData.DROP2].CANTIDAD, specialTuning);
+            RollLootedItem(sdb.ModsDataListT2[t.fightingFloorData.DROP3].ITEM_ID, t.fightingFloorData.DROP3_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, (int)sdb.ModsDataListT2[t.fightingFloorData.DROP3].CANTIDAD, specialTuning);
+            RollLootedItem(sdb.ModsDataListT3[t.fightingFloorData.DROP4].ITEM_ID, t.fightingFloorData.DROP4_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, (int)sdb.ModsDataListT3[t.fightingFloorData.DROP4].CANTIDAD, specialTuning);
 
             //Hat
             var _qHat = t.fightingFloorData.QUALITY / 10f + 1;
             var _tierCount = t.fightingFloorData.HP_TIER + t.fightingFloorData.DMG_TIER + t.fightingFloorData.SPEED_TIER + t.fightingFloorData.TARGET_TIER;
             var _hatRed = t.GetFloorTier(_tierCount) / 10f + 1;
 
-            RollLootedItem(50, 0.01f * _qHat * _hatRed * (float)_eventCD * (float)_06 * (float)_24, 1, specialTuning);
+            RollLootedItem(50, 0.01f * _qHat * _hatRed * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 1, specialTuning);
         }
     }
 
@@ -2032,49 +2032,49 @@ public class Levels : MonoBehaviour
         BossData _bossData = sdb.BossDataList[id];
 
         var _eventCD = p.eventDrop ? 1.5 : 1;
-        var _06 = p.luckBoBRdy ? 1.25 : 1;
-        var _24 = p.godBoBRdy ? 1.5 : 1;
+        var _luckBoB = p.luckBoBRdy ? 1.25 : 1;
+        var _godBoB = p.godBoBRdy ? 1.5 : 1;
 
         //crysblood 
         RollBossLootedItem(12, 100, (int)Math.Floor(25 * id * lvl * der.crysbloodBU), true);
 
-        RollBossLootedItem(_bossData.DROP_1, _bossData.DROP_1_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_1_AM, false);
+        RollBossLootedItem(_bossData.DROP_1, _bossData.DROP_1_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_1_AM, false);
 
         if (lvl >= 2)
         {
-            RollBossLootedItem(_bossData.DROP_2, _bossData.DROP_2_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_2_AM, false);
+            RollBossLootedItem(_bossData.DROP_2, _bossData.DROP_2_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_2_AM, false);
         }
         if (lvl >= 3)
         {
-            RollBossLootedItem(_bossData.DROP_3, _bossData.DROP_3_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_3_AM, false);
+            RollBossLootedItem(_bossData.DROP_3, _bossData.DROP_3_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_3_AM, false);
         }
         if (lvl >= 4)
         {
-            RollBossLootedItem(_bossData.DROP_4, _bossData.DROP_4_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_4_AM, false);
+            RollBossLootedItem(_bossData.DROP_4, _bossData.DROP_4_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_4_AM, false);
         }
         if (lvl >= 5)
         {
-            RollBossLootedItem(_bossData.DROP_5, _bossData.DROP_5_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_5_AM, false);
+            RollBossLootedItem(_bossData.DROP_5, _bossData.DROP_5_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_5_AM, false);
         }
         if (lvl >= 6)
         {
-            RollBossLootedItem(_bossData.DROP_6, _bossData.DROP_6_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_6_AM, false);
+            RollBossLootedItem(_bossData.DROP_6, _bossData.DROP_6_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_6_AM, false);
         }
         if (lvl >= 7)
         {
-            RollBossLootedItem(_bossData.DROP_7, _bossData.DROP_7_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_7_AM, false);
+            RollBossLootedItem(_bossData.DROP_7, _bossData.DROP_7_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_7_AM, false);
         }
         if (lvl >= 8)
         {
-            RollBossLootedItem(_bossData.DROP_8, _bossData.DROP_8_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_8_AM, false);
+            RollBossLootedItem(_bossData.DROP_8, _bossData.DROP_8_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_8_AM, false);
         }
         if (lvl >= 9)
         {
-            RollBossLootedItem(_bossData.DROP_9, _bossData.DROP_9_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_9_AM, false);
+            RollBossLootedItem(_bossData.DROP_9, _bossData.DROP_9_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_9_AM, false);
         }
         if (lvl >= 10)
         {
-            RollBossLootedItem(_bossData.DROP_10, _bossData.DROP_10_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_10_AM, false);
+            RollBossLootedItem(_bossData.DROP_10, _bossData.DROP_10_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_10_AM, false);
         }
 
         closeBossReward.SetActive(false);
