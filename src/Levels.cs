@@ -755,18 +755,18 @@ public class Levels : MonoBehaviour
 
     private void GetBossDrop(int id, int c, float p, int l)
     {
-        int _hatina = 1;
+        int _amountMulti = 1;
 
         // Same achievement boosts as RollBossLootedItem. The shown amount is the largest total.
         // The day/night trophy bonus is not added here.
         if (id != 12)
         {
-            var _hati = ach.achievements["LEADICATOR XII"].Unlocked ? 1 : 0;
-            var _hatii = ach.achievements["LEADICATOR XIII"].Unlocked ? 1 : 0;
+            var _leadXII = ach.achievements["LEADICATOR XII"].Unlocked ? 1 : 0;
+            var _leadXIII = ach.achievements["LEADICATOR XIII"].Unlocked ? 1 : 0;
             var multi = ach.achievements["LEADICATOR IX"].Unlocked ? 0.25f : 0;
             var multi2 = ach.achievements["LEADICATOR XI"].Unlocked ? 0.25f : 0;
             p *= multi + multi2 + 1;
-            _hatina += _hati + _hatii;
+            _amountMulti += _leadXII + _leadXIII;
         }
 
         // Capped at 100 to match the real roll.
@@ -778,7 +778,7 @@ public class Levels : MonoBehaviour
         var _bossTTgo = Instantiate(bossTTprefab, _bossDropContainer.transform);
         _bossTTgo.transform.Find("nom").GetComponent<TMP_Text>().text = sdb.BossDropList[id].NAME;
         _bossTTgo.transform.Find("nom/MatImg").GetComponent<Image>().sprite = bossRewardImg[id];
-        _bossTTgo.transform.Find("can").GetComponent<TMP_Text>().text = bn.Double2dec(c * _hatina);
+        _bossTTgo.transform.Find("can").GetComponent<TMP_Text>().text = bn.Double2dec(c * _amountMulti);
         _bossTTgo.transform.Find("proc").GetComponent<TMP_Text>().text = bn.Double3dec(p) + "%";
         _bossTTgo.transform.Find("lvl").GetComponent<TMP_Text>().text = l.ToString();
 
@@ -846,7 +846,7 @@ public class Levels : MonoBehaviour
 
         if (activas > 0)
         {
-            bool _blueSet = false;
+            bool _jungleSet = false;
             Transform calavera = null;
 
             // A unit from the "Jungle Set" draws every attack, and the first one found is taken.
@@ -856,12 +856,12 @@ public class Levels : MonoBehaviour
                 if (c.GetComponent<PinInformation>().SET_NAME == "Jungle Set")
                 {
                     calavera = c;
-                    _blueSet = true;
+                    _jungleSet = true;
                     break;
                 }
             }
 
-            if (!_blueSet)
+            if (!_jungleSet)
             {
                 int rand = UnityEngine.Random.Range(0, activas);
 
@@ -1559,7 +1559,7 @@ public class Levels : MonoBehaviour
     private void RollLootedItem(int itemID, float itemChance, int itemAmount, double specialTuning)
     {
         int _itemAmount = itemAmount;
-        float _junk = itemChance;
+        float _chance = itemChance;
 
         // A roll of 0 to 100 is compared with a chance given in percent.
         float _randomChance = UnityEngine.Random.Range(0, 100f);
@@ -1569,14 +1569,14 @@ public class Levels : MonoBehaviour
             // specialTuning is used only when it is above 1, so it can never lower the chance.
             if (specialTuning > 1)
             {
-                _junk *= (float)specialTuning;
+                _chance *= (float)specialTuning;
             }
 
-            _junk = _junk * (float)der.specialBU * (float)season.magnet * (float)spawn.scannerMult * (float)spawn.libraMulti * (float)fLogic.farmFormBonus * (float)trop.bonusExtra777;
+            _chance = _chance * (float)der.specialBU * (float)season.magnet * (float)spawn.scannerMult * (float)spawn.libraMulti * (float)fLogic.farmFormBonus * (float)trop.bonusExtra777;
 
             if ((trop.CheckBonus(22) && !trop.isDay) || (trop.CheckBonus(23) && trop.isDay))
             {
-                _junk *= 1.05f;
+                _chance *= 1.05f;
             }
 
             // Special drops add flat extra amounts.
@@ -1593,13 +1593,13 @@ public class Levels : MonoBehaviour
 
             // Material chances under 2% are doubled. Example: 1.5% becomes 3%, while 2% and above
             // stay as they are.
-            if (_junk < 2)
+            if (_chance < 2)
             {
-                _junk *= 2;
+                _chance *= 2;
             }
         }
 
-        if (_randomChance <= _junk)
+        if (_randomChance <= _chance)
         {
             bool _gotAdvanceTier = false;
 
@@ -2087,16 +2087,16 @@ public class Levels : MonoBehaviour
 
         // Each LEADICATOR XII and XIII achievement adds one to the amount multiplier. IX and XI
         // each add 25% to the chance. None of these apply to item 12.
-        int _hatina = 1;
+        int _amountMulti = 1;
 
         if (itemID != 12)
         {
-            var _hati = ach.achievements["LEADICATOR XII"].Unlocked ? 1 : 0;
-            var _hatii = ach.achievements["LEADICATOR XIII"].Unlocked ? 1 : 0;
+            var _leadXII = ach.achievements["LEADICATOR XII"].Unlocked ? 1 : 0;
+            var _leadXIII = ach.achievements["LEADICATOR XIII"].Unlocked ? 1 : 0;
             var multi = ach.achievements["LEADICATOR IX"].Unlocked ? 0.25f : 0;
             var multi2 = ach.achievements["LEADICATOR XI"].Unlocked ? 0.25f : 0;
             itemChance *= multi + multi2 + 1;
-            _hatina += _hati + _hatii;
+            _amountMulti += _leadXII + _leadXIII;
         }
 
         if ((trop.CheckBonus(22) && !trop.isDay) || (trop.CheckBonus(23) && trop.isDay))
@@ -2119,9 +2119,9 @@ public class Levels : MonoBehaviour
             }
             else
             {
-                // The upper bound of Range is exclusive. Example: amount 3 with _hatina 2 gives 1
+                // The upper bound of Range is exclusive. Example: amount 3 with _amountMulti 2 gives 1
                 // to 7.
-                ganado = UnityEngine.Random.Range(1, (itemAmount + 1) * _hatina);
+                ganado = UnityEngine.Random.Range(1, (itemAmount + 1) * _amountMulti);
             }
 
             AddItem(itemID, ganado, true, false);
