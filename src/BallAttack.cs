@@ -545,9 +545,9 @@ public class BallAttack : MonoBehaviour
 
             if (info.PIN_DOUBLEHIT > 0)
             {
-                float randomLeech = UnityEngine.Random.Range(0, 100);
+                float randomDoubleHit = UnityEngine.Random.Range(0, 100);
 
-                if (info.PIN_DOUBLEHIT >= randomLeech)
+                if (info.PIN_DOUBLEHIT >= randomDoubleHit)
                 {
                     Invoke("InvokedDoubleHit", .5f);
                 }
