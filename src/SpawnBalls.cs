@@ -399,8 +399,8 @@ public class SpawnBalls : MonoBehaviour
         //OBJECT NAME
         Pin.name = "Pin_" + _ID.ToString();
 
-        GameObject winecks = Pin.transform.Find("Calavera").gameObject;
-        if (winecks.activeInHierarchy) { winecks.SetActive(false); }
+        GameObject calavera = Pin.transform.Find("Calavera").gameObject;
+        if (calavera.activeInHierarchy) { calavera.SetActive(false); }
 
         if (main.GameDataList[0].SHOW_NAME)
         {
@@ -737,9 +737,9 @@ public class SpawnBalls : MonoBehaviour
 
     public void PinsOption(GameObject pin)
     {
-        PinInformation tmp = pin.transform.GetComponent<PinInformation>();
+        PinInformation pInfo = pin.transform.GetComponent<PinInformation>();
         //HIDE CD BAR IF NEEDED
-        if (tmp.IS_IN_FORMATION && tmp.IS_DMGER)
+        if (pInfo.IS_IN_FORMATION && pInfo.IS_DMGER)
         {
             pin.transform.Find("cdBarFondo").GetComponent<CanvasGroup>().alpha = 1;
             pin.transform.Find("hpBarFondo").GetComponent<CanvasGroup>().alpha = 1;
