@@ -667,12 +667,12 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         }
 
         float r = main.GetRandomSeed(1);
-        bool b = false;
-        bool bb = false;
+        bool success = false;
+        bool atomicFailure = false;
 
         if (r <= chance)
         {           
-            b = true;
+            success = true;
             main.ShowNotification("You have applied the reagent successfully!", true, false);
             main.didAlchemy = true;
             Steamworks.SteamUserStats.SetAchievement("alch1");
@@ -688,14 +688,14 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
             float r2 = main.GetRandomSeed(2);
             if (r2 <= chance2)
             {
-                bb = true;
+                atomicFailure = true;
                 main.ShowNotification("Atomic failure! Target Pin lost", false, false);
             }
         }
 
         this.moviendo = false;
 
-        if (b)
+        if (success)
         {   
             // Each result is picked with equal odds. When result1 equals result2, as with 209, the
             // outcome is fixed.
@@ -723,7 +723,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
             Destroy(go);
 
         }
-        else if (bb)
+        else if (atomicFailure)
         {
             main.OwnedList.Remove(go);
             sdb.NewPins[colID].AM -= 1;
