@@ -61,10 +61,10 @@ public class BossTimer : MonoBehaviour
         while (totalTime <= duration)
         {
             totalTime += Time.deltaTime;
-            float time1 = duration - totalTime;
+            float timeLeft = duration - totalTime;
             // This saves the floored seconds left each frame so the remaining wait can be stored.
-            sdb.BossSaveList[id].RELOAD_TIME = Mathf.Floor(time1);
-            timeTxt.text = Utilities.TimeFormatHMS(time1);
+            sdb.BossSaveList[id].RELOAD_TIME = Mathf.Floor(timeLeft);
+            timeTxt.text = Utilities.TimeFormatHMS(timeLeft);
             if (totalTime >= duration)
             {
                 CompletedBossTimer();
