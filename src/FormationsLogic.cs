@@ -532,11 +532,11 @@ public class FormationsLogic : MonoBehaviour
         int totalBonus = 0;
         int particleTiers = 0;
         //Form 2
-        string[] tmString2 = sdb.OwnedFormationsList[2].LISTA.Split(' ');
-        for (int i = 0; i < tmString2.Length; i++)
+        string[] lista = sdb.OwnedFormationsList[2].LISTA.Split(' ');
+        for (int i = 0; i < lista.Length; i++)
         {
 
-            int calcular = int.Parse(tmString2[i]);
+            int calcular = int.Parse(lista[i]);
             if (sdb.PinsList[calcular].SET == "Particles Set")
             {
                 particleTiers = particleTiers + sdb.PinsList[calcular].TIER;
@@ -561,16 +561,16 @@ public class FormationsLogic : MonoBehaviour
         {
             GameObject.Destroy(child.gameObject);
         }
-        int loop = sdb.FormationsList[ID].IMAGELIST.Split(' ').Length;
-        string[] loop2 = sdb.FormationsList[ID].IMAGELIST.Split(' ');
-        for (int i = 0; i < loop; i++)
+        int slotCount = sdb.FormationsList[ID].IMAGELIST.Split(' ').Length;
+        string[] slotTypes = sdb.FormationsList[ID].IMAGELIST.Split(' ');
+        for (int i = 0; i < slotCount; i++)
         {
             GameObject emptyPin = Instantiate(emptyPinPrefab, pinsFormationContainer.transform);
             emptyPin.name = "Slot_" + i.ToString();
-            emptyPin.GetComponent<Image>().sprite = TiposImg[int.Parse(loop2[i])];
+            emptyPin.GetComponent<Image>().sprite = TiposImg[int.Parse(slotTypes[i])];
             EmptyPinFormation emptyScript = emptyPin.GetComponent<EmptyPinFormation>();
             emptyScript.USADO = false;
-            emptyScript.TYPE = int.Parse(loop2[i]);
+            emptyScript.TYPE = int.Parse(slotTypes[i]);
             emptyScript.INDEX = i;
             emptyScript.MIX_ID = 0;
         }
@@ -747,17 +747,17 @@ public class FormationsLogic : MonoBehaviour
         // The slot's entry in LISTA is set to "0" and the space-joined string is rebuilt. Example:
         // "5 8 3" with slot 1 cleared gives "5 0 3". The trailing space is cut off, which assumes
         // LISTA has at least one entry.
-        string[] tmString2 = sdb.OwnedFormationsList[formationID].LISTA.Split(' ');
+        string[] lista = sdb.OwnedFormationsList[formationID].LISTA.Split(' ');
         int ePin = emptyPin.transform.GetSiblingIndex();
-        tmString2[ePin] = "0";
-        string tmString1 = "";
-        for (int i = 0; i < tmString2.Length; i++)
+        lista[ePin] = "0";
+        string listaResult = "";
+        for (int i = 0; i < lista.Length; i++)
         {
-            tmString1 = tmString1 + tmString2[i] + " ";
+            listaResult = listaResult + lista[i] + " ";
         }
-        tmString1 = tmString1.Substring(0, tmString1.Length - 1);
+        listaResult = listaResult.Substring(0, listaResult.Length - 1);
 
-        sdb.OwnedFormationsList[formationID].LISTA = tmString1;
+        sdb.OwnedFormationsList[formationID].LISTA = listaResult;
 
         // Support pins skip the attack and spawn-option refresh; only non-support pins go through
         // them.
