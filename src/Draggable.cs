@@ -10,7 +10,6 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
     private SpawnBalls spawn;
     private StaticDataBase sdb;
     private Levels l;
-    private BigNumbers b;
     private FormationsLogic fLogic;
     private Utilities u;
     private DPSmaths dps;
@@ -55,7 +54,6 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         spawn = GameObject.Find("Scripts").GetComponent<SpawnBalls>();
         sdb = GameObject.Find("Scripts").GetComponent<StaticDataBase>();
         l = GameObject.Find("Scripts").GetComponent<Levels>();
-        b = GameObject.Find("Scripts").GetComponent<BigNumbers>();
         fLogic = GameObject.Find("Scripts").GetComponent<FormationsLogic>();
         u = GameObject.Find("Scripts").GetComponent<Utilities>();
         dps = GameObject.Find("Scripts").GetComponent<DPSmaths>();
@@ -669,12 +667,12 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
         }
 
         float r = main.GetRandomSeed(1);
-        bool b = false;
-        bool bb = false;
+        bool success = false;
+        bool atomicFailure = false;
 
         if (r <= chance)
         {           
-            b = true;
+            success = true;
             main.ShowNotification("You have applied the reagent successfully!", true, false);
             main.didAlchemy = true;
             Steamworks.SteamUserStats.SetAchievement("alch1");
@@ -690,14 +688,14 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
             float r2 = main.GetRandomSeed(2);
             if (r2 <= chance2)
             {
-                bb = true;
+                atomicFailure = true;
                 main.ShowNotification("Atomic failure! Target Pin lost", false, false);
             }
         }
 
         this.moviendo = false;
 
-        if (b)
+        if (success)
         {   
             // Each result is picked with equal odds. When result1 equals result2, as with 209, the
             // outcome is fixed.
@@ -725,7 +723,7 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
             Destroy(go);
 
         }
-        else if (bb)
+        else if (atomicFailure)
         {
             main.OwnedList.Remove(go);
             sdb.NewPins[colID].AM -= 1;

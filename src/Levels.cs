@@ -104,7 +104,6 @@ public class Levels : MonoBehaviour
     private StaticDataBase sdb;
     private SpawnBalls spawn;
     private Chests ch;
-    private BigNumbers b;
     private Utilities u;
     private DPSmaths dps;
     private CraftLogic craft;
@@ -179,7 +178,6 @@ public class Levels : MonoBehaviour
         sdb = s.GetComponent<StaticDataBase>();
         spawn = s.GetComponent<SpawnBalls>();
         ch = s.GetComponent<Chests>();
-        b = s.GetComponent<BigNumbers>();
         u = s.GetComponent<Utilities>();
         dps = s.GetComponent<DPSmaths>();
         craft = s.GetComponent<CraftLogic>();
@@ -250,12 +248,12 @@ public class Levels : MonoBehaviour
     {
         if (!t.fightingFloor)
         {
-            enemyKillsTxt.text = b.NumberDotFloat(sdb.KillsList[main.GetFightingMobID()].MATADOS);
-            enemyKillsTxt.text += " / " + b.DoubleNoDec(sdb.MobsList[main.GetFightingMobID()].NEED_KILLS);
+            enemyKillsTxt.text = bn.NumberDotFloat(sdb.KillsList[main.GetFightingMobID()].MATADOS);
+            enemyKillsTxt.text += " / " + bn.DoubleNoDec(sdb.MobsList[main.GetFightingMobID()].NEED_KILLS);
         }
         else
         {
-            enemyKillsTxt.text = b.NumberDotFloat(t.fightingFloorData.KILLS);
+            enemyKillsTxt.text = bn.NumberDotFloat(t.fightingFloorData.KILLS);
             enemyKillsTxt.text += " / " + bn.DoubleNoDec(t.fightingFloorData.QUALITY * 1000);
         }
 
@@ -498,8 +496,8 @@ public class Levels : MonoBehaviour
         if (dropTTCG.alpha == 1)
         {
             var _eventCD = p.eventDrop ? 1.5 : 1;
-            var _06 = p.luckBoBRdy ? 1.25 : 1;
-            var _24 = p.godBoBRdy ? 1.5 : 1;
+            var _luckBoB = p.luckBoBRdy ? 1.25 : 1;
+            var _godBoB = p.godBoBRdy ? 1.5 : 1;
 
             int _FIGHTING_MOB_ID;
             double _spec1 = 1;
@@ -573,10 +571,10 @@ public class Levels : MonoBehaviour
                 dM3c.text = bn.DoubleNoDec(_count3);
                 dM4c.text = bn.DoubleNoDec(_count4);
 
-                dm1prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_1_CHANCE * _eventCD * _06 * _24 * _spec1) + "%";
-                dm2prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_2_CHANCE * _eventCD * _06 * _24 * _spec2) + "%";
-                dm3prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_3_CHANCE * _eventCD * _06 * _24 * _spec3) + "%";
-                dm4prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_4_CHANCE * _eventCD * _06 * _24 * _spec4) + "%";
+                dm1prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_1_CHANCE * _eventCD * _luckBoB * _godBoB * _spec1) + "%";
+                dm2prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_2_CHANCE * _eventCD * _luckBoB * _godBoB * _spec2) + "%";
+                dm3prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_3_CHANCE * _eventCD * _luckBoB * _godBoB * _spec3) + "%";
+                dm4prob.text = bn.Double3dec(sdb.MobsList[_FIGHTING_MOB_ID].DROP_4_CHANCE * _eventCD * _luckBoB * _godBoB * _spec4) + "%";
 
                 //SPRITES
                 d1i.sprite = bossRewardImg[sdb.MobsList[_FIGHTING_MOB_ID].DROP_1_ID];
@@ -613,7 +611,7 @@ public class Levels : MonoBehaviour
                 dM1c.text = bn.DoubleNoDec(_count1);
                 dM2c.text = bn.DoubleNoDec(_count2);
 
-                double _pf1 = 0.1 * _eventCD * _06 * _24;
+                double _pf1 = 0.1 * _eventCD * _luckBoB * _godBoB;
                 // Trophy bonus 44 raises the shown tower material chance to at least 1%.
                 if (trop.CheckBonus(44))
                 {
@@ -624,7 +622,7 @@ public class Levels : MonoBehaviour
                 }
 
                 dm1prob.text = bn.Double3dec(_pf1) + "%";
-                dm2prob.text = bn.Double3dec(0.1 * _eventCD * _06 * _24 * _spec2) + "%";
+                dm2prob.text = bn.Double3dec(0.1 * _eventCD * _luckBoB * _godBoB * _spec2) + "%";
 
                 d1i.sprite = bossRewardImg[sdb.ModsDataListMats[t.fightingFloorData.DROP1].ITEM_ID];
                 d2i.sprite = bossRewardImg[sdb.ModsDataListT1[t.fightingFloorData.DROP2].ITEM_ID];
@@ -644,7 +642,7 @@ public class Levels : MonoBehaviour
 
                     dM3n.text = sdb.BossDropList[sdb.ModsDataListT2[t.fightingFloorData.DROP3].ITEM_ID].NAME;
                     dM3c.text = bn.DoubleNoDec(_count3);
-                    dm3prob.text = bn.Double3dec(t.fightingFloorData.DROP3_CHANCE * _eventCD * _06 * _24 * _spec3) + "%";
+                    dm3prob.text = bn.Double3dec(t.fightingFloorData.DROP3_CHANCE * _eventCD * _luckBoB * _godBoB * _spec3) + "%";
                     d3i.sprite = bossRewardImg[sdb.ModsDataListT2[t.fightingFloorData.DROP3].ITEM_ID];
                 }
                 else
@@ -666,7 +664,7 @@ public class Levels : MonoBehaviour
 
                     dM4n.text = sdb.BossDropList[sdb.ModsDataListT3[t.fightingFloorData.DROP4].ITEM_ID].NAME;
                     dM4c.text = bn.DoubleNoDec(_count4);
-                    dm4prob.text = bn.Double3dec(t.fightingFloorData.DROP4_CHANCE * _eventCD * _06 * _24 * _spec4) + "%";
+                    dm4prob.text = bn.Double3dec(t.fightingFloorData.DROP4_CHANCE * _eventCD * _luckBoB * _godBoB * _spec4) + "%";
                     d4i.sprite = bossRewardImg[sdb.ModsDataListT3[t.fightingFloorData.DROP4].ITEM_ID];
                 }
                 else
@@ -709,66 +707,66 @@ public class Levels : MonoBehaviour
         BossData _bossData = sdb.BossDataList[id];
 
         var _eventCD = p.eventDrop ? 1.5 : 1;
-        var _06 = p.luckBoBRdy ? 1.25 : 1;
-        var _24 = p.godBoBRdy ? 1.5 : 1;
+        var _luckBoB = p.luckBoBRdy ? 1.25 : 1;
+        var _godBoB = p.godBoBRdy ? 1.5 : 1;
 
         // Shows the same item 12 amount that GetBossLoot gives.
         GetBossDrop(12, (int)Math.Floor(25 * id * lvl * der.crysbloodBU), 100, 1);
 
-        GetBossDrop(_bossData.DROP_1, _bossData.DROP_1_AM, _bossData.DROP_1_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 1);
+        GetBossDrop(_bossData.DROP_1, _bossData.DROP_1_AM, _bossData.DROP_1_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 1);
 
         if (lvl >= 2)
         {
-            GetBossDrop(_bossData.DROP_2, _bossData.DROP_2_AM, _bossData.DROP_2_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 2);
+            GetBossDrop(_bossData.DROP_2, _bossData.DROP_2_AM, _bossData.DROP_2_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 2);
         }
         if (lvl >= 3)
         {
-            GetBossDrop(_bossData.DROP_3, _bossData.DROP_3_AM, _bossData.DROP_3_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 3);
+            GetBossDrop(_bossData.DROP_3, _bossData.DROP_3_AM, _bossData.DROP_3_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 3);
         }
         if (lvl >= 4)
         {
-            GetBossDrop(_bossData.DROP_4, _bossData.DROP_4_AM, _bossData.DROP_4_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 4);
+            GetBossDrop(_bossData.DROP_4, _bossData.DROP_4_AM, _bossData.DROP_4_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 4);
         }
         if (lvl >= 5)
         {
-            GetBossDrop(_bossData.DROP_5, _bossData.DROP_5_AM, _bossData.DROP_5_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 5);
+            GetBossDrop(_bossData.DROP_5, _bossData.DROP_5_AM, _bossData.DROP_5_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 5);
         }
         if (lvl >= 6)
         {
-            GetBossDrop(_bossData.DROP_6, _bossData.DROP_6_AM, _bossData.DROP_6_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 6);
+            GetBossDrop(_bossData.DROP_6, _bossData.DROP_6_AM, _bossData.DROP_6_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 6);
         }
         if (lvl >= 7)
         {
-            GetBossDrop(_bossData.DROP_7, _bossData.DROP_7_AM, _bossData.DROP_7_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 7);
+            GetBossDrop(_bossData.DROP_7, _bossData.DROP_7_AM, _bossData.DROP_7_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 7);
         }
         if (lvl >= 8)
         {
-            GetBossDrop(_bossData.DROP_8, _bossData.DROP_8_AM, _bossData.DROP_8_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 8);
+            GetBossDrop(_bossData.DROP_8, _bossData.DROP_8_AM, _bossData.DROP_8_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 8);
         }
         if (lvl >= 9)
         {
-            GetBossDrop(_bossData.DROP_9, _bossData.DROP_9_AM, _bossData.DROP_9_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 9);
+            GetBossDrop(_bossData.DROP_9, _bossData.DROP_9_AM, _bossData.DROP_9_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 9);
         }
         if (lvl >= 10)
         {
-            GetBossDrop(_bossData.DROP_10, _bossData.DROP_10_AM, _bossData.DROP_10_CHANCE * (float)_eventCD * (float)_06 * (float)_24, 10);
+            GetBossDrop(_bossData.DROP_10, _bossData.DROP_10_AM, _bossData.DROP_10_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 10);
         }
     }
 
     private void GetBossDrop(int id, int c, float p, int l)
     {
-        int _hatina = 1;
+        int _amountMulti = 1;
 
         // Same achievement boosts as RollBossLootedItem. The shown amount is the largest total.
         // The day/night trophy bonus is not added here.
         if (id != 12)
         {
-            var _hati = ach.achievements["LEADICATOR XII"].Unlocked ? 1 : 0;
-            var _hatii = ach.achievements["LEADICATOR XIII"].Unlocked ? 1 : 0;
+            var _leadXII = ach.achievements["LEADICATOR XII"].Unlocked ? 1 : 0;
+            var _leadXIII = ach.achievements["LEADICATOR XIII"].Unlocked ? 1 : 0;
             var multi = ach.achievements["LEADICATOR IX"].Unlocked ? 0.25f : 0;
             var multi2 = ach.achievements["LEADICATOR XI"].Unlocked ? 0.25f : 0;
             p *= multi + multi2 + 1;
-            _hatina += _hati + _hatii;
+            _amountMulti += _leadXII + _leadXIII;
         }
 
         // Capped at 100 to match the real roll.
@@ -780,7 +778,7 @@ public class Levels : MonoBehaviour
         var _bossTTgo = Instantiate(bossTTprefab, _bossDropContainer.transform);
         _bossTTgo.transform.Find("nom").GetComponent<TMP_Text>().text = sdb.BossDropList[id].NAME;
         _bossTTgo.transform.Find("nom/MatImg").GetComponent<Image>().sprite = bossRewardImg[id];
-        _bossTTgo.transform.Find("can").GetComponent<TMP_Text>().text = bn.Double2dec(c * _hatina);
+        _bossTTgo.transform.Find("can").GetComponent<TMP_Text>().text = bn.Double2dec(c * _amountMulti);
         _bossTTgo.transform.Find("proc").GetComponent<TMP_Text>().text = bn.Double3dec(p) + "%";
         _bossTTgo.transform.Find("lvl").GetComponent<TMP_Text>().text = l.ToString();
 
@@ -848,7 +846,7 @@ public class Levels : MonoBehaviour
 
         if (activas > 0)
         {
-            bool _blueSet = false;
+            bool _jungleSet = false;
             Transform calavera = null;
 
             // A unit from the "Jungle Set" draws every attack, and the first one found is taken.
@@ -858,12 +856,12 @@ public class Levels : MonoBehaviour
                 if (c.GetComponent<PinInformation>().SET_NAME == "Jungle Set")
                 {
                     calavera = c;
-                    _blueSet = true;
+                    _jungleSet = true;
                     break;
                 }
             }
 
-            if (!_blueSet)
+            if (!_jungleSet)
             {
                 int rand = UnityEngine.Random.Range(0, activas);
 
@@ -897,7 +895,7 @@ public class Levels : MonoBehaviour
 
                 if (main.GameDataList[0].SHOW_FX)
                 {
-                    GameObject a = Instantiate(mobHealPrefab, spawn.effectsContainer.transform) as GameObject;
+                    GameObject a = Instantiate(mobHealPrefab, spawn.effectsContainer.transform);
                     a.transform.position = enemyEffectSpawn.transform.position;
                 }
             }
@@ -993,7 +991,7 @@ public class Levels : MonoBehaviour
 
             if (main.GameDataList[0].SHOW_FX)
             {
-                GameObject ball = Instantiate(blast, spawn.effectsContainer.transform) as GameObject;
+                GameObject ball = Instantiate(blast, spawn.effectsContainer.transform);
                 ball.transform.position = calavera.transform.position;
             }
         }
@@ -1195,7 +1193,7 @@ public class Levels : MonoBehaviour
             // ID 0 is skipped and not listed.
             if (boss.ID > 0)
             {
-                GameObject jefe = Instantiate(bossGO, _bossContainer.transform) as GameObject;
+                GameObject jefe = Instantiate(bossGO, _bossContainer.transform);
 
                 jefe.name = boss.ID.ToString();
                 jefe.transform.Find("Nombre").GetComponent<UnityEngine.UI.Text>().text =
@@ -1465,21 +1463,21 @@ public class Levels : MonoBehaviour
         }
 
         var _eventCD = p.eventDrop ? 1.5 : 1;
-        var _06 = p.luckBoBRdy ? 1.25 : 1;
-        var _24 = p.godBoBRdy ? 1.5 : 1;
+        var _luckBoB = p.luckBoBRdy ? 1.25 : 1;
+        var _godBoB = p.godBoBRdy ? 1.5 : 1;
 
         if (!t.fightingFloor)
         {
             MobsData _mobsdata = sdb.MobsList[main.GetFightingMobID()];
 
             //1
-            RollLootedItem(_mobsdata.DROP_1_ID, _mobsdata.DROP_1_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _mobsdata.DROP_1_AM, specialTuning);
+            RollLootedItem(_mobsdata.DROP_1_ID, _mobsdata.DROP_1_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _mobsdata.DROP_1_AM, specialTuning);
             //2
-            RollLootedItem(_mobsdata.DROP_2_ID, _mobsdata.DROP_2_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _mobsdata.DROP_2_AM, specialTuning);
+            RollLootedItem(_mobsdata.DROP_2_ID, _mobsdata.DROP_2_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _mobsdata.DROP_2_AM, specialTuning);
             //3
-            RollLootedItem(_mobsdata.DROP_3_ID, _mobsdata.DROP_3_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _mobsdata.DROP_3_AM, specialTuning);
+            RollLootedItem(_mobsdata.DROP_3_ID, _mobsdata.DROP_3_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _mobsdata.DROP_3_AM, specialTuning);
             //4
-            RollLootedItem(_mobsdata.DROP_4_ID, _mobsdata.DROP_4_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _mobsdata.DROP_4_AM, specialTuning);
+            RollLootedItem(_mobsdata.DROP_4_ID, _mobsdata.DROP_4_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _mobsdata.DROP_4_AM, specialTuning);
         }
         else
         {
@@ -1488,17 +1486,17 @@ public class Levels : MonoBehaviour
             // RollLootedItem then applies the material boosts on top.
             int _mats = (int)Math.Floor(sdb.ModsDataListMats[t.fightingFloorData.DROP1].CANTIDAD * ((ach.floorqMats / 100) + 1) * t.fightingFloorData.QUALITY * trop.bonusToweMatDropAm);
             // Tower drops 1 and 2 have a base chance of 0.1%. The tooltip shows the same value.
-            RollLootedItem(sdb.ModsDataListMats[t.fightingFloorData.DROP1].ITEM_ID, 1f / 10 * (float)_eventCD * (float)_06 * (float)_24, _mats, specialTuning);
-            RollLootedItem(sdb.ModsDataListT1[t.fightingFloorData.DROP2].ITEM_ID, 1f / 10 * (float)_eventCD * (float)_06 * (float)_24, (int)sdb.ModsDataListT1[t.fightingFloorData.DROP2].CANTIDAD, specialTuning);
-            RollLootedItem(sdb.ModsDataListT2[t.fightingFloorData.DROP3].ITEM_ID, t.fightingFloorData.DROP3_CHANCE * (float)_eventCD * (float)_06 * (float)_24, (int)sdb.ModsDataListT2[t.fightingFloorData.DROP3].CANTIDAD, specialTuning);
-            RollLootedItem(sdb.ModsDataListT3[t.fightingFloorData.DROP4].ITEM_ID, t.fightingFloorData.DROP4_CHANCE * (float)_eventCD * (float)_06 * (float)_24, (int)sdb.ModsDataListT3[t.fightingFloorData.DROP4].CANTIDAD, specialTuning);
+            RollLootedItem(sdb.ModsDataListMats[t.fightingFloorData.DROP1].ITEM_ID, 1f / 10 * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _mats, specialTuning);
+            RollLootedItem(sdb.ModsDataListT1[t.fightingFloorData.DROP2].ITEM_ID, 1f / 10 * (float)_eventCD * (float)_luckBoB * (float)_godBoB, (int)sdb.ModsDataListT1[t.fightingFloorData.DROP2].CANTIDAD, specialTuning);
+            RollLootedItem(sdb.ModsDataListT2[t.fightingFloorData.DROP3].ITEM_ID, t.fightingFloorData.DROP3_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, (int)sdb.ModsDataListT2[t.fightingFloorData.DROP3].CANTIDAD, specialTuning);
+            RollLootedItem(sdb.ModsDataListT3[t.fightingFloorData.DROP4].ITEM_ID, t.fightingFloorData.DROP4_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, (int)sdb.ModsDataListT3[t.fightingFloorData.DROP4].CANTIDAD, specialTuning);
 
             //Hat
             var _qHat = t.fightingFloorData.QUALITY / 10f + 1;
             var _tierCount = t.fightingFloorData.HP_TIER + t.fightingFloorData.DMG_TIER + t.fightingFloorData.SPEED_TIER + t.fightingFloorData.TARGET_TIER;
             var _hatRed = t.GetFloorTier(_tierCount) / 10f + 1;
 
-            RollLootedItem(50, 0.01f * _qHat * _hatRed * (float)_eventCD * (float)_06 * (float)_24, 1, specialTuning);
+            RollLootedItem(50, 0.01f * _qHat * _hatRed * (float)_eventCD * (float)_luckBoB * (float)_godBoB, 1, specialTuning);
         }
     }
 
@@ -1561,7 +1559,7 @@ public class Levels : MonoBehaviour
     private void RollLootedItem(int itemID, float itemChance, int itemAmount, double specialTuning)
     {
         int _itemAmount = itemAmount;
-        float _junk = itemChance;
+        float _chance = itemChance;
 
         // A roll of 0 to 100 is compared with a chance given in percent.
         float _randomChance = UnityEngine.Random.Range(0, 100f);
@@ -1571,14 +1569,14 @@ public class Levels : MonoBehaviour
             // specialTuning is used only when it is above 1, so it can never lower the chance.
             if (specialTuning > 1)
             {
-                _junk *= (float)specialTuning;
+                _chance *= (float)specialTuning;
             }
 
-            _junk = _junk * (float)der.specialBU * (float)season.magnet * (float)spawn.scannerMult * (float)spawn.libraMulti * (float)fLogic.farmFormBonus * (float)trop.bonusExtra777;
+            _chance = _chance * (float)der.specialBU * (float)season.magnet * (float)spawn.scannerMult * (float)spawn.libraMulti * (float)fLogic.farmFormBonus * (float)trop.bonusExtra777;
 
             if ((trop.CheckBonus(22) && !trop.isDay) || (trop.CheckBonus(23) && trop.isDay))
             {
-                _junk *= 1.05f;
+                _chance *= 1.05f;
             }
 
             // Special drops add flat extra amounts.
@@ -1595,13 +1593,13 @@ public class Levels : MonoBehaviour
 
             // Material chances under 2% are doubled. Example: 1.5% becomes 3%, while 2% and above
             // stay as they are.
-            if (_junk < 2)
+            if (_chance < 2)
             {
-                _junk *= 2;
+                _chance *= 2;
             }
         }
 
-        if (_randomChance <= _junk)
+        if (_randomChance <= _chance)
         {
             bool _gotAdvanceTier = false;
 
@@ -1986,7 +1984,7 @@ public class Levels : MonoBehaviour
     {
         if (main.GameDataList[0].SHOW_FX)
         {
-            var _dropImgGO = Instantiate(dropImage, _dropContainer.transform) as GameObject;
+            var _dropImgGO = Instantiate(dropImage, _dropContainer.transform);
 
             _dropImgGO.transform.position = _dropContainer.transform.position;
             _dropImgGO.transform.GetComponent<Image>().sprite = bossRewardImg[imgID];
@@ -1999,7 +1997,7 @@ public class Levels : MonoBehaviour
     {
         if (main.GameDataList[0].SHOW_FX)
         {
-            var _dropImgGO = Instantiate(dropImage, _dropContainer.transform) as GameObject;
+            var _dropImgGO = Instantiate(dropImage, _dropContainer.transform);
 
             _dropImgGO.transform.position = _dropContainer.transform.position;
             _dropImgGO.transform.GetComponent<Image>().sprite = eventDropImg[imgID];
@@ -2034,49 +2032,49 @@ public class Levels : MonoBehaviour
         BossData _bossData = sdb.BossDataList[id];
 
         var _eventCD = p.eventDrop ? 1.5 : 1;
-        var _06 = p.luckBoBRdy ? 1.25 : 1;
-        var _24 = p.godBoBRdy ? 1.5 : 1;
+        var _luckBoB = p.luckBoBRdy ? 1.25 : 1;
+        var _godBoB = p.godBoBRdy ? 1.5 : 1;
 
         //crysblood 
         RollBossLootedItem(12, 100, (int)Math.Floor(25 * id * lvl * der.crysbloodBU), true);
 
-        RollBossLootedItem(_bossData.DROP_1, _bossData.DROP_1_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_1_AM, false);
+        RollBossLootedItem(_bossData.DROP_1, _bossData.DROP_1_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_1_AM, false);
 
         if (lvl >= 2)
         {
-            RollBossLootedItem(_bossData.DROP_2, _bossData.DROP_2_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_2_AM, false);
+            RollBossLootedItem(_bossData.DROP_2, _bossData.DROP_2_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_2_AM, false);
         }
         if (lvl >= 3)
         {
-            RollBossLootedItem(_bossData.DROP_3, _bossData.DROP_3_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_3_AM, false);
+            RollBossLootedItem(_bossData.DROP_3, _bossData.DROP_3_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_3_AM, false);
         }
         if (lvl >= 4)
         {
-            RollBossLootedItem(_bossData.DROP_4, _bossData.DROP_4_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_4_AM, false);
+            RollBossLootedItem(_bossData.DROP_4, _bossData.DROP_4_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_4_AM, false);
         }
         if (lvl >= 5)
         {
-            RollBossLootedItem(_bossData.DROP_5, _bossData.DROP_5_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_5_AM, false);
+            RollBossLootedItem(_bossData.DROP_5, _bossData.DROP_5_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_5_AM, false);
         }
         if (lvl >= 6)
         {
-            RollBossLootedItem(_bossData.DROP_6, _bossData.DROP_6_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_6_AM, false);
+            RollBossLootedItem(_bossData.DROP_6, _bossData.DROP_6_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_6_AM, false);
         }
         if (lvl >= 7)
         {
-            RollBossLootedItem(_bossData.DROP_7, _bossData.DROP_7_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_7_AM, false);
+            RollBossLootedItem(_bossData.DROP_7, _bossData.DROP_7_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_7_AM, false);
         }
         if (lvl >= 8)
         {
-            RollBossLootedItem(_bossData.DROP_8, _bossData.DROP_8_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_8_AM, false);
+            RollBossLootedItem(_bossData.DROP_8, _bossData.DROP_8_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_8_AM, false);
         }
         if (lvl >= 9)
         {
-            RollBossLootedItem(_bossData.DROP_9, _bossData.DROP_9_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_9_AM, false);
+            RollBossLootedItem(_bossData.DROP_9, _bossData.DROP_9_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_9_AM, false);
         }
         if (lvl >= 10)
         {
-            RollBossLootedItem(_bossData.DROP_10, _bossData.DROP_10_CHANCE * (float)_eventCD * (float)_06 * (float)_24, _bossData.DROP_10_AM, false);
+            RollBossLootedItem(_bossData.DROP_10, _bossData.DROP_10_CHANCE * (float)_eventCD * (float)_luckBoB * (float)_godBoB, _bossData.DROP_10_AM, false);
         }
 
         closeBossReward.SetActive(false);
@@ -2089,16 +2087,16 @@ public class Levels : MonoBehaviour
 
         // Each LEADICATOR XII and XIII achievement adds one to the amount multiplier. IX and XI
         // each add 25% to the chance. None of these apply to item 12.
-        int _hatina = 1;
+        int _amountMulti = 1;
 
         if (itemID != 12)
         {
-            var _hati = ach.achievements["LEADICATOR XII"].Unlocked ? 1 : 0;
-            var _hatii = ach.achievements["LEADICATOR XIII"].Unlocked ? 1 : 0;
+            var _leadXII = ach.achievements["LEADICATOR XII"].Unlocked ? 1 : 0;
+            var _leadXIII = ach.achievements["LEADICATOR XIII"].Unlocked ? 1 : 0;
             var multi = ach.achievements["LEADICATOR IX"].Unlocked ? 0.25f : 0;
             var multi2 = ach.achievements["LEADICATOR XI"].Unlocked ? 0.25f : 0;
             itemChance *= multi + multi2 + 1;
-            _hatina += _hati + _hatii;
+            _amountMulti += _leadXII + _leadXIII;
         }
 
         if ((trop.CheckBonus(22) && !trop.isDay) || (trop.CheckBonus(23) && trop.isDay))
@@ -2121,9 +2119,9 @@ public class Levels : MonoBehaviour
             }
             else
             {
-                // The upper bound of Range is exclusive. Example: amount 3 with _hatina 2 gives 1
+                // The upper bound of Range is exclusive. Example: amount 3 with _amountMulti 2 gives 1
                 // to 7.
-                ganado = UnityEngine.Random.Range(1, (itemAmount + 1) * _hatina);
+                ganado = UnityEngine.Random.Range(1, (itemAmount + 1) * _amountMulti);
             }
 
             AddItem(itemID, ganado, true, false);

@@ -13,7 +13,6 @@ public class SpawnBalls : MonoBehaviour
     //TABLE SCRIPTS
     private Main main;
     private StaticDataBase sdb;
-    private Levels levels;
     private ButtonsFunctions buttons;
     private PlayFabConnect p;
     private Levels l;
@@ -165,7 +164,6 @@ public class SpawnBalls : MonoBehaviour
         GameObject manager = GameObject.Find("Scripts");
         sdb = manager.GetComponent<StaticDataBase>();
         main = manager.GetComponent<Main>();
-        levels = manager.GetComponent<Levels>();
         buttons = manager.GetComponent<ButtonsFunctions>();
         p = manager.GetComponent<PlayFabConnect>();
         l = manager.GetComponent<Levels>();
@@ -401,8 +399,8 @@ public class SpawnBalls : MonoBehaviour
         //OBJECT NAME
         Pin.name = "Pin_" + _ID.ToString();
 
-        GameObject winecks = Pin.transform.Find("Calavera").gameObject;
-        if (winecks.activeInHierarchy) { winecks.SetActive(false); }
+        GameObject calavera = Pin.transform.Find("Calavera").gameObject;
+        if (calavera.activeInHierarchy) { calavera.SetActive(false); }
 
         if (main.GameDataList[0].SHOW_NAME)
         {
@@ -562,7 +560,7 @@ public class SpawnBalls : MonoBehaviour
         if (_boostID != 0 & _isBoostConnected)
         {
             boostName = pInfo.BOOST_ID.ToString();
-            booster = (GameObject)GameObject.Find("Tablero/BosterContainer/" + boostName);
+            booster = GameObject.Find("Tablero/BosterContainer/" + boostName);
             Pin.transform.position = booster.gameObject.transform.position;
             l.bosterList[_boostID] = true;
             Pin.GetComponent<CircleCollider2D>().enabled = false;
@@ -739,9 +737,9 @@ public class SpawnBalls : MonoBehaviour
 
     public void PinsOption(GameObject pin)
     {
-        PinInformation tmp = pin.transform.GetComponent<PinInformation>();
+        PinInformation pInfo = pin.transform.GetComponent<PinInformation>();
         //HIDE CD BAR IF NEEDED
-        if (tmp.IS_IN_FORMATION && tmp.IS_DMGER)
+        if (pInfo.IS_IN_FORMATION && pInfo.IS_DMGER)
         {
             pin.transform.Find("cdBarFondo").GetComponent<CanvasGroup>().alpha = 1;
             pin.transform.Find("hpBarFondo").GetComponent<CanvasGroup>().alpha = 1;
@@ -989,7 +987,7 @@ public class SpawnBalls : MonoBehaviour
 
             if (changed)
             {
-                levels.UpdateDropText();
+                l.UpdateDropText();
             }
         }
     }
@@ -1485,7 +1483,7 @@ public class SpawnBalls : MonoBehaviour
         GetExtraFuseBobs();
         GetChanceTierUp();
 
-        levels.UpdateDropText();
+        l.UpdateDropText();
     }
 
     /// <summary>
