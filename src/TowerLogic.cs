@@ -544,23 +544,23 @@ public class TowerLogic : MonoBehaviour
             text.text += string.Format("{0,-6}{1,-15}", GetStars(f.TARGET_TIER, false), "TGT:" + f.TARGET);
 
             //drops
-            GameObject m = go.transform.Find("drops").gameObject;
-            GameObject mat = Instantiate(FloorMatPrefab2, m.transform);
+            GameObject drops = go.transform.Find("drops").gameObject;
+            GameObject mat = Instantiate(FloorMatPrefab2, drops.transform);
             mat.GetComponent<Image>().sprite = towerMats[sdb.ModsDataListMats[f.DROP1].IMG];
             mat.GetComponentInChildren<Text>().text = bn.DoubleNoDec(sdb.ModsDataListMats[f.DROP1].CANTIDAD * (ach.floorqMats / 100d + 1) * f.QUALITY * der.materialsBU * spawn.spoilMulti * trop.bonusToweMatDropAm) + "/" + finalQ + "%";
-            GameObject t1 = Instantiate(FloorMatPrefab2, m.transform);
+            GameObject t1 = Instantiate(FloorMatPrefab2, drops.transform);
             t1.GetComponentInChildren<Text>().text = sdb.ModsDataListT1[f.DROP2].CANTIDAD + ancientBonus + "/" + bn.Double3dec(0.1 * finalMod) + "%";
             t1.GetComponent<Image>().sprite = tower1[sdb.ModsDataListT1[f.DROP2].IMG];
             if (f.DROP3 > 0)
             {
-                GameObject t2 = Instantiate(FloorMatPrefab2, m.transform);
+                GameObject t2 = Instantiate(FloorMatPrefab2, drops.transform);
                 t2.GetComponent<Image>().sprite = tower2[sdb.ModsDataListT2[f.DROP3].IMG];
                 t2.GetComponentInChildren<Text>().text = sdb.ModsDataListT2[f.DROP3].CANTIDAD + ancientBonus + "/" + bn.Double3dec(f.DROP3_CHANCE * finalMod) + "%";
             }
             
             if (f.DROP4 > 0)
             {
-                GameObject t3 = Instantiate(FloorMatPrefab2, m.transform);
+                GameObject t3 = Instantiate(FloorMatPrefab2, drops.transform);
                 t3.GetComponent<Image>().sprite = tower3[sdb.ModsDataListT3[f.DROP4].IMG];
                 t3.GetComponentInChildren<Text>().text = sdb.ModsDataListT3[f.DROP4].CANTIDAD + ancientBonus + "/" + bn.Double3dec(f.DROP4_CHANCE * finalMod) + "%";
             }
@@ -951,23 +951,23 @@ public class TowerLogic : MonoBehaviour
             text.text += string.Format("{0,-8}{1,-15}\n", GetStars(f.TARGET_TIER, false), "TGT: " + f.TARGET);
 
             //drops
-            GameObject m = go.transform.Find("infoPanel/drops").gameObject;
-            GameObject mat = Instantiate(FloorMatPrefab, m.transform);
+            GameObject drops = go.transform.Find("infoPanel/drops").gameObject;
+            GameObject mat = Instantiate(FloorMatPrefab, drops.transform);
             mat.GetComponent<Image>().sprite = towerMats[sdb.ModsDataListMats[f.DROP1].IMG];
             mat.GetComponentInChildren<Text>().text = bn.DoubleNoDec(sdb.ModsDataListMats[f.DROP1].CANTIDAD * (ach.floorqMats / 100d + 1) * f.QUALITY * der.materialsBU * spawn.spoilMulti * trop.bonusToweMatDropAm) + "/" + finalQ + "%";
-            GameObject t1 = Instantiate(FloorMatPrefab, m.transform);
+            GameObject t1 = Instantiate(FloorMatPrefab, drops.transform);
             t1.GetComponentInChildren<Text>().text = sdb.ModsDataListT1[f.DROP2].CANTIDAD + ancientBonus + "/" + bn.Double3dec(0.1 * finalMod) + "%";
             t1.GetComponent<Image>().sprite = tower1[sdb.ModsDataListT1[f.DROP2].IMG];
             if (f.DROP3 > 0)
             {
-                GameObject t2 = Instantiate(FloorMatPrefab, m.transform);
+                GameObject t2 = Instantiate(FloorMatPrefab, drops.transform);
                 t2.GetComponent<Image>().sprite = tower2[sdb.ModsDataListT2[f.DROP3].IMG];
                 t2.GetComponentInChildren<Text>().text = sdb.ModsDataListT2[f.DROP3].CANTIDAD + ancientBonus + "/" + bn.Double3dec(f.DROP3_CHANCE * finalMod) + "%";
             }
             
             if (f.DROP4 > 0)
             {
-                GameObject t3 = Instantiate(FloorMatPrefab, m.transform);
+                GameObject t3 = Instantiate(FloorMatPrefab, drops.transform);
                 t3.GetComponent<Image>().sprite = tower3[sdb.ModsDataListT3[f.DROP4].IMG];
                 t3.GetComponentInChildren<Text>().text = sdb.ModsDataListT3[f.DROP4].CANTIDAD + ancientBonus + "/" + bn.Double3dec(f.DROP4_CHANCE * finalMod) + "%";
             }
