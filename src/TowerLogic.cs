@@ -1345,7 +1345,7 @@ public class TowerLogic : MonoBehaviour
         }
 
 
-        var fuck = RandomContinuous.SeedInt(n, step, min, max);
+        var value = RandomContinuous.SeedInt(n, step, min, max);
 
 
         if (seed == "alchemy")
@@ -1357,7 +1357,7 @@ public class TowerLogic : MonoBehaviour
             m.GameDataList[0].FLOOR_SEED_STEP++;
         }
 
-        return fuck;
+        return value;
 
     }
 
@@ -1376,7 +1376,7 @@ public class TowerLogic : MonoBehaviour
             step = (int)m.GameDataList[0].FLOOR_SEED_STEP;
         }
 
-        float fuck = RandomContinuous.SeedFloat(n, step, min, max);
+        float value = RandomContinuous.SeedFloat(n, step, min, max);
 
         if (seed == "alchemy")
         {
@@ -1386,7 +1386,7 @@ public class TowerLogic : MonoBehaviour
         {
             m.GameDataList[0].FLOOR_SEED_STEP++;
         }
-        return fuck;
+        return value;
     }
 
     public GameObject buySlotMenu, buySlotSelected;
