@@ -185,7 +185,7 @@ public class TowerLogic : MonoBehaviour
         int total = m1 + m2 + m3 + m4;
         // The sum of the four tiers runs from 0 to 20. For example, tiers 5,4,3,2 sum to 14, which
         // gives 3 stars.
-        int total2 = GetFloorTier(total);
+        int floorTier = GetFloorTier(total);
 
 
         int mat = 0;
@@ -203,7 +203,7 @@ public class TowerLogic : MonoBehaviour
             mod2 = ModsSpecial1TempList[UnityEngine.Random.Range(1, ModsSpecial1TempList.Count)].ID;
             // On a normal roll a tier-2 drop exists only from 4 stars up. A special roll always
             // gets one, and gets a tier-3 drop from 4 stars up.
-            mod3 = total2 >= 4 ? ModsSpecial2TempList[UnityEngine.Random.Range(1, ModsSpecial2TempList.Count)].ID : 0;
+            mod3 = floorTier >= 4 ? ModsSpecial2TempList[UnityEngine.Random.Range(1, ModsSpecial2TempList.Count)].ID : 0;
             mod4 = 0;
 
 
@@ -214,7 +214,7 @@ public class TowerLogic : MonoBehaviour
             mat = ModsMatsTempList[UnityEngine.Random.Range(1, ModsMatsTempList.Count)].ID;
             mod2 = ModsSpecial1TempList[UnityEngine.Random.Range(1, ModsSpecial1TempList.Count)].ID;
             mod3 = ModsSpecial2TempList[UnityEngine.Random.Range(1, ModsSpecial2TempList.Count)].ID;
-            mod4 = total2 >= 4 ? ModsSpecial3TempList[UnityEngine.Random.Range(1, ModsSpecial3TempList.Count)].ID : 0;
+            mod4 = floorTier >= 4 ? ModsSpecial3TempList[UnityEngine.Random.Range(1, ModsSpecial3TempList.Count)].ID : 0;
 
 
             m.GameDataList[0].SPECIAL_EXP++;
@@ -240,7 +240,7 @@ public class TowerLogic : MonoBehaviour
         // pairs for HP, damage, speed and targets, then a 0, then the four drop IDs and the two
         // chances.
         TempFloorList.Add(new FloorData(imgIndex, q, m1, hp, m2, dmg, m3, speed, m4, target, 0, mat, mod2, mod3, mod4, mod3chance, mod4chance));
-        ExpeditionAnimationExecute(total2);
+        ExpeditionAnimationExecute(floorTier);
         m.ShowNotification("NOICE!", true);
         // The temp slot is refreshed before saving, and the cooldown starts only after the floor
         // is stored.
@@ -319,15 +319,15 @@ public class TowerLogic : MonoBehaviour
             int ancientBonus = (int)der.ancient + (int)s.replicate;
 
             int total = TempFloorList[0].HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
-            int total2 = GetFloorTier(total);
+            int floorTier = GetFloorTier(total);
 
 
-            tempSlotTier.sprite = tierSprites[total2];
-            tempSlotFondo.color = GetTowerFondoColor(total2);
+            tempSlotTier.sprite = tierSprites[floorTier];
+            tempSlotFondo.color = GetTowerFondoColor(floorTier);
             // Chikara is (stars*quality)^2 plus flat extras, then scaled. For example, 3 stars at
             // q4 gives 144 before the extras.
-            tempSlotChikara.text = bn.DoubleNoDec(Math.Floor((Math.Pow(total2 * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
-            tempSlotTextTier.text = GetStars(total2, true) + "\nq" + f.QUALITY;
+            tempSlotChikara.text = bn.DoubleNoDec(Math.Floor((Math.Pow(floorTier * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
+            tempSlotTextTier.text = GetStars(floorTier, true) + "\nq" + f.QUALITY;
             tempSlotText.text = string.Format("{0,-6}{1,-15}\n", GetStars(f.HP_TIER, false), "HP:" + bn.DoubleNoDec(f.HP));
             tempSlotText.text +=  string.Format("{0,-6}{1,-15}\n", GetStars(f.DMG_TIER, false), "DMG:" + f.DMG);
             tempSlotText.text += string.Format("{0,-6}{1,-15}\n", GetStars(f.SPEED_TIER, false), "SPD:" + bn.Double2dec(f.SPEED) + "s");
@@ -523,20 +523,20 @@ public class TowerLogic : MonoBehaviour
         foreach (FloorData f in FloorList)
         {
             GameObject go = Instantiate(ownedFloorPrefab, _ownedFloorListContainer.transform);
-            int temp = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
-            int tierTemp = GetFloorTier(temp);
+            int tierSum = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
+            int floorTier = GetFloorTier(tierSum);
             
-            go.transform.Find("tier").GetComponent<Image>().sprite = tierSprites[tierTemp];
-            go.transform.Find("fondo").GetComponent<Image>().color = GetTowerFondoColor(tierTemp);
+            go.transform.Find("tier").GetComponent<Image>().sprite = tierSprites[floorTier];
+            go.transform.Find("fondo").GetComponent<Image>().color = GetTowerFondoColor(floorTier);
             // The index is read at click time, not captured at build time, so it still matches if
             // children move.
             go.transform.Find("Replace").GetComponent<Button>().onClick.AddListener(() => ReplaceFloor(false, go.transform.GetSiblingIndex()));
-            go.transform.Find("chikara").GetComponent<Text>().text = bn.DoubleNoDec(Math.Floor((Math.Pow(tierTemp * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
+            go.transform.Find("chikara").GetComponent<Text>().text = bn.DoubleNoDec(Math.Floor((Math.Pow(floorTier * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
             // Replace is only offered while a temp floor is waiting.
             if (!tempSlotFondo.gameObject.activeInHierarchy) {
                 go.transform.Find("Replace").GetComponent<Button>().gameObject.SetActive(false);
             }
-            go.transform.Find("tierInfo").GetComponent<Text>().text = GetStars(tierTemp, true) + "\nq" + f.QUALITY;
+            go.transform.Find("tierInfo").GetComponent<Text>().text = GetStars(floorTier, true) + "\nq" + f.QUALITY;
             Text text = go.transform.Find("info").GetComponent<Text>();
             text.text = string.Format("{0,-6}{1,-15}\n", GetStars(f.HP_TIER, false), "HP:" + bn.DoubleNoDec(f.HP));
             text.text += string.Format("{0,-6}{1,-15}\n", GetStars(f.DMG_TIER, false), "DMG:" + f.DMG);
@@ -923,21 +923,21 @@ public class TowerLogic : MonoBehaviour
         {
             GameObject go = Instantiate(PisoPrefab, _floorContainer.transform);
 
-            int temp = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
-            int tierTemp = GetFloorTier(temp);
+            int tierSum = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
+            int floorTier = GetFloorTier(tierSum);
 
             go.transform.Find("bioma").GetComponent<Image>().sprite = towerBioma[f.DROP1];
 
-            go.transform.Find("infoPanel/tier").GetComponent<Image>().sprite = tierSprites[tierTemp];
-            go.transform.Find("infoPanel/nombre").GetComponent<Text>().text = GetNameAfixes(f.DROP2, f.DROP3, f.DROP4) + "'s " + GetNameQ(temp) + " " + sdb.ModsDataListMats[f.DROP1].NOMBRE + " q" + f.QUALITY;
-            go.transform.Find("infoPanel").GetComponent<Image>().color = GetTowerFondoColor(tierTemp);
+            go.transform.Find("infoPanel/tier").GetComponent<Image>().sprite = tierSprites[floorTier];
+            go.transform.Find("infoPanel/nombre").GetComponent<Text>().text = GetNameAfixes(f.DROP2, f.DROP3, f.DROP4) + "'s " + GetNameQ(tierSum) + " " + sdb.ModsDataListMats[f.DROP1].NOMBRE + " q" + f.QUALITY;
+            go.transform.Find("infoPanel").GetComponent<Image>().color = GetTowerFondoColor(floorTier);
 
             go.transform.Find("infoPanel/MobImg").GetComponent<Image>().sprite = l.mobImg[f.MOB_IMG];
-            go.transform.Find("infoPanel/chikara").GetComponent<Text>().text = bn.DoubleNoDec(Math.Floor((Math.Pow(tierTemp * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
+            go.transform.Find("infoPanel/chikara").GetComponent<Text>().text = bn.DoubleNoDec(Math.Floor((Math.Pow(floorTier * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
 
-            go.transform.Find("infoPanel/starsT").GetComponent<Text>().text = GetStars(tierTemp, true);
+            go.transform.Find("infoPanel/starsT").GetComponent<Text>().text = GetStars(floorTier, true);
 
-            go.transform.Find("estado").GetComponent<Image>().sprite = towerEstado[tierTemp];
+            go.transform.Find("estado").GetComponent<Image>().sprite = towerEstado[floorTier];
 
             //fightbutton
             Button button = go.transform.Find("showInfo/FightButton").GetComponent<Button>();
@@ -1026,8 +1026,8 @@ public class TowerLogic : MonoBehaviour
     public bool fightingFloor = false;
     public FloorData fightingFloorData;
     public int GetTotalTier(FloorData f) {
-        int temp = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
-        return GetFloorTier(temp);
+        int tierSum = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
+        return GetFloorTier(tierSum);
     }
 
     private Color32 GetTowerFondoColor(int t) {
