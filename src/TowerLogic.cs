@@ -1003,8 +1003,6 @@ public class TowerLogic : MonoBehaviour
     private void FightFloor(FloorData f) {
         if (!l.fightingBoss) {
             fightingFloorData = f;
-            int temp = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
-            int tierTemp = GetFloorTier(temp);
 
             fightingFloor = true;
             l.resting = false;
