@@ -265,18 +265,18 @@ public class TuningLogic : MonoBehaviour {
 		// 500 and exp 0, sqrt(250000) − 500 = 0, so level 1; with exp 1000, sqrt(250000 + 2000000)
 		// = 1500, (1500 − 500)/1000 + 1 = 2. A pin with no save entry keeps exp 0 and factor 500,
 		// so it is level 1.
-		int stats = (int) Math.Floor((Math.Sqrt(Math.Pow (factor, 2) + factor * 4 * exp) - factor) / (factor*2) + 1);
+		int level = (int) Math.Floor((Math.Sqrt(Math.Pow (factor, 2) + factor * 4 * exp) - factor) / (factor*2) + 1);
 
 		// One stat slot per ten levels, starting with one: level 1–9 gives 1, level 10 gives 2,
 		// level 100 or more is capped at 11, which matches the eleven stats handled by the
 		// switches below.
-		int t = Mathf.FloorToInt (stats / 10f) + 1;
+		int stats = Mathf.FloorToInt (level / 10f) + 1;
 
-		if(t > 11) {
-			t = 11;
+		if(stats > 11) {
+			stats = 11;
 		}
 
-		return t;
+		return stats;
 	}
 
 	/// <summary>
@@ -605,11 +605,11 @@ public class TuningLogic : MonoBehaviour {
 		}
 
 		public void UpdateTuningPinStats(int id) {
-			bool a = false;
+			bool isNewPin = false;
 			// Locks are kept when the same pin is refreshed after a roll and cleared only when
 			// switching to another pin.
 			if (id != selectedPinID) {
-				a = true;
+				isNewPin = true;
 			}
 			if (!procesandoRoll) {
 				rollBut.SetActive (true);
@@ -679,7 +679,7 @@ public class TuningLogic : MonoBehaviour {
 				tierStars [10].sprite = StarImg[GetTier (10, pinStatValues.FREE_MIX)];
 
 				//Updateamos los GOS
-				if(a) { //Solo si es un pin nuevo
+				if(isNewPin) { //Solo si es un pin nuevo
 					ResetBlocks(); //Ponemos los locks a falso...
 				}
 				//Solo para los pins seleccionamos lo hacemos siempre
@@ -846,11 +846,11 @@ public class TuningLogic : MonoBehaviour {
 		}
 
 		void CalcularCoste() {
-			int a = GetBlockedStats ();
+			int locks = GetBlockedStats ();
 
 			// Batch modes need the golden lock and at least one lock; otherwise they are reset to
 			// single rolls so the cost cannot stay multiplied.
-			if (a > 0 && der.derium_goldenLock) {
+			if (locks > 0 && der.derium_goldenLock) {
 				MultiButtonsVisible ();
 			} else {
 				multi10GO.SetActive (false);
@@ -863,8 +863,8 @@ public class TuningLogic : MonoBehaviour {
 			}
 
 			// Each lock adds 100: with 2 locks in batch 10 the cost is 100·3·10 = 3000.
-			costeRoll = 100 * (a + 1) * multimode;
-			costeTxt.text = bn.DoubleNoDec(costeRoll) + " Crysblood\n(" + a.ToString () + " Locks)";
+			costeRoll = 100 * (locks + 1) * multimode;
+			costeTxt.text = bn.DoubleNoDec(costeRoll) + " Crysblood\n(" + locks.ToString () + " Locks)";
 
 
 		}
