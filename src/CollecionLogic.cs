@@ -647,7 +647,7 @@ public class CollecionLogic : MonoBehaviour
 
         double gCharge = tLogic.UPDATED_GCHARGE;
         double gHP = tLogic.UPDATED_GHP;
-        double stat1 = sdb.PinsList[id].PIN_VALUE *
+        double charge = sdb.PinsList[id].PIN_VALUE *
                        atBoB *
                        godBoB *
                        pEffect *
@@ -680,29 +680,29 @@ public class CollecionLogic : MonoBehaviour
             else if (ach.achievements["MILLI-CHARGER I"].Unlocked) ansBonus = 1.05;
 
             gParticles = main.GameDataList[0].TOTAL_SP / 500d / 100d * ansBonus;
-            stat1 *= gCharge + gParticles;
+            charge *= gCharge + gParticles;
         }
         else if (sdb.PinsList[id].SET == "BoB Set")
         {
-            stat1 = stat1 * gCharge * season.greekBob;
+            charge = charge * gCharge * season.greekBob;
         }
         else
         {
-            stat1 *= gCharge;
+            charge *= gCharge;
         }
 
         // Floored so HP is always shown as a whole number.
-        double stat2 = Math.Floor(sdb.PinsList[id].HP * defBoB * godBoB * recoveryAmount * gHP * HPevent * pEffect);
+        double hp = Math.Floor(sdb.PinsList[id].HP * defBoB * godBoB * recoveryAmount * gHP * HPevent * pEffect);
 
-        return bn.Double2dec(stat1) + "/" +
-               bn.Double2dec(stat2) + "/" +
+        return bn.Double2dec(charge) + "/" +
+               bn.Double2dec(hp) + "/" +
                bn.Double2dec(critChance) + "/" +
                bn.Double2dec(critDamage) + "/" +
                bn.Double2dec(leech) + "/" +
                bn.Double2dec(explosions) + "/" +
                bn.Double2dec(2) + "/" +
                bn.Double2dec(recoverySpeed) + "/" +
-               stat1 + "/";
+               charge + "/";
     }
 
     public void ChargeDesgloseClear()
@@ -1107,11 +1107,11 @@ public class CollecionLogic : MonoBehaviour
 
     public void UpdateFusableToggle()
     {
-        foreach (Transform transform in collectionContainer.transform)
+        foreach (Transform child in collectionContainer.transform)
         {
             // Each child's name must parse as an int pin id, as set when the pins are created.
-            var pinId = int.Parse(transform.name);
-            var toggle = transform.GetComponentInChildren<Toggle>();
+            var pinId = int.Parse(child.name);
+            var toggle = child.GetComponentInChildren<Toggle>();
 
             if (sdb.NewPins[pinId].FUSABLE)
                 toggle.isOn = true;
