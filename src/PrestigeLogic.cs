@@ -60,9 +60,9 @@ public class PrestigeLogic : MonoBehaviour
 
     private void ResetMonstersKill()
     {
-        foreach (MobsKills m in sdb.KillsList)
+        foreach (MobsKills kills in sdb.KillsList)
         {
-            m.MATADOS = 0;
+            kills.MATADOS = 0;
         }
     }
 }
