@@ -461,12 +461,12 @@ public class DeriumShop : MonoBehaviour
         foreach (Transform a in _deriumShopContainer.transform)
         {
             int id = int.Parse(a.name);
-            DeriumShopData obj = sdb.DeriumShopList[id];
-            if (obj.BOUGHT)
+            DeriumShopData item = sdb.DeriumShopList[id];
+            if (item.BOUGHT)
             {
-                if (obj.NEXT == 0)
+                if (item.NEXT == 0)
                 {
-                    a.transform.Find("Upgrades/Text").GetComponent<Text>().text = obj.FINISH_TXT;
+                    a.transform.Find("Upgrades/Text").GetComponent<Text>().text = item.FINISH_TXT;
                     a.transform.Find("comprado").gameObject.SetActive(true);
                 }
                 else
@@ -501,167 +501,167 @@ public class DeriumShop : MonoBehaviour
         foreach (Transform a in _deriumShopContainerEvent.transform)
         {
             int id = int.Parse(a.name);
-            DeriumShopData obj = sdb.DeriumShopList[id];
+            DeriumShopData item = sdb.DeriumShopList[id];
 
             // Event items also count as owned if the player already has that creature (AM above 0)
             // or formation (LEVEL above 0) from another source. That BOUGHT flag is only set in
             // memory here and is not saved by this method.
-            if (obj.ID == 77)
+            if (item.ID == 77)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.OwnedFormationsList[14].LEVEL > 0) // FORM VESSEL
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 78)
+            else if (item.ID == 78)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.NewPins[145].AM > 0) // PINE
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 79)
+            else if (item.ID == 79)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.NewPins[170].AM > 0) // MAGNA
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 80)
+            else if (item.ID == 80)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.OwnedFormationsList[18].LEVEL > 0) // FORM magna
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 81)
+            else if (item.ID == 81)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.OwnedFormationsList[19].LEVEL > 0) // FORM mech
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 82)
+            else if (item.ID == 82)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.OwnedFormationsList[20].LEVEL > 0) // FORM DAZZLOA
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 88)
+            else if (item.ID == 88)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.NewPins[243].AM > 0) // BI
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 89)
+            else if (item.ID == 89)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.NewPins[244].AM > 0) // GLOB
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 90)
+            else if (item.ID == 90)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.NewPins[245].AM > 0) // CRI
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 91)
+            else if (item.ID == 91)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.NewPins[246].AM > 0) // MALI
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 92)
+            else if (item.ID == 92)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.NewPins[248].AM > 0) // MUREON
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 94)
+            else if (item.ID == 94)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.NewPins[147].AM > 0) // KUGOTE
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 95)
+            else if (item.ID == 95)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.NewPins[174].AM > 0) // URANUM
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 96)
+            else if (item.ID == 96)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.NewPins[247].AM > 0) // MALIBDORX
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
-            else if (obj.ID == 97)
+            else if (item.ID == 97)
             {
-                if (obj.BOUGHT == false)
+                if (item.BOUGHT == false)
                 {
                     if (sdb.NewPins[253].AM > 0) // RASTER
                     {
-                        obj.BOUGHT = true;
+                        item.BOUGHT = true;
                     }
                 }
             }
 
-            if (obj.BOUGHT)
+            if (item.BOUGHT)
             {
-                if (obj.NEXT == 0)
+                if (item.NEXT == 0)
                 {
-                    a.transform.Find("Upgrades/Text").GetComponent<Text>().text = obj.FINISH_TXT;
+                    a.transform.Find("Upgrades/Text").GetComponent<Text>().text = item.FINISH_TXT;
                     a.transform.Find("comprado").gameObject.SetActive(true);
                 }
                 else
