@@ -231,8 +231,8 @@ public class TowerLogic : MonoBehaviour
             mod4chance = UnityEngine.Random.Range(0.1f, 0.2f);
         }
 
-        // The mob image is drawn from index 1 up, with the last two indices excluded by the bound
-        // used here.
+        // The mob image is drawn from index 1 up; the int bound is exclusive, so the last index is
+        // left out too.
         int imgIndex = UnityEngine.Random.Range(1, l.mobImg.Length - 1);
 
 
@@ -619,7 +619,7 @@ public class TowerLogic : MonoBehaviour
 
     /// <summary>
     /// Maps the draw to a tier where a higher value means an easier floor. The default range 1..6
-    /// gives tiers 4..0. Trophy 55 drops value 6, so tier 0 never appears. Trophy 56 adds value 0,
+    /// gives tiers 5..0. Trophy 55 drops value 6, so tier 0 never appears. Trophy 56 adds value 0,
     /// which gives tier 5 a second chance.
     /// </summary>
     private int GetModTier() {
