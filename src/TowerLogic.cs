@@ -185,7 +185,7 @@ public class TowerLogic : MonoBehaviour
         int total = m1 + m2 + m3 + m4;
         // The sum of the four tiers runs from 0 to 20. For example, tiers 5,4,3,2 sum to 14, which
         // gives 3 stars.
-        int total2 = GetFloorTier(total);
+        int floorTier = GetFloorTier(total);
 
 
         int mat = 0;
@@ -203,7 +203,7 @@ public class TowerLogic : MonoBehaviour
             mod2 = ModsSpecial1TempList[UnityEngine.Random.Range(1, ModsSpecial1TempList.Count)].ID;
             // On a normal roll a tier-2 drop exists only from 4 stars up. A special roll always
             // gets one, and gets a tier-3 drop from 4 stars up.
-            mod3 = total2 >= 4 ? ModsSpecial2TempList[UnityEngine.Random.Range(1, ModsSpecial2TempList.Count)].ID : 0;
+            mod3 = floorTier >= 4 ? ModsSpecial2TempList[UnityEngine.Random.Range(1, ModsSpecial2TempList.Count)].ID : 0;
             mod4 = 0;
 
 
@@ -214,7 +214,7 @@ public class TowerLogic : MonoBehaviour
             mat = ModsMatsTempList[UnityEngine.Random.Range(1, ModsMatsTempList.Count)].ID;
             mod2 = ModsSpecial1TempList[UnityEngine.Random.Range(1, ModsSpecial1TempList.Count)].ID;
             mod3 = ModsSpecial2TempList[UnityEngine.Random.Range(1, ModsSpecial2TempList.Count)].ID;
-            mod4 = total2 >= 4 ? ModsSpecial3TempList[UnityEngine.Random.Range(1, ModsSpecial3TempList.Count)].ID : 0;
+            mod4 = floorTier >= 4 ? ModsSpecial3TempList[UnityEngine.Random.Range(1, ModsSpecial3TempList.Count)].ID : 0;
 
 
             m.GameDataList[0].SPECIAL_EXP++;
@@ -231,8 +231,8 @@ public class TowerLogic : MonoBehaviour
             mod4chance = UnityEngine.Random.Range(0.1f, 0.2f);
         }
 
-        // The mob image is drawn from index 1 up, with the last two indices excluded by the bound
-        // used here.
+        // The mob image is drawn from index 1 up; the int bound is exclusive, so the last index is
+        // left out too.
         int imgIndex = UnityEngine.Random.Range(1, l.mobImg.Length - 1);
 
 
@@ -240,7 +240,7 @@ public class TowerLogic : MonoBehaviour
         // pairs for HP, damage, speed and targets, then a 0, then the four drop IDs and the two
         // chances.
         TempFloorList.Add(new FloorData(imgIndex, q, m1, hp, m2, dmg, m3, speed, m4, target, 0, mat, mod2, mod3, mod4, mod3chance, mod4chance));
-        ExpeditionAnimationExecute(total2);
+        ExpeditionAnimationExecute(floorTier);
         m.ShowNotification("NOICE!", true);
         // The temp slot is refreshed before saving, and the cooldown starts only after the floor
         // is stored.
@@ -319,15 +319,15 @@ public class TowerLogic : MonoBehaviour
             int ancientBonus = (int)der.ancient + (int)s.replicate;
 
             int total = TempFloorList[0].HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
-            int total2 = GetFloorTier(total);
+            int floorTier = GetFloorTier(total);
 
 
-            tempSlotTier.sprite = tierSprites[total2];
-            tempSlotFondo.color = GetTowerFondoColor(total2);
+            tempSlotTier.sprite = tierSprites[floorTier];
+            tempSlotFondo.color = GetTowerFondoColor(floorTier);
             // Chikara is (stars*quality)^2 plus flat extras, then scaled. For example, 3 stars at
             // q4 gives 144 before the extras.
-            tempSlotChikara.text = bn.DoubleNoDec(Math.Floor((Math.Pow(total2 * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
-            tempSlotTextTier.text = GetStars(total2, true) + "\nq" + f.QUALITY;
+            tempSlotChikara.text = bn.DoubleNoDec(Math.Floor((Math.Pow(floorTier * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
+            tempSlotTextTier.text = GetStars(floorTier, true) + "\nq" + f.QUALITY;
             tempSlotText.text = string.Format("{0,-6}{1,-15}\n", GetStars(f.HP_TIER, false), "HP:" + bn.DoubleNoDec(f.HP));
             tempSlotText.text +=  string.Format("{0,-6}{1,-15}\n", GetStars(f.DMG_TIER, false), "DMG:" + f.DMG);
             tempSlotText.text += string.Format("{0,-6}{1,-15}\n", GetStars(f.SPEED_TIER, false), "SPD:" + bn.Double2dec(f.SPEED) + "s");
@@ -523,20 +523,20 @@ public class TowerLogic : MonoBehaviour
         foreach (FloorData f in FloorList)
         {
             GameObject go = Instantiate(ownedFloorPrefab, _ownedFloorListContainer.transform);
-            int temp = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
-            int tierTemp = GetFloorTier(temp);
+            int tierSum = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
+            int floorTier = GetFloorTier(tierSum);
             
-            go.transform.Find("tier").GetComponent<Image>().sprite = tierSprites[tierTemp];
-            go.transform.Find("fondo").GetComponent<Image>().color = GetTowerFondoColor(tierTemp);
+            go.transform.Find("tier").GetComponent<Image>().sprite = tierSprites[floorTier];
+            go.transform.Find("fondo").GetComponent<Image>().color = GetTowerFondoColor(floorTier);
             // The index is read at click time, not captured at build time, so it still matches if
             // children move.
             go.transform.Find("Replace").GetComponent<Button>().onClick.AddListener(() => ReplaceFloor(false, go.transform.GetSiblingIndex()));
-            go.transform.Find("chikara").GetComponent<Text>().text = bn.DoubleNoDec(Math.Floor((Math.Pow(tierTemp * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
+            go.transform.Find("chikara").GetComponent<Text>().text = bn.DoubleNoDec(Math.Floor((Math.Pow(floorTier * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
             // Replace is only offered while a temp floor is waiting.
             if (!tempSlotFondo.gameObject.activeInHierarchy) {
                 go.transform.Find("Replace").GetComponent<Button>().gameObject.SetActive(false);
             }
-            go.transform.Find("tierInfo").GetComponent<Text>().text = GetStars(tierTemp, true) + "\nq" + f.QUALITY;
+            go.transform.Find("tierInfo").GetComponent<Text>().text = GetStars(floorTier, true) + "\nq" + f.QUALITY;
             Text text = go.transform.Find("info").GetComponent<Text>();
             text.text = string.Format("{0,-6}{1,-15}\n", GetStars(f.HP_TIER, false), "HP:" + bn.DoubleNoDec(f.HP));
             text.text += string.Format("{0,-6}{1,-15}\n", GetStars(f.DMG_TIER, false), "DMG:" + f.DMG);
@@ -544,23 +544,23 @@ public class TowerLogic : MonoBehaviour
             text.text += string.Format("{0,-6}{1,-15}", GetStars(f.TARGET_TIER, false), "TGT:" + f.TARGET);
 
             //drops
-            GameObject m = go.transform.Find("drops").gameObject;
-            GameObject mat = Instantiate(FloorMatPrefab2, m.transform);
+            GameObject drops = go.transform.Find("drops").gameObject;
+            GameObject mat = Instantiate(FloorMatPrefab2, drops.transform);
             mat.GetComponent<Image>().sprite = towerMats[sdb.ModsDataListMats[f.DROP1].IMG];
             mat.GetComponentInChildren<Text>().text = bn.DoubleNoDec(sdb.ModsDataListMats[f.DROP1].CANTIDAD * (ach.floorqMats / 100d + 1) * f.QUALITY * der.materialsBU * spawn.spoilMulti * trop.bonusToweMatDropAm) + "/" + finalQ + "%";
-            GameObject t1 = Instantiate(FloorMatPrefab2, m.transform);
+            GameObject t1 = Instantiate(FloorMatPrefab2, drops.transform);
             t1.GetComponentInChildren<Text>().text = sdb.ModsDataListT1[f.DROP2].CANTIDAD + ancientBonus + "/" + bn.Double3dec(0.1 * finalMod) + "%";
             t1.GetComponent<Image>().sprite = tower1[sdb.ModsDataListT1[f.DROP2].IMG];
             if (f.DROP3 > 0)
             {
-                GameObject t2 = Instantiate(FloorMatPrefab2, m.transform);
+                GameObject t2 = Instantiate(FloorMatPrefab2, drops.transform);
                 t2.GetComponent<Image>().sprite = tower2[sdb.ModsDataListT2[f.DROP3].IMG];
                 t2.GetComponentInChildren<Text>().text = sdb.ModsDataListT2[f.DROP3].CANTIDAD + ancientBonus + "/" + bn.Double3dec(f.DROP3_CHANCE * finalMod) + "%";
             }
             
             if (f.DROP4 > 0)
             {
-                GameObject t3 = Instantiate(FloorMatPrefab2, m.transform);
+                GameObject t3 = Instantiate(FloorMatPrefab2, drops.transform);
                 t3.GetComponent<Image>().sprite = tower3[sdb.ModsDataListT3[f.DROP4].IMG];
                 t3.GetComponentInChildren<Text>().text = sdb.ModsDataListT3[f.DROP4].CANTIDAD + ancientBonus + "/" + bn.Double3dec(f.DROP4_CHANCE * finalMod) + "%";
             }
@@ -619,7 +619,7 @@ public class TowerLogic : MonoBehaviour
 
     /// <summary>
     /// Maps the draw to a tier where a higher value means an easier floor. The default range 1..6
-    /// gives tiers 4..0. Trophy 55 drops value 6, so tier 0 never appears. Trophy 56 adds value 0,
+    /// gives tiers 5..0. Trophy 55 drops value 6, so tier 0 never appears. Trophy 56 adds value 0,
     /// which gives tier 5 a second chance.
     /// </summary>
     private int GetModTier() {
@@ -923,21 +923,21 @@ public class TowerLogic : MonoBehaviour
         {
             GameObject go = Instantiate(PisoPrefab, _floorContainer.transform);
 
-            int temp = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
-            int tierTemp = GetFloorTier(temp);
+            int tierSum = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
+            int floorTier = GetFloorTier(tierSum);
 
             go.transform.Find("bioma").GetComponent<Image>().sprite = towerBioma[f.DROP1];
 
-            go.transform.Find("infoPanel/tier").GetComponent<Image>().sprite = tierSprites[tierTemp];
-            go.transform.Find("infoPanel/nombre").GetComponent<Text>().text = GetNameAfixes(f.DROP2, f.DROP3, f.DROP4) + "'s " + GetNameQ(temp) + " " + sdb.ModsDataListMats[f.DROP1].NOMBRE + " q" + f.QUALITY;
-            go.transform.Find("infoPanel").GetComponent<Image>().color = GetTowerFondoColor(tierTemp);
+            go.transform.Find("infoPanel/tier").GetComponent<Image>().sprite = tierSprites[floorTier];
+            go.transform.Find("infoPanel/nombre").GetComponent<Text>().text = GetNameAfixes(f.DROP2, f.DROP3, f.DROP4) + "'s " + GetNameQ(tierSum) + " " + sdb.ModsDataListMats[f.DROP1].NOMBRE + " q" + f.QUALITY;
+            go.transform.Find("infoPanel").GetComponent<Image>().color = GetTowerFondoColor(floorTier);
 
             go.transform.Find("infoPanel/MobImg").GetComponent<Image>().sprite = l.mobImg[f.MOB_IMG];
-            go.transform.Find("infoPanel/chikara").GetComponent<Text>().text = bn.DoubleNoDec(Math.Floor((Math.Pow(tierTemp * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
+            go.transform.Find("infoPanel/chikara").GetComponent<Text>().text = bn.DoubleNoDec(Math.Floor((Math.Pow(floorTier * f.QUALITY, 2) + spawn.BnLExtra + spawn.form2extraChikara) * der.chikaraBU * s.towerExtraChikara * trop.bonusExtraChikara)) + " Chikara";
 
-            go.transform.Find("infoPanel/starsT").GetComponent<Text>().text = GetStars(tierTemp, true);
+            go.transform.Find("infoPanel/starsT").GetComponent<Text>().text = GetStars(floorTier, true);
 
-            go.transform.Find("estado").GetComponent<Image>().sprite = towerEstado[tierTemp];
+            go.transform.Find("estado").GetComponent<Image>().sprite = towerEstado[floorTier];
 
             //fightbutton
             Button button = go.transform.Find("showInfo/FightButton").GetComponent<Button>();
@@ -951,23 +951,23 @@ public class TowerLogic : MonoBehaviour
             text.text += string.Format("{0,-8}{1,-15}\n", GetStars(f.TARGET_TIER, false), "TGT: " + f.TARGET);
 
             //drops
-            GameObject m = go.transform.Find("infoPanel/drops").gameObject;
-            GameObject mat = Instantiate(FloorMatPrefab, m.transform);
+            GameObject drops = go.transform.Find("infoPanel/drops").gameObject;
+            GameObject mat = Instantiate(FloorMatPrefab, drops.transform);
             mat.GetComponent<Image>().sprite = towerMats[sdb.ModsDataListMats[f.DROP1].IMG];
             mat.GetComponentInChildren<Text>().text = bn.DoubleNoDec(sdb.ModsDataListMats[f.DROP1].CANTIDAD * (ach.floorqMats / 100d + 1) * f.QUALITY * der.materialsBU * spawn.spoilMulti * trop.bonusToweMatDropAm) + "/" + finalQ + "%";
-            GameObject t1 = Instantiate(FloorMatPrefab, m.transform);
+            GameObject t1 = Instantiate(FloorMatPrefab, drops.transform);
             t1.GetComponentInChildren<Text>().text = sdb.ModsDataListT1[f.DROP2].CANTIDAD + ancientBonus + "/" + bn.Double3dec(0.1 * finalMod) + "%";
             t1.GetComponent<Image>().sprite = tower1[sdb.ModsDataListT1[f.DROP2].IMG];
             if (f.DROP3 > 0)
             {
-                GameObject t2 = Instantiate(FloorMatPrefab, m.transform);
+                GameObject t2 = Instantiate(FloorMatPrefab, drops.transform);
                 t2.GetComponent<Image>().sprite = tower2[sdb.ModsDataListT2[f.DROP3].IMG];
                 t2.GetComponentInChildren<Text>().text = sdb.ModsDataListT2[f.DROP3].CANTIDAD + ancientBonus + "/" + bn.Double3dec(f.DROP3_CHANCE * finalMod) + "%";
             }
             
             if (f.DROP4 > 0)
             {
-                GameObject t3 = Instantiate(FloorMatPrefab, m.transform);
+                GameObject t3 = Instantiate(FloorMatPrefab, drops.transform);
                 t3.GetComponent<Image>().sprite = tower3[sdb.ModsDataListT3[f.DROP4].IMG];
                 t3.GetComponentInChildren<Text>().text = sdb.ModsDataListT3[f.DROP4].CANTIDAD + ancientBonus + "/" + bn.Double3dec(f.DROP4_CHANCE * finalMod) + "%";
             }
@@ -1003,8 +1003,6 @@ public class TowerLogic : MonoBehaviour
     private void FightFloor(FloorData f) {
         if (!l.fightingBoss) {
             fightingFloorData = f;
-            int temp = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
-            int tierTemp = GetFloorTier(temp);
 
             fightingFloor = true;
             l.resting = false;
@@ -1026,8 +1024,8 @@ public class TowerLogic : MonoBehaviour
     public bool fightingFloor = false;
     public FloorData fightingFloorData;
     public int GetTotalTier(FloorData f) {
-        int temp = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
-        return GetFloorTier(temp);
+        int tierSum = f.HP_TIER + f.DMG_TIER + f.SPEED_TIER + f.TARGET_TIER;
+        return GetFloorTier(tierSum);
     }
 
     private Color32 GetTowerFondoColor(int t) {
@@ -1345,7 +1343,7 @@ public class TowerLogic : MonoBehaviour
         }
 
 
-        var fuck = RandomContinuous.SeedInt(n, step, min, max);
+        var value = RandomContinuous.SeedInt(n, step, min, max);
 
 
         if (seed == "alchemy")
@@ -1357,7 +1355,7 @@ public class TowerLogic : MonoBehaviour
             m.GameDataList[0].FLOOR_SEED_STEP++;
         }
 
-        return fuck;
+        return value;
 
     }
 
@@ -1376,7 +1374,7 @@ public class TowerLogic : MonoBehaviour
             step = (int)m.GameDataList[0].FLOOR_SEED_STEP;
         }
 
-        float fuck = RandomContinuous.SeedFloat(n, step, min, max);
+        float value = RandomContinuous.SeedFloat(n, step, min, max);
 
         if (seed == "alchemy")
         {
@@ -1386,7 +1384,7 @@ public class TowerLogic : MonoBehaviour
         {
             m.GameDataList[0].FLOOR_SEED_STEP++;
         }
-        return fuck;
+        return value;
     }
 
     public GameObject buySlotMenu, buySlotSelected;
